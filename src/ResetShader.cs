@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ResetShader : MonoBehaviour {
+
+    // Use this for initialization
+    void Awake () {
+    }
+}
