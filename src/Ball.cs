@@ -1271,7 +1271,7 @@ public class Ball : MonoBehaviour {
             // A ball that went into water reports the water hazard ground type instead of the
             // ground it stopped on.
             if( waterHazard ) {
-                groundType = Ground.Type.WaterHazard;
+                groundType = Ground.Type.Water;
             }
             bool firstOnGreen;
             int addGoodPlayPoint;
@@ -1346,7 +1346,7 @@ public class Ball : MonoBehaviour {
             // リプレイデータ保存
             ShotReplayParams srp = Owner.player.ShotReplayParams;
             srp.BallStopPosition = transform.position;
-            srp.BallStopGroundType = waterHazard ? Ground.Type.WaterHazard : mContactGround.GetType();
+            srp.BallStopGroundType = waterHazard ? Ground.Type.Water : mContactGround.GetType();
             srp.BallStopGroundObjectName = contactGameObjectName;
             waterHazard = false;
         } else {

@@ -8,11 +8,11 @@ using UnityEngine;
 public class CameraBase : MonoBehaviour {
 
     [SerializeField]
-    private CameraTypes cameraType = CameraTypes.Unknown;
+    private StageFlowBase.CameraTypes cameraType = StageFlowBase.CameraTypes.Unknown;
     /// <summary>
     /// This is set only in the inspector and defaults to Unknown.
     /// </summary>
-    public CameraTypes CameraType {
+    public StageFlowBase.CameraTypes CameraType {
         get { return cameraType; } 
     }
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using LoadingState;
 
 /// <summary>
 /// Drives the pre-round pairing screen: renders competitor faces into a shared render texture three
@@ -315,7 +314,7 @@ public class CarrierGUI : MonoBehaviour
 
             GameObject tempPlayer = null;
 
-            tempPlayer = Instantiate((gend == Player.Gender.GIRLS) ? player_girls : player_boys, genPos, Quaternion.identity) as GameObject;
+            tempPlayer = Instantiate((gend == Player.Gender.Girl) ? player_girls : player_boys, genPos, Quaternion.identity) as GameObject;
             if (tempPlayer != null)
             {
                 npcPlayer[i] = tempPlayer.GetComponent<Player>();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using LoadingState;
 
 /// <summary>
 /// Stages the end-of-round podium: ranks, scores, strokes and poses for three players.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Prototype.NetworkLobby;
-using XUnity.C;
 
 /// <summary>
 /// Holds the selected club, its per-club tables, and the shot power limit built from the player's
@@ -194,7 +192,7 @@ public class ClubSelecter : MonoBehaviour
         {
             // Invalid only gets logged; the type is still stored, and all models stay hidden
             // because no branch matches it.
-            if (type == Club.Type.Invalid)
+            if (type == Club.Type.Num)
             {
                 throw new System.IndexOutOfRangeException();
             }
@@ -209,7 +207,7 @@ public class ClubSelecter : MonoBehaviour
         {
             child.gameObject.SetActive(false);
         }
-        if (type >= Club.Type.Driver && type <= Club.Type.Spoon)
+        if (type >= Club.Type.Wood1 && type <= Club.Type.Wood5)
         {
             Transform t = transform.FindChild("wood00");
             t.gameObject.SetActive(true);
@@ -220,7 +218,7 @@ public class ClubSelecter : MonoBehaviour
             mat.mainTexture = (Texture2D)Resources.Load("Texture/Club/club_wood_" + string.Format("{0, 0}", clubSetNum).PadLeft(2, '0'));
             r.material = mat;
         }
-        else if (type >= Club.Type.Iron3 && type <= Club.Type.IronW)
+        else if (type >= Club.Type.Iron3 && type <= Club.Type.Ironsw)
         {
             Transform t = transform.FindChild("iron00");
             t.gameObject.SetActive(true);

@@ -1,6 +1,4 @@
 using UnityEngine;
-using XUnity.C;
-using Serializer;
 using System;
 
 [Serializable]

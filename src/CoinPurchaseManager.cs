@@ -1,5 +1,4 @@
 using UnityEngine;
-using LoadingState;
 
 /// <summary>
 /// Coin shop window: builds the platform help page name, sells coin packs by button slot and grants
@@ -7,6 +6,9 @@ using LoadingState;
 /// </summary>
 public class CoinPurchaseManager : Singleton<CoinPurchaseManager>
 {
+    // 購入記録の種類（バックエンドへ数値で送る）
+    public enum PurchaseType { Pay20, Pay40, Pay120, Pay550, Pay2750, Pay6400 }
+
     const string pcText = "pc";
     const string iosText = "ios";
     const string gpText = "gp";

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LoadingState;
 
 /// <summary>
 /// Shows the coin balance, refreshed every frame so purchases and rewards show without a separate

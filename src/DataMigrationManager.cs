@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
 using System.Collections.Generic;
-using tk2dRuntime.TileMap;
 
 //データ移行画面
 public class DataMigrationManager : MonoBehaviour

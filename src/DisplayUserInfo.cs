@@ -106,7 +106,7 @@ public class DisplayUserInfo : MonoBehaviour
         modelObj.SetActive(true);
 
         //モデルの表示
-        if (npcData.equipmentInfo.Gender == Def.GENDER.MALE)
+        if (npcData.equipmentInfo.Gender == Player.Gender.Man)
         {
             modelMan.gameObject.SetActive(true);
             modelMan.ModelWearPartsUpdate(npcData.equipmentInfo);
@@ -182,7 +182,7 @@ public class DisplayUserInfo : MonoBehaviour
         modelObj.SetActive(true);
 
         //モデルの表示
-        if (npcData.equipmentInfo.Gender == Def.GENDER.MALE)
+        if (npcData.equipmentInfo.Gender == Player.Gender.Man)
         {
             modelMan.gameObject.SetActive(true);
             modelMan.ModelWearPartsUpdate(npcData.equipmentInfo);
@@ -210,7 +210,7 @@ public class DisplayUserInfo : MonoBehaviour
     public void SetComparisonAnime(int number, int[] randArray)
     {
         //モデルの表示
-        if (gender == Def.GENDER.MALE)
+        if (gender == Player.Gender.Man)
         {
             if (randArray[number] == 2)
             {
@@ -237,7 +237,7 @@ public class DisplayUserInfo : MonoBehaviour
     //モデルのアニメーション停止
     public void StopAnimation()
     {
-        if (gender == Def.GENDER.MALE)
+        if (gender == Player.Gender.Man)
         {
             modelMan.StopAnimation();
         }
@@ -250,7 +250,7 @@ public class DisplayUserInfo : MonoBehaviour
     //モデルのアニメーション再開
     public void ResumptionAnimation()
     {
-        if (gender == Def.GENDER.MALE)
+        if (gender == Player.Gender.Man)
         {
             modelMan.ResumptionNowAnimation();
         }

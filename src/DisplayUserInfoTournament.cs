@@ -140,7 +140,7 @@ public class DisplayUserInfoTournament : MonoBehaviour
         modelObj.SetActive(true);
 
         //モデルの表示
-        if (npcData.equipmentInfo.Gender == Def.GENDER.MALE)
+        if (npcData.equipmentInfo.Gender == Player.Gender.Man)
         {
             modelMan.gameObject.SetActive(true);
             modelMan.ModelWearPartsUpdate(npcData.equipmentInfo);
@@ -160,7 +160,7 @@ public class DisplayUserInfoTournament : MonoBehaviour
     public void SetComparisonAnime(int number, int[] randArray)
     {
         //モデルの表示
-        if (gender == Def.GENDER.MALE)
+        if (gender == Player.Gender.Man)
         {
             if (randArray[number] == 2)
             {
@@ -187,7 +187,7 @@ public class DisplayUserInfoTournament : MonoBehaviour
     //モデルのアニメーション停止
     public void StopAnimation()
     {
-        if(gender == Def.GENDER.MALE)
+        if(gender == Player.Gender.Man)
         {
             modelMan.StopAnimation();
         }
@@ -206,7 +206,7 @@ public class DisplayUserInfoTournament : MonoBehaviour
     //モデルのアニメーション再開
     public void ResumptionAnimation()
     {
-        if (gender == Def.GENDER.MALE)
+        if (gender == Player.Gender.Man)
         {
             modelMan.ResumptionNowAnimation();
         }

@@ -7,6 +7,13 @@ using UnityEngine;
 /// </summary>
 public class GameEndCameraSettingTable : Singleton<GameEndCameraSettingTable> {
 
+    // cameraOffsetTable の並び（男女 × リザルト）
+    public enum CameraIndex : int
+    {
+        ManExcellent, ManGood, ManPar, ManBogey, ManDobol, ManOv,
+        GirlEcellent, GirlGood, GirlPar, GirlBogey, GirlDobol, GirlOv
+    }
+
     // Player目線、コース毎に調整用の値
     public enum CameraOffsetIndices : int
     {

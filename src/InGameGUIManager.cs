@@ -131,7 +131,7 @@ public class InGameGUIManager : Singleton<InGameGUIManager>
         string limitObjectRoot = "LimitNum";
         switch (limitType)
         {
-            case StageFlowBase.LimitType.Strokes:
+            case StageFlowBase.LimitType.Stroke:
                 limitSpriteName += "stroke";
                 break;
             default:

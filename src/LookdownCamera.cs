@@ -80,7 +80,7 @@ public class LookdownCamera : CameraBase
             }
 
         }
-        else if (Singleton<Game>.Instance.ClassType == CourseSelect.CourseTypes.HoleIn)
+        else if (Singleton<Game>.Instance.ClassType == CourseSelect.CourseTypes.Zero)
         {
             int formatStageNo = Singleton<Game>.Instance.StageNo + 1;
 

@@ -180,7 +180,7 @@ public class MatchPlayResultGUI : MonoBehaviour
             {
                 Vector3 playerPos = new Vector3();
 
-                if (mPlayer.Gender_ == Gender.MALE)
+                if (mPlayer.Gender_ == Player.Gender.Man)
                 {
                     // The character is placed on a circle around the cup: rotation is in degrees
                     // measured from +Z toward +X, e.g. distance 2 and rotation 90 puts it 2 units
@@ -206,7 +206,7 @@ public class MatchPlayResultGUI : MonoBehaviour
             {
                 Vector3 npcPos = new Vector3();
 
-                if (mNpc.Gender_ == Gender.MALE)
+                if (mNpc.Gender_ == Player.Gender.Man)
                 {
                     npcPos.x = goalPos.x + (mManNpcDistance[(int)mNpcResultIndex] * Mathf.Sin(mManNpcRotation[(int)mNpcResultIndex] * Mathf.Deg2Rad));
                     npcPos.z = goalPos.z + (mManNpcDistance[(int)mNpcResultIndex] * Mathf.Cos(mManNpcRotation[(int)mNpcResultIndex] * Mathf.Deg2Rad));
@@ -257,7 +257,7 @@ public class MatchPlayResultGUI : MonoBehaviour
                 {
                     Vector3 playerPos = new Vector3();
 
-                    if (mPlayer.Gender_ == Gender.MALE)
+                    if (mPlayer.Gender_ == Player.Gender.Man)
                     {
                         playerPos.x = goalPos.x + (mManDistance[(int)mPlayerResultIndex] * Mathf.Sin(mManRotation[(int)mPlayerResultIndex] * Mathf.Deg2Rad));
                         playerPos.z = goalPos.z + (mManDistance[(int)mPlayerResultIndex] * Mathf.Cos(mManRotation[(int)mPlayerResultIndex] * Mathf.Deg2Rad));
@@ -280,7 +280,7 @@ public class MatchPlayResultGUI : MonoBehaviour
                 {
                     Vector3 npcPos = new Vector3();
 
-                    if (mNpc.Gender_ == Gender.MALE)
+                    if (mNpc.Gender_ == Player.Gender.Man)
                     {
                         npcPos.x = goalPos.x + (mManNpcDistance[(int)mNpcResultIndex] * Mathf.Sin(mManNpcRotation[(int)mNpcResultIndex] * Mathf.Deg2Rad));
                         npcPos.z = goalPos.z + (mManNpcDistance[(int)mNpcResultIndex] * Mathf.Cos(mManNpcRotation[(int)mNpcResultIndex] * Mathf.Deg2Rad));
@@ -335,7 +335,7 @@ public class MatchPlayResultGUI : MonoBehaviour
                     break;
             }
 
-            if (chara.Gender_ == Gender.MALE)
+            if (chara.Gender_ == Player.Gender.Man)
             {
                 chara.StartFinalResult(finalResultNo, randArray[i], false);
             }
@@ -347,7 +347,7 @@ public class MatchPlayResultGUI : MonoBehaviour
 
         // The wait length follows the player's gender only, even when the NPC's gender differs.
         // Nothing runs after the wait.
-        float waitTime = (mPlayer.Gender_ == Gender.MALE) ? mManMotionEndWaitTime : mGirlMotionEndWaitTime;
+        float waitTime = (mPlayer.Gender_ == Player.Gender.Man) ? mManMotionEndWaitTime : mGirlMotionEndWaitTime;
         yield return new WaitForSeconds(waitTime);
     }
 

@@ -371,14 +371,14 @@ public class Player : MonoBehaviour
         {
             Club.Type type = mClubSelecter.CurrentClubType;
 
-            // The stance offset depends on the club group, relying on the enum ranges Driver–Wood7
-            // and Iron3–SandWedge being contiguous. Any other club type keeps the serialized
+            // The stance offset depends on the club group, relying on the enum ranges Wood1–Wood5
+            // and Iron3–Ironsw being contiguous. Any other club type keeps the serialized
             // offsetFromBall.x.
-            if ((type >= Club.Type.Driver) && (type <= Club.Type.Wood7))
+            if ((type >= Club.Type.Wood1) && (type <= Club.Type.Wood5))
             {
                 padding.x = -1.12f;
             }
-            else if ((type >= Club.Type.Iron3) && (type <= Club.Type.SandWedge))
+            else if ((type >= Club.Type.Iron3) && (type <= Club.Type.Ironsw))
             {
                 padding.x = -0.88f;
             }
@@ -452,11 +452,11 @@ public class Player : MonoBehaviour
         {
             Club.Type type = mClubSelecter.CurrentClubType;
 
-            if ((type >= Club.Type.Driver) && (type <= Club.Type.Wood7))
+            if ((type >= Club.Type.Wood1) && (type <= Club.Type.Wood5))
             {
                 padding.x = -1.12f;
             }
-            else if ((type >= Club.Type.Iron3) && (type <= Club.Type.SandWedge))
+            else if ((type >= Club.Type.Iron3) && (type <= Club.Type.Ironsw))
             {
                 padding.x = -0.88f;
             }
@@ -1462,11 +1462,11 @@ public class Player : MonoBehaviour
 
             // Exactly one club group flag is set. A club outside these ranges leaves all three
             // cleared.
-            if ((clubType >= Club.Type.Driver) && (clubType <= Club.Type.Wood7))
+            if ((clubType >= Club.Type.Wood1) && (clubType <= Club.Type.Wood5))
             {
                 mAnimator[i].SetBool("WoodFlag", true);
             }
-            else if ((clubType >= Club.Type.Iron3) && (clubType <= Club.Type.SandWedge))
+            else if ((clubType >= Club.Type.Iron3) && (clubType <= Club.Type.Ironsw))
             {
                 mAnimator[i].SetBool("IronFlag", true);
             }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utility.TalreVelLibrary;
 
 public class PlayerAnimationEventListener : MonoBehaviour  // チャ太郎の勝利ポーズのアニメーションのイベント迂回用クラス
 {

@@ -389,7 +389,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
         {
             // Only the human golfer's club set comes from owned items. Opponents keep the
             // clubSetNum already set on their Player.
-            player.clubSetNum = Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts(player.Gender_)[(int)OwnedItemsData.WearPartsCodeEnum.ClubSet];
+            player.clubSetNum = Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts(player.Gender_)[(int)SaveData.OwnedItemsData.WearPartsCodeEnum.ClubSet];
         }
         ChangeClub(Club.Type.Wood1, player.clubSetNum);
         player.SetClubHand(player.GetClubHand());
@@ -578,7 +578,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
             // The club-set correction is a percentage turned into a multiplier. For example,
             // otherEffect 10 gives 1.10. It is read from the human golfer's equipped set, not this
             // golfer's.
-            float hairetuniDataSettei = (float)Singleton<ClubSetHoseiTable>.Instance.GetClubSetHosei(Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts(Singleton<StageFlowBase>.Instance.PlayerPlayer.player.Gender_)[(int)OwnedItemsData.WearPartsCodeEnum.ClubSet]).otherEffect / 100.0f + 1.0f;
+            float hairetuniDataSettei = (float)Singleton<ClubSetHoseiTable>.Instance.GetClubSetHosei(Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts(Singleton<StageFlowBase>.Instance.PlayerPlayer.player.Gender_)[(int)SaveData.OwnedItemsData.WearPartsCodeEnum.ClubSet]).otherEffect / 100.0f + 1.0f;
 
             if (ball.GetCurrentContactGroundType() == Ground.Type.Rough)
             {
@@ -709,7 +709,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
 
         // This loop changes the selecter's club on each pass, so the chosen club must be applied
         // again after the loop.
-        for (int number = (int)Club.Type.Driver; number <= (int)Club.Type.Patter; ++number)
+        for (int number = (int)Club.Type.Wood1; number <= (int)Club.Type.Patter; ++number)
         {
             clubSelecter.ChangeClub((Club.Type)number, player.clubSetNum);
             if (clubSelecter.GetCurrentEffectiveGroundTypes().ArgumentIsEffective(groundType, ball.ContactGameObjectName))
@@ -748,7 +748,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
         }
 
         // On the green the putter is always used, whatever the loop chose.
-        if (groundType == Ground.Type.Putt)
+        if (groundType == Ground.Type.Green)
         {
             clubSelecter.ChangeClub(Club.Type.Patter, player.clubSetNum);
             result = (int)Club.Type.Patter;
@@ -1145,7 +1145,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
                 {
                     overPar = 0;
                 }
-                else if (ball.ContactGround != null && ball.ContactGround.GetType() == Ground.Type.Putt || nearPinSkipflag)
+                else if (ball.ContactGround != null && ball.ContactGround.GetType() == Ground.Type.Green || nearPinSkipflag)
                 {
                     if (nearPinValue <= 1000f)
                     {
@@ -1701,7 +1701,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
         // Opponents on the green always putt, even if the recording used another club. The replay
         // entry is changed to match.
         Ground.Type tupes = ball.GetCurrentContactGroundType();
-        if (tupes == Ground.Type.Putt)
+        if (tupes == Ground.Type.Green)
         {
             clubSelecter.ChangeClub(Club.Type.Patter, player.clubSetNum);
             shotReplayParams.UseClubType = Club.Type.Patter;
@@ -1761,7 +1761,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
         //クラブ番号を設定する
         clubSelecter.ChangeClub(shotReplayParams.UseClubType, player.clubSetNum);
         Ground.Type tupes = ball.GetCurrentContactGroundType();
-        if (tupes == Ground.Type.Putt)
+        if (tupes == Ground.Type.Green)
         {
             clubSelecter.ChangeClub(Club.Type.Patter, player.clubSetNum);
             shotReplayParams.UseClubType = Club.Type.Patter;
@@ -1819,7 +1819,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
             {
                 resultParam = 0;
             }
-            else if (ball.ContactGround != null && ball.ContactGround.GetType() == Ground.Type.Putt || nearPinSkipflag == true)
+            else if (ball.ContactGround != null && ball.ContactGround.GetType() == Ground.Type.Green || nearPinSkipflag == true)
             {
                 if (NearPinDistance <= 1000)
                 {
@@ -2505,11 +2505,11 @@ public class PlayerKanrenMatomari : MonoBehaviour
         //ボールを打つ音
         Club.Type type = clubSelecter.CurrentClubType;
 
-        // Woods through the utility wood use the drive sound, irons through the sand wedge the
+        // Woods through Wood5 use the drive sound, irons through Ironsw the
         // iron sound, and the putter the putt sound. Any other type falls back to drive.
-        string SE = (type >= Club.Type.Driver && type <= Club.Type.UtilityWood)
+        string SE = (type >= Club.Type.Wood1 && type <= Club.Type.Wood5)
             ? "Drive_Shot"
-            : (type >= Club.Type.Iron2 && type <= Club.Type.SandWedge)
+            : (type >= Club.Type.Iron3 && type <= Club.Type.Ironsw)
                 ? "Iron_Shot"
                 : (type == Club.Type.Patter)
                     ? "Put_Shot"

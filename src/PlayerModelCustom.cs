@@ -83,7 +83,7 @@ public class PlayerModelCustom : MonoBehaviour
 
 		int index = 0;
 		if (player != null) {
-			index = player.Gender_ == Player.Gender.Boy ? 0 : 1;
+			index = player.Gender_ == Player.Gender.Man ? 0 : 1;
 		}
 
 		return directories [index];

@@ -90,7 +90,7 @@ public class PracticeResultDirection : MonoBehaviour
 
 		// After sorting, index 1 is shown as the player and indices 0 and 2 as the NPCs, matching
 		// the centre layout below.
-		Utility.SortMiddle(ref name, ref playersScore);
+		Utility.SortMiddle(ref name, ref playersScore, false);
 		playerName.text = name[0];
 		playerScore.SetNum(playersScore[0]);
 		npcName[0].text = name[1];
@@ -221,7 +221,7 @@ public class PracticeResultDirection : MonoBehaviour
 
 	public void StartDirection()
 	{
-		Singleton<SoundManager>.Instance.PlayBGM("Result");
+		Singleton<SoundManager>.Instance.PlayBGM("Result", SoundManager.BGMType.Primary);
 		isStartDirection = true;
 		gameObject.SetActive(true);
 	}

@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using StageObject;
-using GolfGame;
 using UnityEngine.UI;
 
 
@@ -427,9 +425,9 @@ public class ProductionManager : MonoBehaviour {
     void ChipInDisplay(PlayerKanrenMatomari playerKanren,int index, bool holeInOneFlg)
     {
 
-        // The result display only appears when the last good-play type was GreenOn. The
+        // The result display only appears when the last good-play type was ChipIn. The
         // holeInOneFlg argument leads to the same result either way.
-        if (playerKanren.lastGoodPlayPointTypes == ComputeScore.GreenOnGoodPlayPointTypes.GreenOn)
+        if (playerKanren.lastGoodPlayPointTypes == ComputeScore.GreenOnGoodPlayPointTypes.ChipIn)
         {
             //演出ポイントのX座標を一旦取得
             goodPlayPointNumberDisplay_Result.SetActive(true);
@@ -980,7 +978,7 @@ public class ProductionManager : MonoBehaviour {
             // A good-play award only happens while shots taken are below par minus one. For
             // example, on a par 4 that means 0 to 2 shots. The count is read from the first entry
             // of PlayerKanrenArray.
-            if (meetLevel == MeetGuiBehaviour.MeetLevels.BEST && Singleton<StageFlowBase>.Instance.Par - 1 > Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ShotCount)
+            if (meetLevel == MeetGuiBehaviour.MeetLevels.PERFECT_SHOT && Singleton<StageFlowBase>.Instance.Par - 1 > Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ShotCount)
             {
                 //ベストミート
                 currentGoodPlayDisplay = goodPlay_perfectShotDisplay;
@@ -1050,7 +1048,7 @@ public class ProductionManager : MonoBehaviour {
         currentGoodPlayDisplay = null;
         if (onGreenAlready == false)
         {
-            if (meetLevel == MeetGuiBehaviour.MeetLevels.BEST && Singleton<StageFlowBase>.Instance.Par - 1 > player.ShotCount)
+            if (meetLevel == MeetGuiBehaviour.MeetLevels.PERFECT_SHOT && Singleton<StageFlowBase>.Instance.Par - 1 > player.ShotCount)
             {
                 //ベストミート
                 currentGoodPlayDisplay = goodPlay_perfectShotDisplay;

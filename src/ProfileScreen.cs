@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BelvinixEventTypes;
-using AssetBundles;
 
 public class ProfileScreen : Singleton<ProfileScreen> {
 	private const string clubTextName		= "clubset_name_";

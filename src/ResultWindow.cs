@@ -614,13 +614,13 @@ public class ResultWindow : MonoBehaviour
 		else if ( info.score == ( 1 ) )	//	1
 			scores = ComputeScore.Scores.BOGEY;
 		else if ( info.score == ( 2 ) )	//	2
-			scores = ComputeScore.Scores.DOUBLE;
+			scores = ComputeScore.Scores.DOUBLE_BOGEY;
 		else if ( info.score == ( 3 ) )	//	3
-			scores = ComputeScore.Scores.TRIPLE;
+			scores = ComputeScore.Scores.TRIPLE_BOGEY;
 		else if ( info.score == ( 4 ) )	//	4
-			scores = ComputeScore.Scores.QUADRUPLE;
+			scores = ComputeScore.Scores.QUADRUPLE_BOGEY;
 		else if ( info.score == ( 5 ) )	//	5
-			scores = ComputeScore.Scores.OVER;
+			scores = ComputeScore.Scores.QUINTUPLE_BOGEY;
 		else
 			scores = ComputeScore.Scores.PAR;
 

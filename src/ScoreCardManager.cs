@@ -1,4 +1,4 @@
-using Golf2Define;
+using static Golf2Define;
 using UnityEngine;
 
 /// <summary>

@@ -331,7 +331,7 @@ public class SpinGaugeManager : Singleton<SpinGaugeManager>
         // A toe-up lie flips the sign of x, a flat lie removes it, and a toe-down lie keeps it.
         switch (hoge)
         {
-            case Utility.TumasakiSagari.Up:
+            case Utility.TumasakiSagari.TumasakiAgari:
                 spinRatio.x = (spinRatio.x * -1.0f);
                 break;
             case Utility.TumasakiSagari.Flat:
@@ -349,7 +349,7 @@ public class SpinGaugeManager : Singleton<SpinGaugeManager>
         // it.
         switch (hage)
         {
-            case Utility.HidariAsiAgari.Down:
+            case Utility.HidariAsiAgari.HidariAsiSagari:
                 spinRatio.y = (spinRatio.y * -1.0f);
                 break;
             case Utility.HidariAsiAgari.Flat:

@@ -335,7 +335,7 @@ public class StageFlowBase : Singleton<StageFlowBase>
 
 	public void WordSave()
 	{
-		Singleton<Game>.Instance.SaveGameInfo();
+		Singleton<Game>.Instance.Save();
 	}
 
 
@@ -1304,7 +1304,7 @@ public class StageFlowBase : Singleton<StageFlowBase>
 	public bool IsTeeShotGround( Ground.Type groundType )
 	{
 		if ( 
-				( groundType == Ground.Type.Teeground ) && (PlayerPlayer.ShotCount == 1) && 
+				( groundType == Ground.Type.Tee ) && (PlayerPlayer.ShotCount == 1) && 
 				(!Singleton<DebugManager>.Instance.DebugParams.IsPatterStartMode)
 			)
 		{

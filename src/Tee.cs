@@ -1,6 +1,4 @@
 using UnityEngine;
-using Prototype.NetworkLobby;
-using XUnity.C;
 
 public class Tee : MonoBehaviour 
 {

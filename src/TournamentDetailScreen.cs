@@ -311,7 +311,7 @@ public class TournamentDetailScreen : MonoBehaviour
             // enabled. Otherwise the NPC keeps its own equipment.
             if (Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[num]].IsEnablePlayer())
             {
-                Equipment.EquipmentInfo equipmentInfo = Singleton<Game>.Instance.LatestPlayerEquipment[Singleton<Game>.Instance.SelectTournamentNpc[num]];
+                RoundReplayParams equipmentInfo = Singleton<Game>.Instance.LatestPlayerEquipment[Singleton<Game>.Instance.SelectTournamentNpc[num]];
                 npc.equipmentInfo = equipmentInfo;
             }
             npcDisplay[num].SetInfo(npc, num, Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[num]].IsEnablePlayer());

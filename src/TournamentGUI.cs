@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CommonDefine;
 
 /// <summary>
 /// Closes the tournament reward screen; the other serialized screens are held here but not switched

@@ -146,7 +146,7 @@ public class TournamentReward : MonoBehaviour
 		////////ランクの序数表示
 		int RankNameIndex = mPlayerRank-1 >= RankName.Length ? RankName.Length-1 : mPlayerRank-1;
 		////////メッセージ設定
-		int LanguageIndex = mIsJapanese ? (int)Game.LanguageIndex.JP : (int)Game.LanguageIndex.EN;
+		int LanguageIndex = mIsJapanese ? (int)Game.LanguageIndex.Japanese : (int)Game.LanguageIndex.English;
 		TextAsset textAsset = null;
 		// Rank 1 gives message 0, 2 to 20 gives 1, 21 to 50 gives 2, above 50 gives 3.
 		int resultMessageArrayIndex = mPlayerRank > 1 ? (mPlayerRank > 20 ? (mPlayerRank > 50 ? 3 : 2) : 1) : 0;

@@ -604,7 +604,7 @@ public class TutorialManager : MonoBehaviour
         fingerEventEnd = NullUpdate;
         fingerState = FINGEREVENTTYPE.NUM;
         Game game = Singleton<Game>.Instance;
-        OwnedItemsData ownedItems = Singleton<Game>.Instance.OwnedItemsData;
+        SaveData.OwnedItemsData ownedItems = Singleton<Game>.Instance.OwnedItemsData;
         // Seeds the consumable item counts with 2, 2 and 3 in both the game stack and the owned
         // data, so the item steps have items to use.
         game.stackOwnedSyouhiItemsCount[0] = 2;

@@ -157,7 +157,7 @@ public class UserInfoScreen : MonoBehaviour
 		float impactBaseNum = 10.0f;
 		// The spin bar uses a base of 10 when a TOP wear part is equipped and 5 when it is not.
 		// Note that this reads the current player's wear, not the selected profile's.
-		float defWearNum = Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[(int)Player.WearParts.TOP] != 0 ? 10.0f : 5.0f;
+		float defWearNum = Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[(int)ItemTypes.TOPS] != 0 ? 10.0f : 5.0f;
 		// Example: with a largest bonus of 6, clubCorrection is 1/16. A power bonus of 6 then
 		// gives (6+10)/16 = 1.0, a full bar. clubCorrection is only set in SetUpTab, so this
 		// method has to run after it.
@@ -361,7 +361,7 @@ public class UserInfoScreen : MonoBehaviour
 			}
 			roundReplayParams.CurrentHairColorIndex = Singleton<Game>.Instance.SelectProfile.RecordData.playerWear[11];
 
-            if (gender == Player.Gender.MAN)
+            if (gender == Player.Gender.Man)
 			{
 				m_GirlDisplayCharacter.gameObject.SetActive(false);
 				m_ManDisplayCharacter.gameObject.SetActive(true);
