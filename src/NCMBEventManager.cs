@@ -155,6 +155,19 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 			preparedNetwork = !connectError;
 		}
 	}
+
+	// 通信の終わり. 成功時の処理で例外が出ても数は必ず戻す(画面が待ち続けないように)
+	void Finish(bool sync, NCMBException e, Action onSuccess)
+	{
+		try {
+			if (e == null && onSuccess != null) onSuccess();
+		} catch (Exception ex) {
+			Debug.LogError(ex.ToString());
+			if (sync) connectError = true;
+		} finally {
+			End(sync, e);
+		}
+	}
 	#endregion
 
 	#region バージョン・時刻・イベント・プレゼント
@@ -181,8 +194,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		timeSyncPending = true;
 		// サーバー時刻: 小さなレコードを保存して、その作成日時を読む
 		NCMBObject stamp = new NCMBObject(ServerTimeClass);
-		stamp.SaveAsync((NCMBException e) => {
-			if (e == null) {
+		stamp.SaveAsync((NCMBException e) => Finish(true, e, () => {
 				serverTime = stamp.CreateDate.HasValue ? stamp.CreateDate.Value.ToUniversalTime() : DateTime.UtcNow;
 				serverTimeKnown = true;
 				TimeSpan remain = serverTime.Date.AddDays(1) - serverTime;
@@ -190,9 +202,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 				RemainTimeMinute = remain.Minutes;
 				stamp.DeleteAsync();
 				LoadEvent();
-			}
-			End(true, e);
-		});
+			}));
 		LoadVersion();
 		if (withPresents) {
 			LoadPresents();
@@ -206,8 +216,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		query.WhereLessThanOrEqualTo("StartDate", ToDateKey(serverTime));
 		query.OrderByDescending("StartDate");
 		query.Limit = 1;
-		query.FindAsync((List<NCMBObject> list, NCMBException e) => {
-			if (e == null) {
+		query.FindAsync((List<NCMBObject> list, NCMBException e) => Finish(true, e, () => {
 				if (list.Count == 0) {
 					// イベントが無い: 大会は開かれていない
 					eventCourseDay = 0;
@@ -219,9 +228,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 					eventLastDay = GetInt(ev, "LastDay", int.MaxValue / 2);
 					eventState = GetInt(ev, "State", (int)State.OPEN);
 				}
-			}
-			End(true, e);
-		});
+			}));
 	}
 
 	void LoadVersion()
@@ -230,15 +237,12 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>(AppVersionClass);
 		query.OrderByDescending("createDate");
 		query.Limit = 1;
-		query.FindAsync((List<NCMBObject> list, NCMBException e) => {
-			if (e == null) {
+		query.FindAsync((List<NCMBObject> list, NCMBException e) => Finish(true, e, () => {
 				NCMBObject v = list.Count > 0 ? list[0] : null;
 				latestVersion = v != null && v.ContainsKey("LatestVersion") ? Convert.ToDouble(v["LatestVersion"]) : Game.AppVersion;
 				forcedVersion = v != null && v.ContainsKey("ForcedUpdateVersion") ? Convert.ToDouble(v["ForcedUpdateVersion"]) : 0;
 				releaseDate = v != null ? GetInt(v, "ReleaseDate", 0) : 0;
-			}
-			End(true, e);
-		});
+			}));
 	}
 
 	void LoadPresents()
@@ -247,13 +251,10 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>(PresentClass);
 		query.OrderByDescending("PresentId");
 		query.Limit = 1;
-		query.FindAsync((List<NCMBObject> list, NCMBException e) => {
-			if (e == null) {
+		query.FindAsync((List<NCMBObject> list, NCMBException e) => Finish(true, e, () => {
 				coinPresentId = list.Count > 0 ? GetInt(list[0], "PresentId", 0) : 0;
 				coinPresentValue = list.Count > 0 ? GetInt(list[0], "Coin", 0) : 0;
-			}
-			End(true, e);
-		});
+			}));
 
 		personalPresentId = personalPresentValue = 0;
 		if (string.IsNullOrEmpty(ProfileId)) return;
@@ -262,13 +263,11 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		personal.WhereEqualTo("ProfileId", ProfileId);
 		personal.OrderByDescending("PresentId");
 		personal.Limit = 1;
-		personal.FindAsync((List<NCMBObject> list, NCMBException e) => {
-			if (e == null && list.Count > 0) {
+		personal.FindAsync((List<NCMBObject> list, NCMBException e) => Finish(true, e, () => {
+				if (list.Count == 0) return;
 				personalPresentId = GetInt(list[0], "PresentId", 0);
 				personalPresentValue = GetInt(list[0], "Coin", 0);
-			}
-			End(true, e);
-		});
+			}));
 	}
 
 	// 受け取ったプレゼントの ID はセーブに残るので、それより新しいものだけが「ある」
@@ -337,9 +336,8 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 			Begin(true);
 			rankingLoadCount++;
 			higher.CountAsync((int count, NCMBException e) => {
-				if (e == null) game.PlayerRank = count + 1;
 				rankingLoadCount--;
-				End(true, e);
+				Finish(true, e, () => game.PlayerRank = count + 1);
 			});
 		});
 	}
@@ -351,10 +349,10 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 	public void SetEventData(int eventNo, bool isNpc, RankingParams entry, string profileId)
 	{
 		if (entry == null) {
-			EnsureProfile(() => SaveEntry(eventNo, OwnEntry(eventNo), ProfileId, null));
+			EnsureProfile(() => SaveEntry(eventNo, OwnEntry(eventNo), ProfileId));
 			return;
 		}
-		SaveEntry(eventNo, entry, isNpc ? null : profileId, null);
+		SaveEntry(eventNo, entry, isNpc ? null : profileId);
 	}
 
 	/// <summary> 参加者が足りなければ NPC で埋めてから読み直す </summary>
@@ -363,12 +361,8 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		NCMBQuery<NCMBObject> others = RankingQuery(eventNo);
 		if (!string.IsNullOrEmpty(ProfileId)) others.WhereNotEqualTo("ProfileId", ProfileId);
 		Begin(true);
-		others.CountAsync((int count, NCMBException e) => {
-			if (e == null) {
-				RegisterNpcs(eventNo, NeedRankingNum - count, () => GetEventData(eventNo, NeedRankingNum));
-			}
-			End(true, e);
-		});
+		others.CountAsync((int count, NCMBException e) => Finish(true, e,
+			() => RegisterNpcs(eventNo, NeedRankingNum - count, () => GetEventData(eventNo, NeedRankingNum))));
 	}
 
 	public void SetNPCEventData(int eventNo)
@@ -383,7 +377,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 			RankingParams entry = OwnEntry(eventNo);
 			entry.PlayerName += i.ToString();
 			entry.ProfileId = "debug" + i.ToString("D2");
-			SaveEntry(eventNo, entry, entry.ProfileId, null);
+			SaveEntry(eventNo, entry, entry.ProfileId);
 		}
 	}
 
@@ -399,9 +393,8 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		Begin(true);
 		rankingLoadCount++;
 		query.FindAsync((List<NCMBObject> list, NCMBException e) => {
-			if (e == null) onFound(list);
 			rankingLoadCount--;
-			End(true, e);
+			Finish(true, e, () => onFound(list));
 		});
 	}
 
@@ -477,22 +470,18 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 	}
 
 	// key の行があれば上書き、無ければ(key が null でも)新しい行
-	void SaveEntry(int eventNo, RankingParams entry, string key, Action done)
+	void SaveEntry(int eventNo, RankingParams entry, string key)
 	{
 		if (key == null) {
-			WriteEntry(new NCMBObject(RankingClass), eventNo, entry, done);
+			WriteEntry(new NCMBObject(RankingClass), eventNo, entry, null);
 			return;
 		}
 		NCMBQuery<NCMBObject> query = RankingQuery(eventNo);
 		query.WhereEqualTo("ProfileId", key);
 		query.Limit = 1;
 		Begin(true);
-		query.FindAsync((List<NCMBObject> list, NCMBException e) => {
-			if (e == null) {
-				WriteEntry(list.Count > 0 ? list[0] : new NCMBObject(RankingClass), eventNo, entry, done);
-			}
-			End(true, e);
-		});
+		query.FindAsync((List<NCMBObject> list, NCMBException e) => Finish(true, e,
+			() => WriteEntry(list.Count > 0 ? list[0] : new NCMBObject(RankingClass), eventNo, entry, null)));
 	}
 
 	void WriteEntry(NCMBObject o, int eventNo, RankingParams p, Action done)
@@ -508,10 +497,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		for (int h = 0; h < p.HoleScore.Length; h++) o["HoleScore_" + h] = p.HoleScore[h];
 		for (int w = 0; w < p.PlayerWear.Length; w++) o["PlayerWear_" + w] = p.PlayerWear[w];
 		Begin(true);
-		o.SaveAsync((NCMBException e) => {
-			if (e == null && done != null) done();
-			End(true, e);
-		});
+		o.SaveAsync((NCMBException e) => Finish(true, e, done));
 	}
 
 	// NPC の成績を num 件登録し、全部終わったら done
@@ -525,8 +511,10 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		int rest = num;
 		for (int i = 0; i < num; i++) {
 			int npcId = UnityEngine.Random.Range(0, NpcDataTable.CareerNpcNum);
-			List<int> holes = npcTable.CalcScore(npcId, Golf2Define.HoleNum, false).listScore;
+			ScoreManager.ScoreInfo info = npcTable.CalcScore(npcId, Golf2Define.HoleNum, false);
+			List<int> holes = info.listScore;
 			RankingParams p = new RankingParams();
+			p.PlayerWear = (int[])info.wearParts.Clone();
 			p.NpcId = npcId;
 			p.PlayerName = string.Empty;
 			p.BestScore = 0;
@@ -591,16 +579,17 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 				// サーバーにプロフィールが無い(消された): 新しく作り直す
 				game.NiftyCloudData.ProfileId = null;
 				SaveProfile(sync, saved);
-				e = null;
-			} else if (e == null) {
+				End(sync, null);
+				return;
+			}
+			Finish(sync, e, () => {
 				if (string.IsNullOrEmpty(profileId)) {
 					game.NiftyCloudData.ProfileId = profile.ObjectId;
 					game.SaveNifty();
 				}
 				game.PerformanceData.IsProfileUpdated = false;
 				if (saved != null) saved();
-			}
-			End(sync, e);
+			});
 		});
 	}
 
@@ -685,12 +674,8 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		query.Limit = 1;
 		Begin(true);
 		query.FindAsync((List<NCMBObject> list, NCMBException e) => {
-			if (e == null) {
-				found(list.Count > 0 ? list[0] : null);
-			} else {
-				Singleton<Game>.Instance.MigrationParameter = (int)DATAMIGRATION_TYPE.CONNECT_ERROR;
-			}
-			End(true, e);
+			if (e != null) Singleton<Game>.Instance.MigrationParameter = (int)DATAMIGRATION_TYPE.CONNECT_ERROR;
+			Finish(true, e, () => found(list.Count > 0 ? list[0] : null));
 		});
 	}
 
@@ -699,15 +684,12 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>(MigrationClass);
 		query.WhereEqualTo("MigrationId", id);
 		Begin(true);
-		query.FindAsync((List<NCMBObject> list, NCMBException e) => {
-			if (e == null) {
+		query.FindAsync((List<NCMBObject> list, NCMBException e) => Finish(true, e, () => {
 				foreach (NCMBObject record in list) {
 					Begin(true);
 					record.DeleteAsync((NCMBException de) => End(true, de));
 				}
-			}
-			End(true, e);
-		});
+			}));
 	}
 
 	/// <summary> 引き継ぎの結果をログとして残す </summary>

@@ -7,30 +7,25 @@ namespace UnityEngine
     public class Collider : Component
     {
         PhysicMaterial m_Material;
-        bool m_Instanced;
 
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
 
-        public PhysicMaterial sharedMaterial
-        {
-            get { return m_Material; }
-            set { m_Material = value; m_Instanced = false; }
-        }
+        public PhysicMaterial sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 
         /// Like the engine, the first read gives this collider its own copy named "<name> (Instance)".
         public PhysicMaterial material
         {
             get
             {
-                if (!m_Instanced || m_Material == null)
+                if (m_Material == null || m_Material.owner != this)
                 {
                     m_Material = m_Material == null ? new PhysicMaterial("Default (Instance)") : m_Material.CopyAs(m_Material.name + " (Instance)");
-                    m_Instanced = true;
+                    m_Material.owner = this;
                 }
                 return m_Material;
             }
-            set { m_Material = value; m_Instanced = true; }
+            set { m_Material = value; if (value != null) value.owner = this; }
         }
 
         /// The Rigidbody on this object or the nearest parent.

@@ -265,10 +265,19 @@ namespace UnityEngine
 
         static void Report(Exception e) { Exceptions.Add(e); Debug.LogException(e); }
 
+        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+
         static void Message(MonoBehaviour mb, string name)
         {
-            var mi = FindMethod(mb.GetType(), name, null);
-            if (mi == null || mi.GetParameters().Length != 0) return;
+            var key = (mb.GetType(), name);
+            MethodInfo mi;
+            if (!messages.TryGetValue(key, out mi))
+            {
+                mi = FindMethod(key.Item1, name, null);
+                if (mi != null && mi.GetParameters().Length != 0) mi = null;
+                messages[key] = mi;
+            }
+            if (mi == null) return;
             var r = Call(mb, mi, null) as IEnumerator;
             if (r != null && Alive(mb)) StartCoroutine(mb, r, null);
         }

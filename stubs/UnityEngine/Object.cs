@@ -164,7 +164,9 @@ namespace UnityEngine
             var a = v as Array;
             if (a != null && a.Rank == 1)
             {
-                var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                var et = a.GetType().GetElementType();
+                if (et.IsValueType || et == typeof(string)) return a.Clone();
+                var na = Array.CreateInstance(et, a.Length);
                 for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), engine, map, depth + 1), i);
                 return na;
             }

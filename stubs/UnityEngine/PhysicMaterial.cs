@@ -6,6 +6,7 @@ namespace UnityEngine
         public float dynamicFriction = 0.6f;
         public float staticFriction = 0.6f;
         public float bounciness;
+        internal Collider owner;
 
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }

@@ -116,13 +116,10 @@ namespace UnityEngine
                         float depth;
                         if (!oc.SphereContact(sc, r, out n, out depth)) continue;
                         if (trigger ? depth <= 0f : depth <= -ContactOffset) continue;
-                        if (!trigger)
+                        if (!trigger && depth > 0f)
                         {
-                            if (depth > 0f)
-                            {
-                                rb.transform.position += n * depth;
-                                sc += n * depth;
-                            }
+                            rb.transform.position += n * depth;
+                            sc += n * depth;
                             Respond(rb, mc, oc, n, r);
                         }
                         Touch(rb, mc, oc, trigger, events);

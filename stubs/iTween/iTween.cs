@@ -16,7 +16,7 @@ public class iTween : MonoBehaviour
     float time = 1f, delay, elapsed;
     EaseType ease = EaseType.easeOutExpo;
     LoopType loop = LoopType.none;
-    bool local, started, reverse, stopped;
+    bool local, begun, reverse, stopped;
     Vector3 from, to;
     Renderer[] renderers;
     GameObject owner;
@@ -76,12 +76,12 @@ public class iTween : MonoBehaviour
     {
         if (stopped) return;
         if (args == null) { Dispose(); return; }
-        if (!started)
+        if (!begun)
         {
             delay -= Time.deltaTime;
             if (delay > 0f) return;
             Begin();
-            started = true;
+            begun = true;
         }
         else
         {
