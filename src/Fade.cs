@@ -121,7 +121,8 @@ public class Fade : Singleton<Fade>
 			return;
 		}
 		elapsed += Time.deltaTime;
-		if (elapsed >= fadeTime)
+		// 浮動小数の足し算の誤差で1フレーム遅れないように少しだけ余裕を持たせる
+		if (elapsed >= fadeTime - 0.0001f)
 		{
 			EndFade();
 			return;

@@ -175,8 +175,8 @@ public class Game : Singleton<Game>
 		}
 
 		//　音楽関係の音量設定
-		Singleton<SoundManager>.Instance.BGMVolume = saveData.systemData.BGMVolume;
-		Singleton<SoundManager>.Instance.SEVolume = saveData.systemData.SEVolume;
+		Singleton<SoundManager>.Instance.BGMVolume = BGMVolume;
+		Singleton<SoundManager>.Instance.SEVolume = SEVolume;
 		Singleton<SoundManager>.Instance.BGMExtinguish(saveData.systemData.BGMFlag);
 		Singleton<SoundManager>.Instance.SEExtinguish(saveData.systemData.SEFlag);
 

@@ -90,8 +90,8 @@ public class ScaleBouncingAnimation : MonoBehaviour
 			OriginScale();
 			return;
 		}
-		// timeScaleを無視する時は1フレーム分の固定時間で進める
-		elapsed += ignoreTimeScale ? Utility.GetDeltaTime() : Time.deltaTime;
+		// ignoreTimeScaleの時はTime.timeScaleに関係なく進める
+		elapsed += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		float t = (seconds > 0f) ? elapsed / seconds : 1f;
 
 		if (mode == Mode.Loop)
