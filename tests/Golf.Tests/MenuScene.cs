@@ -1,0 +1,399 @@
+// The host's part for the menu screens (CharacterSelect, Customize, Profile): builds the objects those scenes hold,
+// as Unity would load them from the scene file, with table values from assets/tables. Art is blank placeholders.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class MenuScene
+{
+    // A fresh world: its own data folder and the Title scene's objects (Game with its tables and the lasting managers).
+    public static Game NewWorld()
+    {
+        GolfHost.NewWorld(Path.Combine(Path.GetTempPath(), "golf-test-" + Guid.NewGuid().ToString("N")));
+        GolfHost.BuildTitleScene();
+        Engine.Frame();
+        return Singleton<Game>.Instance;
+    }
+
+    // ---- object helpers ----
+    public static GameObject Go(string name, Transform parent = null, bool active = true)
+    {
+        return GolfHost.Blank(name, active, parent);
+    }
+
+    // The child at path (made on the way where missing).
+    public static GameObject Child(GameObject root, string path)
+    {
+        var t = root.transform;
+        foreach (var part in path.Split('/'))
+        {
+            var c = t.Find(part);
+            t = c != null ? c : Go(part, t).transform;
+        }
+        return t.gameObject;
+    }
+
+    public static T Add<T>(GameObject root, string path) where T : Component
+    {
+        var g = Child(root, path);
+        return g.GetComponent<T>() ?? g.AddComponent<T>();
+    }
+
+    public static GameObject[] Gos(GameObject parent, string name, int count)
+    {
+        var a = new GameObject[count];
+        for (int i = 0; i < count; i++) a[i] = Go(name + i, parent.transform);
+        return a;
+    }
+
+    // A 2D Toolkit button (with its sprite) that sends message to target when tapped.
+    public static tk2dButton Button(GameObject parent, string name, GameObject target = null, string message = "")
+    {
+        var g = Child(parent, name);
+        g.AddComponent<tk2dSprite>().SetSprite(name);
+        var b = g.AddComponent<tk2dButton>();
+        b.targetObject = target;
+        b.messageName = message;
+        return b;
+    }
+
+    public static void Set(object o, string field, object value) { GolfHost.Set(o, field, value); }
+
+    public static object Get(object o, string field)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(o);
+        }
+        throw new MissingFieldException(o.GetType().Name, field);
+    }
+
+    // Unity's serializer leaves no serialized array or string null: unset ones load empty.
+    public static T Serialized<T>(T c) where T : Component
+    {
+        for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(c) != null) continue;
+                if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType == typeof(string)) f.SetValue(c, "");
+            }
+        return c;
+    }
+
+    // ---- the player models ----
+    static readonly string[] partNames = { "tops", "bottoms", "glove", "hat", "glasses", "hair", "skin" };
+
+    // The dress-up mesh prefabs under Resources/Mesh: each an animated part with one skinned mesh per model number.
+    static void DressUpPrefabs()
+    {
+        for (int g = 0; g < 2; g++)
+            foreach (var part in partNames)
+                for (int m = 0; m < 6; m++)
+                    for (int s = 0; s < 4; s++)
+                    {
+                        string p = (g == 0 ? "m_" : "g_") + part + "_";
+                        var prefab = (GameObject)Resources.Load("Mesh/" + (g == 0 ? "Dress_up/" : "Dress_up_girl/") + p + m.ToString("00") + "_" + s.ToString("00"), typeof(GameObject));
+                        if (prefab.GetComponent<Animator>() != null) continue;
+                        prefab.AddComponent<Animator>();
+                        for (int n = 0; n < 6; n++)
+                        {
+                            Go(p + n.ToString("00") + "_00", prefab.transform).AddComponent<SkinnedMeshRenderer>();
+                            if (n > 0) Go(p + "00_" + n.ToString("00"), prefab.transform).AddComponent<SkinnedMeshRenderer>();
+                        }
+                    }
+    }
+
+    // A golfer as the menu scenes hold it: Player with the "mancustom" dress-up model under it.
+    public static Player Golfer(Player.Gender gender, Transform parent = null)
+    {
+        DressUpPrefabs();
+        var root = Go(gender == Player.Gender.Man ? "Player" : "PlayerGirl", parent);
+        root.AddComponent<Animator>();
+        var player = root.AddComponent<Player>();
+        player.Gender_ = gender;
+        var pmc = Go("mancustom", root.transform).AddComponent<PlayerModelCustom>();
+        pmc.animControllers = new RuntimeAnimatorController[2];
+        Set(pmc, "player", player);
+        Set(player, "playerModelCustom", pmc);
+        Go("CharacterShadow", root.transform);
+        return Serialized(player);
+    }
+
+    // ---- screens ----
+
+    // An item row window of the customize screen (thumbnail, name, price and its buttons).
+    static GameObject ItemWindow(GameObject parent, string name)
+    {
+        var w = Go(name, parent.transform);
+        Add<tk2dSprite>(w, "Thumnail");
+        Add<tk2dSprite>(w, "Name");
+        Add<MeshRenderer>(w, "Name_color").gameObject.AddComponent<tk2dSprite>();
+        Child(w, "Price/Coin");
+        Add<Text>(w, "Price/PriceNumber/Canvas/Kurai1/TextKurai");
+        foreach (var b in new[] { "BuyButton", "TryButton", "TakeoffButton", "WearButton" }) Button(w, b);
+        Child(w, "Wearing");
+        return w;
+    }
+
+    // The customize screen with its two golfers, item type tabs, row windows and dialogs. Rows' buy/wear/take-off
+    // buttons send OnItemPurchaseButtonPressedN / OnItemWearButtonPressedN / OnItemTakeoffButtonPressedN; the dialog's
+    // yes button sends OnConfirmationDialogYesButtonPressed.
+    public static CustomizeScreen Customize(Transform parent = null)
+    {
+        var root = Go("CustomizeScreen", parent);
+        var cs = root.AddComponent<CustomizeScreen>();
+        var hosei = Go("ClubSetHoseiTable", root.transform).AddComponent<ClubSetHoseiTable>();
+        GolfHost.Fill(hosei);
+        Set(cs, "m_ClubHoseiTable", hosei.gameObject);
+        Set(cs, "player", Golfer(Player.Gender.Man, root.transform));
+        Set(cs, "playerGirl", Golfer(Player.Gender.Girl, root.transform));
+        foreach (var f in new[] { "equipmentDisplay", "charaDisplay", "firstDisplay", "EquipmentClub", "EquipmentItem", "selectedHairColorBackground" })
+            Set(cs, f, Go(f, root.transform));
+        Set(cs, "Coin", Gos(root, "Coin", 1));
+        foreach (var f in new[] { "maxPageNumberDisplay", "currentPageNumberDisplay", "charaMaxPageNumberDisplay", "charaCurrentPageNumberDisplay" })
+            Set(cs, f, Add<Text>(root, f));
+        var tabs = Go("Tabs", root.transform);
+        var manTabs = new tk2dButton[(int)CustomizeScreen.ItemDisplayTypes.NUM_ITEM_TYPES];
+        var girlTabs = new tk2dButton[manTabs.Length];
+        for (int i = 0; i < manTabs.Length; i++)
+        {
+            manTabs[i] = Button(tabs, "tab" + i);
+            girlTabs[i] = Button(tabs, "girl_tab" + i);
+        }
+        Set(cs, "itemTypeButtons", manTabs);
+        Set(cs, "girlItemTypeButtons", girlTabs);
+        foreach (var f in new[] { "changeButton", "maleButton", "FemaleButton" }) Set(cs, f, Add<tk2dSprite>(root, f));
+
+        var rows = Go("Rows", root.transform);
+        var majority = new GameObject[3];
+        var chara = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            majority[i] = ItemWindow(rows, "Window" + i);
+            chara[i] = ItemWindow(rows, "CharaWindow" + i);
+        }
+        Set(cs, "itemWindows", majority);
+        Set(cs, "majorityItemWindows", majority);
+        Set(cs, "charaWindows", chara);
+        var hair = new[] { ItemWindow(rows, "HairWindow0"), ItemWindow(rows, "HairWindow1") };
+        Set(cs, "hairWindows", hair);
+        var colors = Gos(root, "HairColor", 4);
+        Set(cs, "hairColorButtons", colors);
+        Set(cs, "hairColorWindow", Go("HairColorWindow", root.transform));
+        for (int i = 0; i < 3; i++)
+        {
+            foreach (var w in new[] { majority[i], chara[i] })
+            {
+                Set(w.transform.Find("BuyButton").GetComponent<tk2dButton>(), "messageName", "OnItemPurchaseButtonPressed" + i);
+                Set(w.transform.Find("WearButton").GetComponent<tk2dButton>(), "messageName", "OnItemWearButtonPressed" + i);
+                Set(w.transform.Find("TakeoffButton").GetComponent<tk2dButton>(), "messageName", "OnItemTakeoffButtonPressed" + i);
+                foreach (var b in w.GetComponentsInChildren<tk2dButton>(true)) b.targetObject = root;
+            }
+        }
+
+        foreach (var suffix in new[] { "", "_Chara" })
+        {
+            var dialog = Go("confirmationDialog" + suffix, root.transform, false);
+            Add<tk2dSprite>(dialog, "ItemThumnail");
+            Add<tk2dSprite>(dialog, "ItemName");
+            Set(cs, "confirmationDialog" + suffix, dialog);
+            var d0 = Go("dialog0", dialog.transform);
+            Button(d0, "YesButton", root, "OnConfirmationDialogYesButtonPressed");
+            Set(cs, "dialog0" + suffix, d0);
+            Set(cs, "dialog1" + suffix, Go("dialog1", dialog.transform, false));
+            Set(cs, "dialogMoneyIsInsufficient" + suffix, Go("MoneyIsInsufficient", dialog.transform, false));
+            Set(cs, "m_GUIPurchaseDialogPriceText" + suffix, Add<Text>(dialog, "Price"));
+        }
+        Set(cs, "m_GUIItemDialog", Gos(root, "ItemDialog", 2));
+        var enough = Go("ItemEnoughDialog", root.transform, false);
+        Add<Text>(enough, "Frame/ItemWindowCanvas/Message");
+        Set(cs, "m_GUIItemEnoughDialodg", enough);
+        var others = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            var w = others[i] = Go("OtherItemWindow" + i, root.transform);
+            Add<tk2dSprite>(w, "Thumnail");
+            Add<tk2dSprite>(w, "Name");
+            Add<Text>(w, "OwnNum/Canvas/Kurai1/TextKurai");
+            Add<Text>(w, "Price/PriceNumber/Canvas/Kurai1/TextKurai");
+            Add<Text>(w, "Price/PriceNumber/Canvas/Kurai1/TextKakeru");
+            Button(w, "BuyButton", root, "OnItemPurchaseButtonPressed" + i);
+        }
+        Set(cs, "m_GUIOtherItemWindow", others);
+        var buy = Window(root, "ItemBuyDialog", "PriceNumber", "ItemExplanationText", "ItemCountText");
+        Add<tk2dSprite>(buy, "Frame/ItemIcon");
+        Add<tk2dSprite>(buy, "Frame/ItemName");
+        Button(buy, "YesButton", root, "OnItemDialogYesButtonPressed");
+        Set(cs, "m_GUIItemBuyDialog", buy);
+        var bought = Window(root, "ItemBoughtDialog", "ItemCountText");
+        Add<tk2dSprite>(bought, "Frame/ItemIcon");
+        Add<tk2dSprite>(bought, "ItemName");
+        Set(cs, "m_GUIItemBoughtDialog", bought);
+        Set(cs, "m_GUIItemCoinNotDialog", Go("ItemCoinNotDialog", root.transform, false));
+        foreach (var f in new[] { "m_RewardMoveButton", "m_GUIEquipmentClub", "m_GUIEquipmentBall" })
+            Set(cs, f, Add<tk2dSprite>(root, f).gameObject);
+        Set(cs, "m_GUIPlayerMoneyText", Add<Text>(root, "PlayerMoney"));
+        var club = Go("ClubWindow", root.transform);
+        Add<tk2dSprite>(club, "Thumnail");
+        Add<tk2dSprite>(club, "Name");
+        Child(club, "Price/Coin");
+        Add<Text>(club, "Price/PriceNumber/Canvas/Kurai1/TextKurai");
+        Add<Text>(club, "ClubInfo/Info/Canvas/Info_jp");
+        Set(cs, "m_GUIClubWindow", club);
+        Set(cs, "m_GUIClubBuyButton", Button(club, "BuyButton", root, "OnClubPurchaseButtonPressed").gameObject);
+        Set(cs, "m_GUIClubEquipButton", Button(club, "EquipButton", root, "OnClubEquipButtonPressed").gameObject);
+        Set(cs, "m_GUIClueEquipSprite", Child(club, "Equipped"));
+        Button(root, "NextPage", root, "OnPageChangeNextButtonPressed");
+        foreach (var f in new[] { "powerBar", "impactBar", "controlBar" })
+            Set(cs, f, Add<MeshRenderer>(root, f).gameObject.AddComponent<tk2dUIProgressBar>());
+        return Serialized(cs);
+    }
+
+    // The first start-up screen of the "CharacterSelect" scene: FirstStartUpChara over the customize screen, and the
+    // name screen (FastStartUpName, hidden until the comment's next button is tapped; its OK button sends CloseFastUp).
+    public static FirstStartUpChara CharacterSelect()
+    {
+        var cs = Customize();
+        var root = Go("FirstStartUpChara");
+        var first = root.AddComponent<FirstStartUpChara>();
+        Set(first, "customScreen", cs);
+        foreach (var row in new[] { "MF", "hairType", "hairColor", "tops" })
+        {
+            Set(first, row == "MF" ? "MFButton" : row + "Button", new[] { Button(root, row + "Prev").GetComponent<tk2dSprite>(), Button(root, row + "Next").GetComponent<tk2dSprite>() });
+            Set(first, row + "Text", Add<AutoTextSetter>(root, row + "Text"));
+        }
+        Set(first, "charaWindow", new[] { Button(root, "charaPrev").gameObject, Button(root, "charaNext").gameObject });
+        Set(first, "charaText", Add<AutoTextSetter>(root, "charaText"));
+        Set(first, "parameterNum", 5);
+        var comment = Go("CommentUI", root.transform);
+        Set(first, "commentUI", comment);
+        Set(first, "commentUIText", Add<AutoTextSetter>(comment, "Text"));
+        Set(first, "nextButton", Button(comment, "NextButton", root, "NextChange"));
+        Set(first, "nextFilterButton", Button(root, "NextFilter"));
+        Set(first, "characterCreat", Go("CharacterCreate", root.transform, false));
+        Set(first, "Camera", Go("Camera", root.transform).AddComponent<Camera>());
+
+        var nameRoot = Go("NameScreen", root.transform, false);
+        var name = nameRoot.AddComponent<FastStartUpName>();
+        Set(name, "inputName", Add<InputField>(nameRoot, "InputName"));
+        Set(name, "defaultUserName", Add<Text>(nameRoot, "DefaultName"));
+        Set(name, "charaScreen", first);
+        Set(name, "nameScreen", Child(nameRoot, "Panel"));
+        var error = Go("ErrorPopUp", root.transform, false);
+        Set(name, "errorScreen", error.AddComponent<PopUp>());
+        Set(name, "errorText", Add<AutoTextSetter>(error, "Text"));
+        Button(nameRoot, "OkButton", nameRoot, "CloseFastUp");
+        Serialized(name);
+        Set(first, "nameScreen", name);
+        return Serialized(first);
+    }
+
+    static UnityNumberCounter Counter(GameObject parent, string name)
+    {
+        var c = Add<Text>(parent, name).gameObject.AddComponent<UnityNumberCounter>();
+        return Serialized(c);
+    }
+
+    // A window of ItemWindow with the Frame/ItemWindowCanvas labels its code looks up.
+    static GameObject Window(GameObject parent, string name, params string[] labels)
+    {
+        var w = Go(name, parent.transform, false);
+        foreach (var l in labels) Add<Text>(w, "Frame/ItemWindowCanvas/" + l);
+        return w;
+    }
+
+    // The ability point popup (StatusEditGui with PopUpDual) and its purchase screen: StatusPts_PurchaseScreen with the
+    // BuyWindow in skill-point mode (yes sends OnYesButtonPressed_Skill), CoinNotEnoughWindow and Item_EnoughWindow.
+    // skillPrice is the price its prefab's label shows.
+    public static StatusEditGui StatusEdit(int skillPrice, Transform parent = null)
+    {
+        var root = Go("StatusEdit", parent);
+        var gui = root.AddComponent<StatusEditGui>();
+        root.AddComponent<PopUpDual>();
+        Set(gui, "plusButton", Gos(root, "Plus", 4));
+        Set(gui, "minusButton", Gos(root, "Minus", 4));
+        Set(gui, "confirmButton", Go("Confirm", root.transform));
+        foreach (var f in new[] { "numberPower", "numberImpact", "numberSpin", "numberStamina", "numberStackAbilityPoint",
+                                  "numberPowerPoint", "numberImpactPoint", "numberSpinPoint", "numberStaminaPoint" })
+            Set(gui, f, Counter(root, f));
+
+        var shop = Go("StatusPts_PurchaseScreen", parent, false);
+        var screen = shop.AddComponent<StatusPts_PurchaseScreen>();
+        screen.originScreen_Se = gui;
+        Set(gui, "m_StatusPts_PurchaseScreen", screen);
+        var buy = Window(shop, "BuyWindow", "CoinAddText", "CoinExplanationText", "PriceString", "Message");
+        var bw = buy.AddComponent<ItemWindow.BuyWindow>();
+        screen.m_BuyWindow = bw;
+        foreach (var f in new[] { "itemNameText", "itemExplanationText", "itemPriceText", "productSetCountText", "ownedCoinsText" })
+            Set(bw, f, Add<Text>(buy, f));
+        ((Text)Get(bw, "itemPriceText")).text = skillPrice.ToString();
+        Button(buy, "YesButton", buy, "OnYesButtonPressed_Skill");
+        Set(bw, "manager_Point", screen);
+        var notEnough = Window(shop, "CoinNotEnoughWindow", "Message");
+        var ne = notEnough.AddComponent<ItemWindow.CoinNotEnoughWindow>();
+        Set(ne, "ownedCoinsText", Add<Text>(notEnough, "OwnedCoins"));
+        Set(ne, "manager_Point", screen);
+        Set(bw, "nextWindow_CoinNotEnough", ne);
+        var full = Window(shop, "Item_EnoughWindow", "Message", "OnwedCoinNumber");
+        var fe = full.AddComponent<Item_EnoughWindow>();
+        fe.manager_Point = screen;
+        fe.MaxSize = SaveData.PlayerData.MaxStackAbility;
+        Set(bw, "Item_Enough", fe);
+        Serialized(bw);
+        return Serialized(gui);
+    }
+
+    // Fills each unset serialized field of c whose type is a plain UI part (GameObject, Text, a 2D Toolkit part,
+    // UnityNumberCounter, AutoTextSetter) with a blank child named after the field; arrays get count entries.
+    public static T AutoFill<T>(T c, int count) where T : Component
+    {
+        for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                var v = f.GetValue(c);
+                var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+                if (!(type == typeof(GameObject) || type == typeof(Text) || type.Name.StartsWith("tk2d") || type == typeof(UnityNumberCounter) || type == typeof(AutoTextSetter))
+                    || (v != null && !(v is Array && ((Array)v).Length == 0))) continue;
+                Func<string, object> make = n =>
+                {
+                    var g = Child(c.gameObject, n);
+                    if (type == typeof(UnityNumberCounter)) g.AddComponent<Text>();
+                    return type == typeof(GameObject) ? (object)g : g.AddComponent(type);
+                };
+                if (!f.FieldType.IsArray) { f.SetValue(c, make(f.Name)); continue; }
+                var a = Array.CreateInstance(type, count);
+                for (int i = 0; i < count; i++) a.SetValue(make(f.Name + i), i);
+                f.SetValue(c, a);
+            }
+        return Serialized(c);
+    }
+
+    // The profile screen (status, profile and trophy tabs) with the golfers it shows.
+    public static ProfileScreen Profile(Transform parent = null)
+    {
+        var root = Go("ProfileScreen", parent, false);
+        var ps = root.AddComponent<ProfileScreen>();
+        var model = Go("Model", parent);
+        Set(ps, "modelObj", model);
+        Set(ps, "modelMan", Golfer(Player.Gender.Man, model.transform));
+        Set(ps, "modelGirl", Golfer(Player.Gender.Girl, model.transform));
+        var hosei = Go("ClubSetHoseiTable", root.transform).AddComponent<ClubSetHoseiTable>();
+        GolfHost.Fill(hosei);
+        Set(ps, "m_ClubHoseiTable", hosei.gameObject);
+        Set(ps, "plusButton", Gos(root, "Plus", 4));
+        Set(ps, "minusButton", Gos(root, "Minus", 4));
+        AutoFill(ps, 6);
+        foreach (var f in new[] { "winRateName", "holeRateName" })
+        {
+            var g = (GameObject)Get(ps, f);
+            Child(g, g.name + "_jp");
+            Child(g, g.name + "_en");
+        }
+        return ps;
+    }
+}

@@ -1,0 +1,71 @@
+// Host's part for the tournament and par-keep tests: a fresh world with GolfHost's Title scene, the backend's
+// own data, and the menu objects the tournament screens hold (blank placeholders for art).
+using System;
+using System.IO;
+using NCMB;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class TournamentScene
+{
+    public static void NewWorld()
+    {
+        GolfHost.NewWorld(Path.Combine(Path.GetTempPath(), "golf-tour-" + Guid.NewGuid().ToString("N")));
+    }
+
+    public static int DateKey(int daysAgo)
+    {
+        DateTime d = DateTime.UtcNow.AddDays(-daysAgo);
+        return d.Year * 10000 + d.Month * 100 + d.Day;
+    }
+
+    // A record the backend holds before the game asks (key, value, key, value, ...).
+    public static NCMBObject Backend(string className, params object[] kv)
+    {
+        NCMBObject o = new NCMBObject(className);
+        for (int i = 0; i < kv.Length; i += 2) o[(string)kv[i]] = kv[i + 1];
+        o.SaveAsync();
+        return o;
+    }
+
+    static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        return GolfHost.Blank(name, true, parent).AddComponent<T>();
+    }
+
+    // The Title scene (GolfHost); returns its error dialog when the start-up sync with the backend has ended.
+    public static NetworkErrorDialog Boot()
+    {
+        GolfHost.BuildTitleScene();
+        Engine.RunUntil(() => !Singleton<NCMBEventManager>.Instance.IsSyncConnecting(), 300);
+        return Singleton<NCMBEventManager>.Instance.GetComponentInChildren<NetworkErrorDialog>(true);
+    }
+
+    // The menu's manager with the screens the tournament path holds. Its own Start/Update are left out (the host
+    // object stays inactive): the main menu's 3D character has no stand-in, so the tests call the handlers.
+    public static MainMenuManager Menu()
+    {
+        MainMenuManager menu = null;
+        Engine.Build(() =>
+        {
+            GameObject host = new GameObject("MainMenuManager");
+            host.SetActive(false);
+            menu = host.AddComponent<MainMenuManager>();
+            MainMenuScreen screen = Add<MainMenuScreen>("MainMenuScreen", host.transform);
+            GolfHost.Set(menu, "mainMenuScreen", screen.gameObject);
+            GolfHost.Set(screen, "spriteTournament00", Add<tk2dSprite>("Tournament00", screen.transform));
+            GolfHost.Set(screen, "spriteTournament01", Add<tk2dSprite>("Tournament01", screen.transform));
+            GolfHost.Set(screen, "spriteTournament_end00", GolfHost.Blank("End00", false, screen.transform));
+            GolfHost.Set(screen, "spriteTournament_end01", GolfHost.Blank("End01", false, screen.transform));
+            screen.UpdateTournamentSprite();    // as its OnEnable does when the menu shows
+            ModeInfoDialog info = Add<ModeInfoDialog>("ModeInfoDialog");
+            info.m_SpriteTitle = Add<tk2dSprite>("Title", info.transform);
+            info.m_AutoTextSetter = Add<Text>("Message", info.transform).gameObject.AddComponent<AutoTextSetter>();
+            info.OkButton = new GameObject("Ok");
+            info.YesButton = new GameObject("Yes");
+            info.NoButton = new GameObject("No");
+            menu.m_ModeInfoDialog = info;
+        });
+        return menu;
+    }
+}
