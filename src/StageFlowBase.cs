@@ -734,6 +734,7 @@ public class StageFlowBase : Singleton<StageFlowBase>
 		{
 			Par = Utility.FindParTable().GetHolePar( Singleton<Game>.Instance.CurrentCourseIndex, Singleton<Game>.Instance.CurrentHoleIndex );
 		}
+		foreach ( PlayerKanrenMatomari p in playerKanrenArray ) p.Par = Par;	// 各プレイヤーの基準打数
 
 		mPlayerCamera.SetActive( false );
 		holeIntroductionCamera.SetActive ( false );//一応呼び出して初期化しとく

@@ -1,0 +1,337 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+// The host's part of a hole scene ("hole001".. / "map2_hole001"..): builds the objects the scene would hold,
+// with the table values from assets/tables, blank placeholders for art. Entry: HoleScene.Build(mode, course, hole).
+public static class HoleScene
+{
+    // A fresh world (GolfHost's) whose scene builder also makes the hole scenes.
+    public static void NewWorld()
+    {
+        GolfHost.NewWorld(Path.Combine(Path.GetTempPath(), "golf-hole-" + Guid.NewGuid().ToString("N")));
+        Engine.SceneBuilder = name => { if (name.Contains("hole")) BuildHoleObjects(); else GolfHost.BuildScene(name); };
+        gamePrefab = null;
+    }
+
+    static void LoadTable(object target) { GolfHost.Fill(target); }
+
+    public static T Add<T>(GameObject go) where T : Component
+    {
+        var c = go.AddComponent<T>();
+        LoadTable(c);
+        return c;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        var g = new GameObject(name);
+        g.transform.SetParent(parent.transform, false);
+        return g;
+    }
+
+    public static object Get(object obj, string field)
+    {
+        for (var t = obj.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(obj);
+        }
+        throw new MissingFieldException(obj.GetType().Name, field);
+    }
+    static void Set(object obj, string field, object value) { GolfHost.Set(obj, field, value); }
+
+    // What the engine gives a scene object's serialized fields that this host leaves unset: serializable plain classes are
+    // made, references to the scene's managers (Singleton<T>) point at them, other GameObject/component references and
+    // array slots get blank placeholder children (no renderers), filled the same way down to the given depth.
+    public static void Fill(Component c, int depth = 2)
+    {
+        for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsDefined(typeof(NonSerializedAttribute), true)) continue;
+                var et = f.FieldType.GetElementType();
+                if (et != null && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)))
+                {
+                    var arr = (Array)f.GetValue(c);
+                    if (arr == null) f.SetValue(c, Array.CreateInstance(et, 0));
+                    else for (int i = 0; i < arr.Length; i++)
+                            if (arr.GetValue(i) as UnityEngine.Object == null && !et.IsAbstract && !typeof(Renderer).IsAssignableFrom(et))
+                            {
+                                var e = Child(c.gameObject, f.Name + i);
+                                arr.SetValue(et == typeof(GameObject) ? (object)e : e.AddComponent(et), i);
+                            }
+                    continue;
+                }
+                if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+                    && f.FieldType != typeof(string) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                    continue;
+                }
+                var cur = f.GetValue(c) as UnityEngine.Object;
+                if (cur != null) continue;
+                if (f.FieldType == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && !typeof(Renderer).IsAssignableFrom(f.FieldType))
+                {
+                    var found = IsSingleton(f.FieldType) ? UnityEngine.Object.FindObjectOfType(f.FieldType) : null;
+                    if (found != null) { f.SetValue(c, found); continue; }
+                    var g = Child(c.gameObject, f.Name);
+                    var made = f.FieldType == typeof(Transform) ? g.transform : g.AddComponent(f.FieldType);
+                    f.SetValue(c, made);
+                    if (depth > 0 && made is MonoBehaviour) Fill(made, depth - 1);
+                }
+            }
+    }
+
+    static GameObject gamePrefab;
+
+    // Every scene holds a Game with the table prefabs; a later scene's copy makes the tables again and destroys itself.
+    static Game SceneGame()
+    {
+        if (gamePrefab == null)
+        {
+            gamePrefab = Engine.Prefab("Game");
+            var g = gamePrefab.AddComponent<Game>();
+            Set(g, "yardTablePrefab", GolfHost.TablePrefab<YardTable>().gameObject);
+            Set(g, "parTablePrefab", GolfHost.TablePrefab<ParTable>().gameObject);
+            Set(g, "modeInfoTablePrefab", GolfHost.TablePrefab<ModeInfoTable>().gameObject);
+            Set(g, "npcTablePrefab", GolfHost.TablePrefab<NpcDataTable>().gameObject);
+            Set(g, "rewardInfoTablePrefab", GolfHost.TablePrefab<RewardInfoTable>().gameObject);
+            Set(g, "itemInfoTablePrefab", GolfHost.TablePrefab<ItemInfoTable>());
+        }
+        var game = ((GameObject)UnityEngine.Object.Instantiate(gamePrefab)).GetComponent<Game>();
+        game.name = "Game";
+        return game;
+    }
+
+    static bool IsSingleton(Type t)
+    {
+        for (; t != null; t = t.BaseType) if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Singleton<>)) return true;
+        return false;
+    }
+
+    // The Title scene's lasting objects (GolfHost's), run until the title has settled, with DebugParams' balance values from assets/tables/DebugParams.json.
+    public static Game BuildGame()
+    {
+        GolfHost.BuildTitleScene();
+        LoadTable(Singleton<DebugManager>.Instance.DebugParams);
+        Engine.RunUntil(GolfHost.TitleTakesTaps, 600);
+        return Singleton<Game>.Instance;
+    }
+
+    static GameObject BallPrefab()
+    {
+        var p = Engine.Prefab("ball_00");
+        p.tag = "Ball";
+        p.AddComponent<Rigidbody>();
+        p.AddComponent<SphereCollider>().isTrigger = true;
+        p.AddComponent<TrailRenderer>();
+        var solid = Child(p, "ball_00");
+        solid.AddComponent<SphereCollider>();
+        solid.AddComponent<MeshRenderer>();
+        var ball = p.AddComponent<Ball>();
+        var effects = (GameObject[])Get(ball, "effetPrefabs");
+        for (int i = 0; i < effects.Length; i++) effects[i] = Engine.Prefab("effect" + i);
+        Fill(ball);
+        return p;
+    }
+
+    static GameObject ClubPrefab()
+    {
+        var p = Engine.Prefab("club");
+        var sel = Child(p, "ClubSelecter");
+        foreach (var n in new[] { "wood00", "iron00", "patter00" }) Child(sel, n).AddComponent<MeshRenderer>();
+        Add<ClubSelecter>(sel);
+        return p;
+    }
+
+    // The dress-up model parts PlayerModelCustom loads from Resources: blank meshes with an Animator; the skin holds the club hand bone.
+    static void ModelParts()
+    {
+        foreach (var dir in new[] { "Dress_up/m_", "Dress_up_girl/g_" })
+            foreach (var part in new[] { "tops", "bottoms", "glove", "hat", "glasses", "hair", "skin" })
+                for (int m = 0; m < 4; m++)
+                    for (int t = 0; t < 4; t++)
+                    {
+                        var p = (GameObject)Resources.Load("Mesh/" + dir + part + "_" + m.ToString("00") + "_" + t.ToString("00"), typeof(GameObject));
+                        if (p.GetComponent<Animator>() != null) continue;
+                        p.AddComponent<Animator>();
+                        p.AddComponent<SkinnedMeshRenderer>();
+                        var bone = p;
+                        if (part == "skin") foreach (var n in "kosi/hara/mune/sakotuR/jyowanR/hijiR/teR/club_R".Split('/')) bone = Child(bone, n);
+                    }
+    }
+
+    static GameObject PlayerPrefab(string name)
+    {
+        var p = Engine.Prefab(name);
+        p.AddComponent<CharacterController>();
+        Child(p, "model").AddComponent<Animator>();
+        var model = Child(p, "mancustom").AddComponent<PlayerModelCustom>();
+        model.animControllers = new RuntimeAnimatorController[2];
+        var player = p.AddComponent<Player>();
+        Set(player, "playerModelCustom", model);
+        Fill(player);
+        return p;
+    }
+
+    static GameObject Ground(GameObject map, string name, Ground.Type type, Vector3 center, Vector3 size)
+    {
+        var g = Child(map, name);
+        g.layer = LayerMask.NameToLayer("Ground");
+        g.transform.position = center;
+        var box = g.AddComponent<BoxCollider>();
+        box.size = size;
+        box.material = new PhysicMaterial(type.ToString());
+        Set(g.AddComponent<Ground>(), "type", type);
+        return g;
+    }
+
+    // A player's in-round animations: the score banners (good: albatross..par, bad: bogey..), the game-start banner.
+    static ProductionManager Production(GameObject go)
+    {
+        var pm = go.AddComponent<ProductionManager>();
+        GameObject[] Banners(string name, int n, Type anim)
+        {
+            var a = new GameObject[n];
+            for (int i = 0; i < n; i++) { (a[i] = Child(go, name + i)).AddComponent(anim); a[i].AddComponent<tk2dSprite>(); }
+            return a;
+        }
+        Set(pm, "goodStrokeScoreAnimations", Banners("good", 4, typeof(ScaleBouncingAnimation)));
+        Set(pm, "badStrokeScoreAnimations", Banners("bad", 5, typeof(FallBouncingAnimation)));
+        Set(pm, "shotMeetResultAnimations", Banners("meet", (int)MeetGuiBehaviour.MeetLevels.NUM, typeof(ScaleBouncingAnimation)));
+        var start = Child(go, "gameStart");
+        start.AddComponent<AutoScaleSpriteXY>();
+        var fall = start.AddComponent<FallBouncingAnimation>();
+        Set(fall, "targetObject", go);
+        Set(fall, "methodName", "EndGameStartAnimation");
+        Set(pm, "gameStart", fall);
+        Fill(pm);
+        return pm;
+    }
+
+    // The round's item tab and its use/buy windows (ItemWindow.Manager, UseWindow, BuyWindow).
+    static void ItemWindows()
+    {
+        var tab = new GameObject("AddressItemWindow");
+        var manager = Child(tab, "ItemWindowManager").AddComponent<ItemWindow.Manager>();
+        var use = Child(manager.gameObject, "UseWindow").AddComponent<ItemWindow.UseWindow>();
+        var buy = Child(manager.gameObject, "BuyWindow").AddComponent<ItemWindow.BuyWindow>();
+        Set(manager, "useWindow", use);
+        Set(manager, "buyWindow", buy);
+        Set(manager, "syouhiItemProductTable", Add<SyouhiItemProductTable>(tab));
+        Set(use, "manager", manager);
+        Set(buy, "manager", manager);
+        Set(buy, "nextWindow_Use", use);
+        var counts = new UnityEngine.UI.Text[5];
+        for (int i = 0; i < counts.Length; i++) counts[i] = Child(tab, "Count" + i).AddComponent<UnityEngine.UI.Text>();
+        var address = tab.AddComponent<AddressItemWindow>();
+        Set(address, "manager", manager);
+        Set(address, "ownedCountTexts", counts);
+        use.m_AddressItemWindow = address;
+        foreach (var c in new Component[] { address, manager, use, buy }) Fill(c, 0);
+    }
+
+    // Builds the hole scene (after BuildGame): tee at the origin facing +z, a fairway to the green and the cup.
+    // The hole list comes from YardTable as CourseSelect makes it, and Game.GameStart loads the hole scene.
+    public static StageFlowBase Build(GameModes mode, int course = 0, int hole = 0)
+    {
+        var game = Singleton<Game>.Instance;
+        game.GameMode = mode;
+        game.CurrentCourseType = (CourseSelect.CourseTypes)course;
+        game.InitializeHoleList(Utility.FindYardTable().GetCourseInfos(course));
+        game.ContinuityHoleCount = hole;
+        ModelParts();
+        game.GameStart();
+        Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<StageFlowBase>() != null, 600);
+        var stage = Singleton<StageFlowBase>.Instance;
+        Engine.RunUntil(() => (bool)Get(stage, "holeIntroductionHasFinished"), 600);
+        Engine.Run(2);
+        return stage;
+    }
+
+    static void BuildHoleObjects()
+    {
+        StageFlowBase stage = null;
+        {
+            SceneGame();
+            var map = new GameObject("map_hole");
+            var col = Child(map, "colision_map");
+            Ground(col, "tee", global::Ground.Type.Fairway, new Vector3(0, -0.5f, 150), new Vector3(60, 1, 320));
+            Ground(col, "green", global::Ground.Type.Green, new Vector3(0, -0.5f, 330), new Vector3(40, 1, 40));
+            var cup = Child(map, "null_cup_000");
+            cup.tag = "Goal";
+            cup.transform.position = new Vector3(0, 0, 330);
+            cup.AddComponent<GoalPoint>();
+            var art = Child(map, "map");
+            Child(art, "ground").AddComponent<MeshRenderer>();
+            var cupArt = Child(art, "cup_000");
+            cupArt.tag = "CupRenderer";
+            cupArt.AddComponent<MeshRenderer>();
+            Child(map, "cup_000").tag = "CupCollider";
+            var tee = Child(map, "null_tee");
+            tee.AddComponent<StartPoint>();
+
+            // The scene's managers first, so that references to them resolve to these.
+            var gauge = new GameObject("MeetGaugeStuff").AddComponent<MeetGuiBehaviour>();
+            var meet = gauge.gameObject;
+            var spin = new GameObject("SpinGaugeManager").AddComponent<SpinGaugeManager>();
+            var gui = new GameObject("InGameGUIManager").AddComponent<InGameGUIManager>();
+            var managers = new Component[] { gauge, spin, gui, new GameObject("DependencyProc").AddComponent<DependencyProc>(),
+                new GameObject("ScoreManager").AddComponent<ScoreManager>(), new GameObject("IdleGuiManager").AddComponent<IdleGuiManager>() };
+            new GameObject("PlayerCamera").AddComponent<Camera>().gameObject.AddComponent<PlayerCamera>();
+            new GameObject("MeetDelayCounter").AddComponent<MeetDelayCounter>();
+            new GameObject("GroundManager").AddComponent<GroundManager>();
+            var guiCam = new GameObject("GUICamera");
+            guiCam.AddComponent<Camera>();
+            guiCam.AddComponent<tk2dCamera>();
+            Add<MeetHoseiTable>(meet);
+            Add<ClubSetHoseiTable>(new GameObject("ClubSetHoseiTable"));
+            Add<BlurHoseiTable>(new GameObject("BlurHoseiTable"));
+            Add<GameEndCameraSettingTable>(new GameObject("GameEndCameraSettingTable"));
+
+            foreach (var bar in new[] { "meetGauge_NiceShotBar", "meetGauge_PerfectShotBar" })
+            {
+                var b = Child(meet, bar);
+                foreach (var n in new[] { "Inside:L", "Inside:R" }) Child(b, n).AddComponent<BoxCollider>();
+                Child(b, "LeftSide"); Child(b, "RightSide");
+                Set(gauge, bar, b);
+            }
+            var pms = new ProductionManager[3];
+            for (int i = 0; i < 3; i++) pms[i] = Production(Child(gui.gameObject, "ProductionManager" + i));
+            Set(gui, "productionManagers", pms);
+            foreach (var m in managers) Fill(m);
+            ((GameObject)Get(gauge, "impactButton")).AddComponent<BoxCollider>();
+            ((GameObject)Get(gauge, "clubIcon")).AddComponent<LerpAnimation>();
+            foreach (var n in new[] { "clubIcon", "hitCursor", "hitEffect_ShockWave" }) ((GameObject)Get(gauge, n)).AddComponent<AutoScaleSpriteXY>();
+            ((Component)Get(spin, "spinGaugeAreaButton")).gameObject.AddComponent<tk2dSprite>();
+            Child((GameObject)Get(gui, "mainGUI"), "Idle");
+
+            ItemWindows();
+            var result = new GameObject("ResultGUIManager").AddComponent<ResultGUIManager>();
+            Set(result, "stars", new GameObject[3]);
+            Fill(result);
+            var path = new GameObject("HoleIntroductionCameraBezierCurveTransforms").AddComponent<BezierCurveTransform>();
+            Set(path, "duration", 1f);
+            Child(path.gameObject, "p0").transform.position = new Vector3(0, 30, 340);
+            Child(path.gameObject, "p1").transform.position = new Vector3(0, 10, -10);
+            var intro = new GameObject("HoleIntroductionCamera");
+            intro.AddComponent<Camera>();
+            intro.AddComponent<HoleIntroductionCamera>();
+            intro.SetActive(false);
+            stage = Add<StageFlowBase>(new GameObject("StageFlow"));
+            Set(stage, "ball_00", BallPrefab());
+            var club = ClubPrefab();
+            Set(stage, "club_boy", club);
+            Set(stage, "club_girl", club);
+            var boys = new GameObject[6]; var girls = new GameObject[6];
+            for (int i = 0; i < 6; i++) { boys[i] = PlayerPrefab("player_boy"); girls[i] = PlayerPrefab("player_girl"); }
+            Set(stage, "player_boys", boys);
+            Set(stage, "player_girls", girls);
+            Set(stage, "holeIntroductionCamera", intro);
+            Fill(stage);
+        }
+    }
+}

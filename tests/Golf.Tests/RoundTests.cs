@@ -1,0 +1,95 @@
+using UnityEngine;
+using Xunit;
+
+public class RoundTests
+{
+    static StageFlowBase Hole()
+    {
+        HoleScene.NewWorld();
+        HoleScene.BuildGame();
+        return HoleScene.Build(GameModes.Practice);
+    }
+
+    // The item tab opens the use window for an owned item; using it takes one from the owned count and gives its effect
+    // (Power Up: the next shot's force grows).
+    [Fact]
+    public void UsingAnOwnedItemTakesOneAndGivesItsEffect()
+    {
+        var stage = Hole();
+        var owned = Singleton<Game>.Instance.OwnedItemsData.OwnedSyouhiItemsCount;
+        int powerUp = (int)SyouhiItem.Types.PowerUp;
+        owned[powerUp] = 2;
+        float before = stage.PlayerPlayer.player.CalcShotPowerUi(1f).magnitude;
+        Object.FindObjectOfType<AddressItemWindow>().OnItemButtonPressed(powerUp);
+        Object.FindObjectOfType<ItemWindow.UseWindow>().SendMessage("OnUseButtonPressed");
+        Assert.Equal(1, owned[powerUp]);
+        Assert.True(stage.PlayerPlayer.player.PowerUpFlg);
+        Assert.Equal(before * 1.1f, stage.PlayerPlayer.player.CalcShotPowerUi(1f).magnitude, 3);
+        Assert.Null(Object.FindObjectOfType<ItemWindow.UseWindow>());
+    }
+
+    // With none owned the tab offers the buy window; buying with coins adds the product's set and takes its price.
+    [Fact]
+    public void WithNoneOwnedTheItemWindowOffersToBuy()
+    {
+        Hole();
+        var game = Singleton<Game>.Instance;
+        int guide = (int)SyouhiItem.Types.HoleMapGuide;
+        game.OwnedItemsData.OwnedSyouhiItemsCount[guide] = 0;
+        game.PlayerMoney = 250;
+        Object.FindObjectOfType<AddressItemWindow>().OnItemButtonPressed(guide);
+        Assert.NotNull(Object.FindObjectOfType<ItemWindow.BuyWindow>());
+        Assert.Null(Object.FindObjectOfType<ItemWindow.UseWindow>());
+        var manager = Object.FindObjectOfType<ItemWindow.Manager>();
+        var product = Object.FindObjectOfType<SyouhiItemProductTable>().ProductTable[guide];
+        Assert.True(manager.BuyItem(product));
+        Assert.Equal(product.count, game.OwnedItemsData.OwnedSyouhiItemsCount[guide]);
+        Assert.Equal(250 - product.price, game.PlayerMoney);
+        Assert.False(manager.BuyItem(product));
+    }
+
+    // Holed out in 5 on the par-4 first hole: the game scores a bogey; after the snapshot's OK the practice result
+    // adds the table's bogey coins and experience to the player and keeps the hole's best score (+1 over par); then the next hole.
+    [Fact]
+    public void PracticeHoleInFiveOnParFourIsBogeyAndPaysTheTableReward()
+    {
+        var stage = Hole();
+        var game = Singleton<Game>.Instance;
+        var pk = stage.PlayerPlayer;
+        int money = game.PlayerMoney, exp = game.PlayerData.Exp;
+        pk.ShotCount = 5;
+        pk.StageClear(0f);
+        Assert.Equal(ComputeScore.Scores.BOGEY, pk.score);
+        Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
+        Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");
+        Engine.Run(10);
+        var table = Utility.FindRewardInfoDataTable();
+        Assert.Equal(money + table.GetRewardCoin(ComputeScore.Scores.BOGEY, 5), game.PlayerMoney);
+        Assert.Equal(exp + table.CalcExp(ComputeScore.Scores.BOGEY, game.GoodPlayPointoneHole), game.PlayerData.Exp);
+        Assert.Equal(1, game.StageData.GetStageClearInfos(0)[0].SinglePlayClearScore);
+        game.GoToPracticeNextHole();
+        Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<StageFlowBase>() != null && Object.FindObjectOfType<StageFlowBase>() != stage, 900));
+        Assert.Equal(1, game.CurrentHoleIndex);
+        Assert.Equal(Utility.FindYardTable().GetCourseInfos(0)[1].SceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    // A retry before the tee shot gives back the items used on the hole (Game.GotoRetry) and reloads the hole.
+    [Fact]
+    public void RetryBeforeTheTeeShotReturnsUsedItems()
+    {
+        HoleScene.NewWorld();
+        HoleScene.BuildGame();
+        var game = Singleton<Game>.Instance;
+        int powerUp = (int)SyouhiItem.Types.PowerUp;
+        game.OwnedItemsData.OwnedSyouhiItemsCount[powerUp] = 2;
+        var first = HoleScene.Build(GameModes.Practice);
+        Object.FindObjectOfType<AddressItemWindow>().OnItemButtonPressed(powerUp);
+        Object.FindObjectOfType<ItemWindow.UseWindow>().SendMessage("OnUseButtonPressed");
+        Assert.Equal(1, game.OwnedItemsData.OwnedSyouhiItemsCount[powerUp]);
+        Assert.Equal(2, game.stackOwnedSyouhiItemsCount[powerUp]);
+        game.GotoRetry();
+        Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<StageFlowBase>() != null && Object.FindObjectOfType<StageFlowBase>() != first, 900));
+        Assert.Equal(1, game.RetryCount);
+        Assert.Equal(2, game.OwnedItemsData.OwnedSyouhiItemsCount[powerUp]);
+    }
+}
