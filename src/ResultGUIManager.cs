@@ -294,9 +294,6 @@ public class ResultGUIManager : Singleton<ResultGUIManager>
 		Singleton<Game>.Instance.CarrierData.setBestRank(Singleton<Game>.Instance.CurrentNo, rank + 1);
 		Singleton<Game>.Instance.CarrierData.setBestScore(Singleton<Game>.Instance.CurrentNo, score);
 
-		// 報酬付与
-		Singleton<Game>.Instance.PlayerData.Money += Utility.FindRewardInfoDataTable().GetRewardCoin(ComputeScore.Scores.NULL, 0);
-
 		// 順位でトロフィー授与
 		if (rank == 0)
 		{

@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+public class MatchPlayTests
+{
+    // The 3-hole match: the opponent comes by the player's title rank, the player plays each hole the given strokes
+    // against the opponent's own score there (one better wins the hole, one worse loses it), and the match's end counts
+    // the game, the win, draw or the NPC's win for that NPC, and pays (RewardInfoTable: 150 for the 3-hole match plus
+    // the first title rank's 10% bonus for a win, half for a draw, 100 for a loss).
+    [Theory]
+    [InlineData(-1, -1, 1, Golf2Define.MatchResult.Win, 165)]
+    [InlineData(1, 1, -1, Golf2Define.MatchResult.Lose, 100)]
+    [InlineData(-1, 1, 0, Golf2Define.MatchResult.Drow, 75)]
+    public void AMatchIsCountedForTheOpponentAndPaysItsReward(int hole1, int hole2, int hole3, Golf2Define.MatchResult result, int coins)
+    {
+        var game = CareerScene.NewWorld();
+        var (screen, opponent) = CareerScene.MatchPlayMenu();
+        screen.OnPress3HoleMatchButtonPressed();
+        Assert.True(opponent.gameObject.activeSelf);
+        var npc = game.MatchNpcData;
+        opponent.OnPlayButtonPressed();
+        Engine.Run(90);
+        var preview = Singleton<StageFlowBase>.Instance;
+        opponent.StartGame();
+        Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null && Singleton<StageFlowBase>.Instance != preview, 600);
+        Engine.Run(3);
+        int money = game.PlayerMoney;
+
+        var scores = Singleton<ScoreManager>.Instance;
+        int[] againstNpc = { hole1, hole2, hole3 };
+        for (int hole = 0; ; hole++)
+        {
+            int npcScore = scores.GetNpcScore()[1].listScore[hole];
+            CareerScene.EndHole(Singleton<StageFlowBase>.Instance.Par + npcScore + againstNpc[hole]);
+            if (game.IsLastHole()) break;
+            CareerScene.NextHole();
+        }
+
+        Assert.Equal(3, scores.GetAllScore()[0].listScore.Count);
+        Assert.Equal(result, scores.GetMatchPlayResult());
+        var data = game.MatchPlayData;
+        Assert.Equal(1, data.WhatGame);
+        Assert.Equal(1, data.GetGameNumWithNpc(npc.no));
+        Assert.Equal(result == Golf2Define.MatchResult.Win ? 1 : 0, data.WhatWins);
+        Assert.Equal(result == Golf2Define.MatchResult.Drow ? 1 : 0, data.GetDrawNumToNpc(npc.no));
+        Assert.Equal(result == Golf2Define.MatchResult.Lose ? 1 : 0, data.GetWinNumToNpc(npc.no));
+        Assert.Equal(money + coins, game.PlayerMoney);
+    }
+}
