@@ -102,6 +102,12 @@ public class TutorialDirectionManager : Singleton<TutorialDirectionManager>
 
 	public void Close()
 	{
+		Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[0] = clubNum;
+		Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[1] = ballNum;
+
+		// Restores the saved consumables before the save, so the file keeps the player's own kit.
+		ItemStack.CopyTo(Singleton<Game>.Instance.OwnedItemsData.OwnedSyouhiItemsCount, 0);
+
 		// Saves only when the flag changes, so replaying the tutorial writes nothing.
 		if(Singleton<Game>.Instance.SystemData.TutorialFlag)
 		{
@@ -109,15 +115,9 @@ public class TutorialDirectionManager : Singleton<TutorialDirectionManager>
 			Singleton<Game>.Instance.Save();
 		}
 
-		Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[0] = clubNum;
-		Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[1] = ballNum;
-
 		// ゲーム再生
 		Time.timeScale = 1f;
 		Singleton<Game>.Instance.LoadMenuScene();
-
-		// Restores the saved consumables after the menu load is requested.
-		ItemStack.CopyTo(Singleton<Game>.Instance.OwnedItemsData.OwnedSyouhiItemsCount, 0);
 
 		Destroy(stageTutorial.transform.gameObject);
 	}

@@ -23,19 +23,6 @@ public class SettingsTests
         bar.GetComponent<tk2dButton>().Click();
     }
 
-    static helpScreen Help()
-    {
-        var go = new GameObject("Help");
-        helpScreen help = go.AddComponent<helpScreen>();
-        help.m_HelpObj = GolfHost.Blank("HelpObj", true, go.transform);
-        help.m_HelpScreen = GolfHost.Blank("HelpScreen", true, go.transform);
-        help.BGMIcon = SettingsScene.Add<tk2dSprite>("bgm", go.transform);
-        help.SEIcon = SettingsScene.Add<tk2dSprite>("se", go.transform);
-        help.EnglishBGMIcon = SettingsScene.Add<tk2dSprite>("bgmEn", go.transform);
-        help.EnglishSEIcon = SettingsScene.Add<tk2dSprite>("seEn", go.transform);
-        return help;
-    }
-
     [Fact]
     public void VolumesAndSoundSwitchesSurviveARestart()
     {
@@ -48,7 +35,7 @@ public class SettingsTests
             new GameObject("GUICamera").AddComponent<tk2dCamera>();
             bgm = Bar(VolumeController.VolumeType.BGM);
             se = Bar(VolumeController.VolumeType.SE);
-            help = Help();
+            help = SettingsScene.Help();
         });
         Engine.Run(2);
         Assert.Equal(25f * Screen.width / 640f, bgm.transform.Find("bar").GetComponent<tk2dSprite>().scale.x, 3);
@@ -85,7 +72,7 @@ public class SettingsTests
         helpScreen help = null;
         Engine.Build(() =>
         {
-            help = Help();
+            help = SettingsScene.Help();
             help.m_InheritingDataScreen = GolfHost.Blank("Inheriting", false, null);
         });
         NetworkErrorDialog error = Singleton<NCMBEventManager>.Instance.GetComponentInChildren<NetworkErrorDialog>(true);
@@ -99,6 +86,85 @@ public class SettingsTests
         help.SendMessage("TouchHelp3");
         Assert.False(help.gameObject.activeSelf);
         Assert.True(help.m_InheritingDataScreen.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static string Shown(GameObject screen, string path) { return screen.transform.Find(path).GetComponent<Text>().text; }
+
+    // The help index's controls and rules tags open their index screens with captions from the text resources; a
+    // caption opens its page (text, title, image, page counter); pages wrap around in the controls and run on from the
+    // rules into the items; the terms link is made for the platform and language; the tutorial tag starts the tutorial.
+    [Fact]
+    public void HelpTagsShowTheirPagesFromTheTextResourcesAndPageOn()
+    {
+        Game game = SettingsScene.Boot(SettingsScene.NewDevice());
+        LanguageManager.Instance.SetLanguage(SystemLanguage.English);
+        helpScreen help = null;
+        Engine.Build(() =>
+        {
+            help = SettingsScene.Help();
+            help.termsOfServiceURL = "https://example.com/terms_";
+        });
+        Assert.Equal("https://example.com/terms_pc.html", HoleScene.Get(help, "termsOfServiceText"));
+
+        help.SendMessage("TouchHelp4");
+        Assert.Equal("Control 3", Shown(help.m_ControllerObj, "sousa/flame2/button_sousa_02"));
+        help.SendMessage("TouchHelp1");
+        GameObject controls = help.m_ControllerDescriptionScreen;
+        Assert.True(controls.transform.Find("Canvas_Sousa_01").gameObject.activeSelf);
+        Assert.Equal("How to play, part 8.", Shown(controls, "Canvas_Sousa_01/Explanation/TextExplanation"));
+        Assert.Equal("Help 1", Shown(controls, "Canvas_Sousa_01/Title/TextTitle"));
+        Assert.Equal("2", Shown(controls, "CurrentPageNumber/PageCanvas/Num"));
+        Assert.Equal("7", Shown(controls, "CurrentPageNumber/PageCanvas/MaxNum"));
+        help.SendMessage("OnPageChangePreviousButtonPressed");
+        Assert.Equal("How to play, part 7.", Shown(controls, "Canvas_Sousa_00/Explanation/TextExplanation_07"));
+        Assert.Equal("How to play, part 14.", Shown(controls, "Canvas_Sousa_00/Explanation/TextExplanation_08"));
+        help.SendMessage("OnPageChangePreviousButtonPressed");
+        Assert.Equal("How to play, part 13.", Shown(controls, "Canvas_Sousa_01/Explanation/TextExplanation"));
+        Assert.Equal("help_sousa_06_en", controls.transform.Find("Canvas_Sousa_01/image").GetComponent<tk2dSprite>().CurrentSprite.name);
+
+        help.SendMessage("OnBackButtonPressed_Description");
+        help.SendMessage("OnBackButtonPressed_Index");
+        help.SendMessage("TouchHelp5");
+        Assert.Equal("Rule 9", Shown(help.m_RuleObj, "sousa/flame8/button_sousa_08"));
+        help.SendMessage("TouchHelp5");
+        Assert.Equal("Rule 5 explained.", Shown(help.m_RuleDescriptionScreen, "Canvas_Rule_00/Explanation/TextExplanation"));
+        help.SendMessage("OnPageChangeNextButtonPressed");
+        GameObject items = help.m_ItemDescriptionScreen;
+        Assert.False(help.m_RuleDescriptionScreen.activeSelf);
+        Assert.Equal("About the Hole Map Guide.", Shown(items, "Canvas_Rule_00/Explanation/TextExplanation"));
+        Assert.Equal("Help 13", Shown(items, "Canvas_Rule_00/Title/TextTitle"));
+        Assert.Equal("7", Shown(items, "CurrentPageNumber/PageCanvas/Num"));
+        Assert.Equal("9", Shown(items, "CurrentPageNumber/PageCanvas/MaxNum"));
+
+        help.SendMessage("OnBackButtonPressed_Description");
+        help.SendMessage("OnBackButtonPressed_Index");
+        help.SendMessage("TouchHelp0");
+        Assert.Equal(GameModes.Tutorial, game.GameMode);
+        LanguageManager.Instance.SetLanguage(SystemLanguage.Japanese);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // The asset-bundle download screen shows the first tip and the share loaded; with its stand-in nothing loads and
+    // the retry dialog's OK closes it without error.
+    [Fact]
+    public void DownloadScreenShowsTheFirstTipAndTheShareLoadedAndRetryCloses()
+    {
+        SettingsScene.Boot(SettingsScene.NewDevice());
+        DownloadGUI screen = null;
+        Engine.Build(() => screen = SettingsScene.Download());
+        Engine.Run(1);
+        Assert.Equal("風をよく見よう。", screen.transform.Find("message").GetComponent<Text>().text.Trim());
+        screen.IncreaseBar(0.5f);
+        Assert.Equal("50％", screen.transform.Find("percentNum").GetComponent<Text>().text);
+        Assert.Equal(15.25f, screen.transform.Find("bar").localScale.x, 3);
+
+        NetworkErrorDialog retry = Singleton<NCMBEventManager>.Instance.GetComponentInChildren<NetworkErrorDialog>(true);
+        Singleton<NCMBEventManager>.Instance.OpenErrorWindow(12, null);
+        Assert.True(retry.gameObject.activeSelf && retry.okButton.activeSelf);
+        Assert.False(retry.yesButton.activeSelf);
+        retry.SendMessage("closeDialog");
+        Assert.False(retry.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
