@@ -396,4 +396,72 @@ public static class MenuScene
         }
         return ps;
     }
+
+    // The MainMenu scene as GolfHost builds it, loaded by the game once the title has settled, with the real main menu screen (its golfers and
+    // name, level, coin, rank and medal labels) in place of GolfHost's blank one.
+    public static MainMenuScreen LoadMainMenu()
+    {
+        MainMenuScreen screen = null;
+        Engine.SceneBuilder = scene =>
+        {
+            GolfHost.BuildScene(scene);
+            if (scene != "MainMenu") return;
+            var menu = UnityEngine.Object.FindObjectOfType<MainMenuManager>();
+            screen = Go("MainMenuScreen", menu.transform, false).AddComponent<MainMenuScreen>();
+            Set(screen, "playerMan", Golfer(Player.Gender.Man).GetComponentInChildren<PlayerModelCustom>());
+            Set(screen, "playerGirl", Golfer(Player.Gender.Girl).GetComponentInChildren<PlayerModelCustom>());
+            AutoFill(screen, 0);
+            Set(menu, "mainMenuScreen", screen.gameObject);
+        };
+        Engine.RunUntil(GolfHost.TitleTakesTaps, 600);
+        Singleton<Game>.Instance.LoadNextScene("MainMenu");
+        Engine.RunUntil(() => screen != null && screen.gameObject.activeSelf, 600);
+        Engine.Frame();
+        return screen;
+    }
+
+    // The user info screen (profile, status and trophy tabs) with the golfers it dresses and its twelve trophies.
+    public static UserInfoScreen UserInfo()
+    {
+        var root = Go("UserInfoScreen", null, false);
+        var ui = root.AddComponent<UserInfoScreen>();
+        var hosei = Go("ClubSetHoseiTable", root.transform).AddComponent<ClubSetHoseiTable>();
+        GolfHost.Fill(hosei);
+        Set(ui, "m_ClubHoseiTable", hosei.gameObject);
+        Set(ui, "m_ManDisplayCharacter", Golfer(Player.Gender.Man, root.transform));
+        Set(ui, "m_GirlDisplayCharacter", Golfer(Player.Gender.Girl, root.transform));
+        var trophies = Go("TrophyTab", root.transform).AddComponent<UserInfoTrophyTab>();
+        trophies.m_Trophy = new tk2dSprite[12];
+        trophies.m_TrophyNum = new Text[12];
+        for (int i = 0; i < 12; i++)
+        {
+            trophies.m_Trophy[i] = Add<tk2dSprite>(trophies.gameObject, "Trophy" + i);
+            trophies.m_TrophyNum[i] = Add<Text>(trophies.gameObject, "Trophy" + i + "/Num");
+        }
+        Set(ui, "m_UserTrophyTab", trophies);
+        AutoFill(ui, 6);
+        foreach (var f in new[] { "winRateName", "holeRateName" })
+        {
+            var g = (GameObject)Get(ui, f);
+            Child(g, g.name + "_jp");
+            Child(g, g.name + "_en");
+        }
+        return ui;
+    }
+
+    // A result window (closed) with its level-up popup chained to the ability point popup, and its experience gauge
+    // reading the shown experience.
+    public static ResultWindow Result(string name)
+    {
+        var root = Go(name, null, false);
+        var rw = root.AddComponent<ResultWindow>();
+        var status = StatusEdit(0, root.transform);
+        status.gameObject.SetActive(false);
+        Set(rw, "statusDialog", status.gameObject);
+        AutoFill(rw, 1);
+        ((GameObject)Get(rw, "lvUpDialog")).AddComponent<PopUpDual>().gameObject.SetActive(false);
+        var gauge = ((GameObject)Get(rw, "ExpGauge")).AddComponent<ExpGauge>();
+        Set(gauge, "exp", ((UnityNumberCounter[])Get(rw, "nowExpNum"))[0]);
+        return rw;
+    }
 }

@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// First start-up (CharacterSelect), the name rules of TextInput, experience and level.
+// First start-up (CharacterSelect), the name rules of TextInput, experience and level, and the screens that show them
+// (main menu, user info with its trophies, the hole's result with its experience gauge).
 public class PlayerSetupTests
 {
     static FirstStartUpChara StartCharacterSelect()
@@ -180,5 +181,125 @@ public class PlayerSetupTests
         Engine.Frame();
         Assert.Equal((stack - 1).ToString(), shown.Find("numberStackAbilityPoint").GetComponent<Text>().text);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    static string Label(Transform root, string path) { return root.Find(path).GetComponent<Text>().text; }
+    static string Sprite(Transform root, string path) { return root.Find(path).GetComponent<tk2dSprite>().CurrentSprite.name; }
+
+    [Fact]
+    public void MainMenuShowsTheGolferWithNameLevelRankAndCoins()
+    {
+        var game = MenuScene.NewWorld();
+        game.SystemData.FirstStartUp = game.SystemData.TutorialFlag = false;
+        game.PlayerData.Name = "Taro";
+        game.PlayerData.CurrentUseCharacterGender = (int)Player.Gender.Girl;
+        game.PlayerData.ExpConfirmation(9 * SaveData.PlayerData.ExpPerLevel);
+        game.PlayerData.AddExp(9 * SaveData.PlayerData.ExpPerLevel);
+        game.PlayerData.UpdateTitleNameRankUp();
+        game.PlayerMoney = 1234;
+        var shown = MenuScene.LoadMainMenu().transform;
+
+        Assert.Equal("Taro", Label(shown, "TextUserName"));
+        Assert.Equal("10", Label(shown, "TextLv"));
+        Assert.Equal("1234", Label(shown, "TextCoin"));
+        Assert.Equal(game.RankTitle[(int)SaveData.PlayerData.TitleNameRank.BeginnerRankB, (int)Game.LanguageIndex.Japanese], Label(shown, "m_TitleRankText"));
+        Assert.Equal("medal_01", Sprite(shown, "m_MedalSprite"));
+        Assert.True(shown.Find("shadowGirl").gameObject.activeSelf);
+        Assert.False(shown.Find("shadowMan").gameObject.activeSelf);
+        game.PlayerMoney -= 234;
+        Engine.Frame();
+        Assert.Equal("1000", Label(shown, "TextCoin"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Nothing in src sets Game.SelectProfile or opens this screen (its opener is not among the scripts): the test does.
+    [Fact]
+    public void UserInfoShowsTheSelectedProfileAndItsTrophies()
+    {
+        var game = MenuScene.NewWorld();
+        var profile = new TournamentParams { RecordData = new TournamentParams.cRecordData(),
+            StatusData = new TournamentParams.cStatusData(), TorophyData = new TournamentParams.cTorophyData() };
+        profile.RecordData.name = "Rival";
+        profile.RecordData.level = 23;
+        profile.RecordData.medal = 3;
+        profile.RecordData.averageScore = 999;   // no score yet
+        profile.RecordData.longDrive = 2345;     // tenths of a yard
+        profile.StatusData.equipSet = 1;
+        int[] trophies = profile.TorophyData.torophyNum;
+        trophies[0] = 10001;                     // gold, once
+        trophies[1] = 20003;                     // silver, three times
+        trophies[7] = 30012;                     // bronze, twelve times
+        game.SelectProfile = profile;
+        game.MatchPlayData.WhatGame = 3;
+        game.MatchPlayData.WhatWins = 2;
+        UserInfoScreen ui = null;
+        Engine.Build(() => ui = MenuScene.UserInfo());
+
+        ui.SetUserInfoScreenTab(UserInfoScreen.Tab.Profile);
+        var shown = ui.transform;
+        Assert.Equal("Rival", Label(shown, "profileName"));
+        Assert.Equal("23", Label(shown, "profileLevel"));
+        Assert.Equal(game.RankTitle[3, (int)Game.LanguageIndex.Japanese], Label(shown, "m_ProfileTitleRank"));
+        Assert.Equal("medal_03", Sprite(shown, "m_ProfileMedalGUI"));
+        Assert.Equal(Resources.Load<TextAsset>("Text/jp/clubset_name_1").text, Label(shown, "clubName"));
+        Assert.Equal("-", Label(shown, "numberAverageScore"));
+        Assert.Equal("234.5", Label(shown, "numberLongDrive"));
+        Assert.Equal("1", Label(shown, "numberWhatLoose"));
+        Assert.Equal("66.67", Label(shown, "numberWinsRate"));
+
+        ui.OnPressTrophyTab();
+        Assert.True(shown.Find("m_TrophyTab").gameObject.activeSelf);
+        Assert.Equal("trophy_00_gold", Sprite(shown, "TrophyTab/Trophy0"));
+        Assert.Equal("", Label(shown, "TrophyTab/Trophy0/Num"));
+        Assert.Equal("trophy_01_silver", Sprite(shown, "TrophyTab/Trophy1"));
+        Assert.Equal("×3", Label(shown, "TrophyTab/Trophy1/Num"));
+        Assert.Equal("trophy_02_bronze", Sprite(shown, "TrophyTab/Trophy7"));
+        Assert.Equal("×12", Label(shown, "TrophyTab/Trophy7/Num"));
+        Assert.Equal("trophy_03_non", Sprite(shown, "TrophyTab/Trophy3"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // A birdie that takes the experience past the level: the hole's result shows the new level and its points, then
+    // counts the experience on from the old value within the level, and the gauge follows the count.
+    [Fact]
+    public void HoleResultShowsTheLevelUpAndRunsTheExperienceGauge()
+    {
+        HoleScene.NewWorld();
+        HoleScene.BuildGame();
+        var stage = HoleScene.Build(GameModes.Practice);
+        var game = Singleton<Game>.Instance;
+        var manager = Singleton<ResultGUIManager>.Instance;
+        ResultWindow final = null;
+        Engine.Build(() =>
+        {
+            MenuScene.Set(manager, "resultWindow", MenuScene.Result("ResultWindow"));
+            MenuScene.Set(manager, "finalResultWindow", final = MenuScene.Result("FinalResultWindow"));
+        });
+        game.PlayerData.AddExp(95);
+        stage.PlayerPlayer.ShotCount = 3;
+        stage.PlayerPlayer.StageClear(0f);
+        Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
+        Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");
+        Assert.True(Engine.RunUntil(() => game.PlayerData.Lv == 2, 60));
+
+        int gain = Utility.FindRewardInfoDataTable().CalcExp(ComputeScore.Scores.BIRDIE, game.GoodPlayPointoneHole);
+        var shown = final.transform;
+        Assert.Equal("2", Label(shown, "lvNum0"));
+        Assert.Equal("2", Label(shown, "popUpLv"));
+        Assert.Equal(SaveData.PlayerData.AbilityPerLevel.ToString(), Label(shown, "popUpSt"));
+        Assert.Equal(gain.ToString(), Label(shown, "getExpNum0"));
+        Assert.Equal("95", Label(shown, "nowExpNum0"));
+        Assert.Equal(0.95f, shown.Find("ExpGauge").localScale.x, 3);
+
+        final.Open();   // as the scorecard's close does in practice (no scorecard here)
+        Engine.Run(20);
+        int within = 95 + gain - SaveData.PlayerData.ExpPerLevel;
+        Assert.Equal(within.ToString(), Label(shown, "nowExpNum0"));
+        Assert.Equal(within / 100f, shown.Find("ExpGauge").localScale.x, 3);
+        var levelUp = shown.Find("lvUpDialog");
+        Assert.True(levelUp.gameObject.activeSelf);
+        levelUp.GetComponent<PopUpDual>().Close();
+        Assert.True(shown.Find("StatusEdit").gameObject.activeSelf);
+        Assert.Equal(SaveData.PlayerData.AbilityPerLevel.ToString(), Label(shown, "StatusEdit/numberStackAbilityPoint"));
     }
 }
