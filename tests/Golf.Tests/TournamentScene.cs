@@ -68,4 +68,66 @@ static class TournamentScene
         });
         return menu;
     }
+
+    // The menu's finished-tournament list (FinishIndexGUI, five thumbnails each with its FinishTournamentButton), the
+    // finished tournament's detail screen, the reward screen and the profile's trophy tab.
+    public static FinishTournamentButton[] FinishScreens(MainMenuManager menu, out TournamentReward reward, out TrophyTab trophies)
+    {
+        FinishTournamentButton[] buttons = new FinishTournamentButton[FinishIndexGUI.FinishTournamentIndexMax];
+        TournamentReward rewardScreen = null;
+        TrophyTab tab = null;
+        Engine.Build(() =>
+        {
+            GameObject list = GolfHost.Blank("FinishIndexGUI", false);
+            rewardScreen = Add<TournamentReward>("TournamentReward");
+            rewardScreen.gameObject.SetActive(false);
+            HoleScene.Fill(rewardScreen);
+            TournamentDetailScreen detail = Add<TournamentDetailScreen>("EndTournamentDetailScreen");
+            detail.gameObject.SetActive(false);
+            Transform canvas = GolfHost.Blank("RoundInfoCanvas", true, detail.transform).transform;
+            foreach (string t in new[] { "WindAveText", "FirstText", "SecondText", "ThirdText", "FourthText", "FifthText", "AllText" })
+                Add<Text>(t, canvas);
+            GolfHost.Set(detail, "mainMenuManager", menu);
+            GolfHost.Set(detail, "tournamentSelectScreen", GolfHost.Blank("TournamentSelectScreen", false).AddComponent<TournamentSelectScreen>());
+            HoleScene.Fill(detail);
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                tk2dSprite thum = Add<tk2dSprite>("Event_thum", GolfHost.Blank("Event0" + (i + 1), true, list.transform).transform);
+                thum.gameObject.AddComponent<BoxCollider>();
+                tk2dButton press = thum.gameObject.AddComponent<tk2dButton>();
+                press.targetObject = thum.gameObject;
+                press.messageName = "tournamentThumPressed";
+                buttons[i] = thum.gameObject.AddComponent<FinishTournamentButton>();
+                buttons[i].m_FinishIndex = i;
+                GolfHost.Set(buttons[i], "m_FinishIndexScreenGUI", list);
+                GolfHost.Set(buttons[i], "m_RewardScreenGUI", rewardScreen.gameObject);
+                GolfHost.Set(buttons[i], "m_EndTournamentDetailScreen", detail.gameObject);
+            }
+            HoleScene.Fill(list.AddComponent<FinishIndexGUI>());
+            GolfHost.Set(menu, "m_TournamentExit", list);
+            tab = Add<TrophyTab>("TrophyTab");
+            tab.m_Trophy = new tk2dSprite[12];
+            tab.m_TrophyNum = new Text[12];
+            HoleScene.Fill(tab);
+        });
+        reward = rewardScreen;
+        trophies = tab;
+        return buttons;
+    }
+
+    // The hole scene's result screen with the final result window that shows the rank read back.
+    public static ResultGUIManager Result()
+    {
+        ResultGUIManager result = null;
+        Engine.Build(() =>
+        {
+            result = Add<ResultGUIManager>("ResultGUIManager");
+            ResultWindow final = Add<ResultWindow>("FinalResultWindow", result.transform);
+            GolfHost.Set(final, "rankNum", new[] { Add<Text>("Rank", final.transform).gameObject.AddComponent<UnityNumberCounter>() });
+            HoleScene.Fill(final, 1);
+            GolfHost.Set(result, "finalResultWindow", final);
+        });
+        Engine.Run(1);  // its Start hides the screen until Open
+        return result;
+    }
 }

@@ -43,10 +43,11 @@ public class TournamentTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // What ResultGUIManager.WaitSendEventData sends (the round's best it has just stored in CommunicationData) and
-    // WaitReceiveEventRank reads back, beside the scores the backend already holds for the event (and one of another
-    // round, which must not count). Stroke: fewer strokes rank higher; near-pin: shorter distance (1/100 yd);
-    // par keep: more holes kept. The others' RankingScore follow the backend's order (higher ranks higher).
+    // The end of a tournament round on the result screen: ResultGUIManager.Open has stored the round's best in
+    // CommunicationData and starts WaitSendEventData, which checks the event day, sends it beside the scores the backend
+    // already holds for the event (and one of another round, which must not count), marks the reward pending and shows
+    // the rank read back; the ranking screens then read the top 100. Stroke: fewer strokes rank higher; near-pin:
+    // shorter distance (1/100 yd); par keep: more holes kept. The others' RankingScore follow the backend's order.
     [Theory]
     [InlineData(0, 72, 3, new[] { 60, 70, 80 }, new[] { 40000, 30000, 20000 })]
     [InlineData(1, 1000, 2, new[] { 500, 1500, 3000 }, new[] { 999500000, 998500000, 997000000 })]
@@ -63,23 +64,81 @@ public class TournamentTests
         TournamentScene.Boot();
         NCMBEventManager ncmb = Singleton<NCMBEventManager>.Instance;
         Game game = Singleton<Game>.Instance;
+        game.TournamentNum = tournament;
+        game.TournamentRound = 0;
         game.CommunicationData.TournamentRound[tournament] = 0;
         game.CommunicationData.TournamentScore[tournament] = score;
         game.CommunicationData.GoodPoint[tournament] = 3;
+        ResultGUIManager result = TournamentScene.Result();
 
-        ncmb.SetEventData(tournament, false, null, null);
-        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
-        ncmb.GetEventOwnRank(tournament);
+        result.gameObject.SetActive(true);
+        result.StartCoroutine("WaitSendEventData");
+        Assert.True(Engine.RunUntil(() => (int)HoleScene.Get(result, "finalResultNetworkState") == -1, 600));
         ncmb.GetEventDataTop100(tournament);
         ncmb.GetEventData(tournament, 5);
         Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
 
         Assert.False(ncmb.IsConnectError());
-        Assert.False(string.IsNullOrEmpty(game.NiftyCloudData.ProfileId));
+        Assert.True(game.CommunicationData.TournamentRewardFlag[tournament]);
         Assert.Equal(rank, game.PlayerRank);
+        UnityNumberCounter[] shown = (UnityNumberCounter[])HoleScene.Get(HoleScene.Get(result, "finalResultWindow"), "rankNum");
+        Assert.Equal(rank.ToString(), shown[0].GetText());
         Assert.Equal(score, game.RankingTopPlayer[rank - 1].BestScore);
         Assert.Equal(game.PlayerData.Name, game.RankingTopPlayer[rank - 1].PlayerName);
         Assert.Equal(int.MinValue, game.RankingNowTop100[bests.Length + 1]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Day 3 of the event: the finished list's first thumbnail is tournament 2 of round 0, whose result the round's end
+    // sent (CommunicationData: the round, its score, the reward pending). The backend ranks it 3rd of four, so the
+    // thumbnail's button pays the table's rank-3 coins and a bronze trophy once, which the trophy tab shows; pressed
+    // again, it pays nothing.
+    [Fact]
+    public void FinishedTournamentPaysTheRewardForItsRankOnce()
+    {
+        TournamentScene.NewWorld();
+        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(3), "LastDay", 30, "State", 0);
+        int[] bests = { 60, 65, 80 };
+        for (int i = 0; i < bests.Length; i++)
+            TournamentScene.Backend("EventRanking", "EventNo", 2, "ProfileId", "p" + i, "Name", "P" + i, "NpcId", -1,
+                "BestScore", bests[i], "GoodPlayPoint", 0, "RankingScore", (100 - bests[i]) * 1000);
+        TournamentScene.Boot();
+        NCMBEventManager ncmb = Singleton<NCMBEventManager>.Instance;
+        Game game = Singleton<Game>.Instance;
+        game.CommunicationData.TournamentRound[2] = 0;
+        game.CommunicationData.TournamentScore[2] = 70;
+        game.CommunicationData.TournamentRewardFlag[2] = true;
+        ncmb.SetEventData(2, false, null, null);
+        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
+        MainMenuManager menu = TournamentScene.Menu();
+        TournamentReward reward;
+        TrophyTab trophies;
+        FinishTournamentButton[] buttons = TournamentScene.FinishScreens(menu, out reward, out trophies);
+        menu.ExitTournamentButtonPressed();
+        GameObject[] badges = (GameObject[])HoleScene.Get(Object.FindObjectOfType<FinishIndexGUI>(), "rewardIcon");
+        Assert.True(badges[0].activeSelf);
+        int money = game.PlayerMoney;
+        int coin = Utility.FindRewardInfoDataTable().GetTournamentCoin(3);
+
+        buttons[0].GetComponent<tk2dButton>().Click();
+        Assert.True(Engine.RunUntil(() => reward.gameObject.activeSelf, 300));
+
+        Assert.Equal(3, game.PlayerRank);
+        Assert.Equal(money + coin, game.PlayerMoney);
+        Assert.Equal("3", reward.m_InRankText.text);
+        Assert.Equal(coin.ToString(), reward.m_InRewardText.text);
+        Assert.False(game.CommunicationData.TournamentRewardFlag[2]);
+        Assert.Equal(new[] { 0, 0, 1 }, new[] { game.TournamentData.getGoldTrophyNum(2), game.TournamentData.getSilverTrophyNum(2), game.TournamentData.getBronzeTrophyNum(2) });
+        trophies.setTrophyData();
+        Assert.Equal("trophy_02_bronze", trophies.m_Trophy[2].CurrentSprite.name);
+
+        reward.gameObject.SetActive(false);
+        menu.OnPressEndTournamentBackbutton();
+        buttons[0].GetComponent<tk2dButton>().Click();
+        Engine.Run(30);
+        Assert.False(reward.gameObject.activeSelf);
+        Assert.Equal(money + coin, game.PlayerMoney);
+        Assert.Equal(1, game.TournamentData.getBronzeTrophyNum(2));
         Assert.Empty(Engine.Exceptions);
     }
 }
