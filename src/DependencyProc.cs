@@ -82,6 +82,8 @@ public class DependencyProc : Singleton<DependencyProc>
 		for (int i = 0; i < players.Length; i++)
 		{
 			players[i].OtagaiSansyouSaseau();
+			// 風はホールごとに打者単位で決める（プレイヤーは YardTable、NPC はリプレイデータ）
+			players[i].WindManager.Initialize(Singleton<Game>.Instance.GetHoleNumber(), players[i].IsPlayer, players[i]);
 		}
 	}
 

@@ -147,6 +147,7 @@ public class IdleGuiManager : Singleton<IdleGuiManager>
 		}
 		isIdle = false;
 		Singleton<StageFlowBase>.Instance.PlayerPlayer.player.StoreShotParams_OnShotButtonPressed();
+		Singleton<StageFlowBase>.Instance.PlayerPlayer.player.StartShot(false);	// スイング開始（インパクトは Player.FixedUpdate）
 		SetActiveSafe(shotButton, false);
 		SetActiveSafe(skipButton, false);
 		HideZoomGrid();

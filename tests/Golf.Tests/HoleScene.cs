@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -31,6 +32,10 @@ public static class HoleScene
         return g;
     }
 
+    // A blank 2D art placeholder.
+    static GameObject Sprite(GameObject parent, string name) { return Sprite(Child(parent, name)); }
+    static GameObject Sprite(GameObject g) { g.AddComponent<tk2dSprite>(); return g; }
+
     public static object Get(object obj, string field)
     {
         for (var t = obj.GetType(); t != null; t = t.BaseType)
@@ -60,7 +65,7 @@ public static class HoleScene
                             if (arr.GetValue(i) as UnityEngine.Object == null && !et.IsAbstract && !typeof(Renderer).IsAssignableFrom(et))
                             {
                                 var e = Child(c.gameObject, f.Name + i);
-                                arr.SetValue(et == typeof(GameObject) ? (object)e : e.AddComponent(et), i);
+                                arr.SetValue(et == typeof(GameObject) ? (object)Sprite(e) : e.AddComponent(et), i);
                             }
                     continue;
                 }
@@ -72,17 +77,43 @@ public static class HoleScene
                 }
                 var cur = f.GetValue(c) as UnityEngine.Object;
                 if (cur != null) continue;
-                if (f.FieldType == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+                if (f.FieldType == typeof(GameObject)) f.SetValue(c, Sprite(c.gameObject, f.Name));
                 else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && !typeof(Renderer).IsAssignableFrom(f.FieldType))
                 {
                     var found = IsSingleton(f.FieldType) ? UnityEngine.Object.FindObjectOfType(f.FieldType) : null;
                     if (found != null) { f.SetValue(c, found); continue; }
                     var g = Child(c.gameObject, f.Name);
+                    g.SetActive(false); // wakes once its own fields are set, as a prefab's part does
+                    if (typeof(Button).IsAssignableFrom(f.FieldType) || typeof(tk2dButton).IsAssignableFrom(f.FieldType)) g.AddComponent<BoxCollider>();
                     var made = f.FieldType == typeof(Transform) ? g.transform : g.AddComponent(f.FieldType);
                     f.SetValue(c, made);
                     if (depth > 0 && made is MonoBehaviour) Fill(made, depth - 1);
+                    g.SetActive(true);
                 }
             }
+    }
+
+    // A scene part whose own children the code looks up by name: made asleep, its fields filled, shaped, then woken.
+    // Fields given as name/value pairs are set before the filling.
+    public static T Part<T>(Component owner, string field, Action<T> shape = null, params object[] preset) where T : Component
+    {
+        var g = Child(owner.gameObject, field);
+        g.SetActive(false);
+        var c = g.AddComponent<T>();
+        for (int i = 0; i < preset.Length; i += 2) Set(c, (string)preset[i], preset[i + 1]);
+        Fill(c, 1);
+        if (shape != null) shape(c);
+        if (field != null) Set(owner, field, c);
+        g.SetActive(true);
+        return c;
+    }
+
+    // The child at a slash path under root, made where missing.
+    public static GameObject At(GameObject root, string path)
+    {
+        var t = root.transform;
+        foreach (var n in path.Split('/')) t = t.Find(n) ?? Child(t.gameObject, n).transform;
+        return t.gameObject;
     }
 
     static GameObject gamePrefab;
@@ -125,9 +156,13 @@ public static class HoleScene
     {
         var p = Engine.Prefab("ball_00");
         p.tag = "Ball";
-        p.AddComponent<Rigidbody>();
+        // Its mass makes the weight the ball gives itself each step (9.81 × 0.02 × 6.12 / mass) the 9.81 its trail predicts.
+        p.AddComponent<Rigidbody>().mass = 0.1224f;
         p.AddComponent<SphereCollider>().isTrigger = true;
         p.AddComponent<TrailRenderer>();
+        var shadow = Child(p, "shadow");
+        shadow.AddComponent<MeshRenderer>();
+        shadow.AddComponent<RoundShadow>();
         var solid = Child(p, "ball_00");
         solid.AddComponent<SphereCollider>();
         solid.AddComponent<MeshRenderer>();
@@ -147,7 +182,8 @@ public static class HoleScene
         return p;
     }
 
-    // The dress-up model parts PlayerModelCustom loads from Resources: blank meshes with an Animator; the skin holds the club hand bone.
+    // The dress-up model parts PlayerModelCustom loads from Resources: blank meshes with an Animator and their model and
+    // colour variants as children (m_glove_01_00, g_skin_00_01, ...); the skin holds the club hand bone.
     static void ModelParts()
     {
         foreach (var dir in new[] { "Dress_up/m_", "Dress_up_girl/g_" })
@@ -159,6 +195,9 @@ public static class HoleScene
                         if (p.GetComponent<Animator>() != null) continue;
                         p.AddComponent<Animator>();
                         p.AddComponent<SkinnedMeshRenderer>();
+                        for (int n = 0; n < 4; n++)
+                            foreach (var v in n == 0 ? new[] { "00_00" } : new[] { n.ToString("00") + "_00", "00_" + n.ToString("00") })
+                                Child(p, dir.Substring(dir.Length - 2) + part + "_" + v).AddComponent<SkinnedMeshRenderer>().materials = new[] { new Material() };
                         var bone = p;
                         if (part == "skin") foreach (var n in "kosi/hara/mune/sakotuR/jyowanR/hijiR/teR/club_R".Split('/')) bone = Child(bone, n);
                     }
@@ -173,7 +212,11 @@ public static class HoleScene
         model.animControllers = new RuntimeAnimatorController[2];
         var player = p.AddComponent<Player>();
         Set(player, "playerModelCustom", model);
+        var tee = Child(p, "tee");
+        tee.AddComponent<Rigidbody>().useGravity = false;
+        Set(player, "tee", tee.AddComponent<Tee>());
         Fill(player);
+        ((Component)Get(player, "ballCamera")).gameObject.AddComponent<Camera>();
         return p;
     }
 
@@ -199,6 +242,40 @@ public static class HoleScene
             for (int i = 0; i < n; i++) { (a[i] = Child(go, name + i)).AddComponent(anim); a[i].AddComponent<tk2dSprite>(); }
             return a;
         }
+        // The lie banners (fairway.., on the green) fade in and hand the ball back to the manager when done.
+        GameObject Fader(string name)
+        {
+            var g = Child(go, name);
+            g.AddComponent<MeshRenderer>();
+            var f = g.AddComponent<SpriteFader>();
+            Set(f, "fadeSeconds", 0.3f);
+            Set(f, "fadableMaterial", new Material());
+            Set(f, "targetObject", go);
+            Set(f, "methodName", "EndGroundTypeAnimation");
+            g.SetActive(false);
+            return g;
+        }
+        // Out of bounds and water: a banner per golfer gender falls in, then hands the golfer back to the manager.
+        FallBouncingAnimation[] Falls(string name, string method)
+        {
+            var a = new FallBouncingAnimation[2];
+            for (int i = 0; i < a.Length; i++)
+            {
+                var g = Child(go, name + i);
+                g.AddComponent<AutoScaleSpriteXY>();
+                a[i] = g.AddComponent<FallBouncingAnimation>();
+                Set(a[i], "targetObject", go);
+                Set(a[i], "methodName", method);
+                g.SetActive(false);
+            }
+            return a;
+        }
+        Set(pm, "OBAnimations", Falls("ob", "EndOBAnimation"));
+        Set(pm, "waterHazardAnimations", Falls("water", "EndWaterHazardAnimation"));
+        var lies = new GameObject[5];
+        for (int i = 0; i < lies.Length; i++) lies[i] = Fader("lie" + i);
+        Set(pm, "groundTypeAnimations", lies);
+        Set(pm, "onGreenAnimation", Fader("onGreen"));
         Set(pm, "goodStrokeScoreAnimations", Banners("good", 4, typeof(ScaleBouncingAnimation)));
         Set(pm, "badStrokeScoreAnimations", Banners("bad", 5, typeof(FallBouncingAnimation)));
         Set(pm, "shotMeetResultAnimations", Banners("meet", (int)MeetGuiBehaviour.MeetLevels.NUM, typeof(ScaleBouncingAnimation)));
@@ -247,12 +324,16 @@ public static class HoleScene
         game.GameStart();
         Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<StageFlowBase>() != null, 600);
         var stage = Singleton<StageFlowBase>.Instance;
+        // The hole introduction reseeds Random from the device's clock; the host's device gives it a fixed seed then.
+        var intro = UnityEngine.Object.FindObjectOfType<HoleIntroductionGuiManager>();
+        Engine.RunUntil(() => !string.IsNullOrEmpty(intro.m_HoleNumber.text), 600);
+        UnityEngine.Random.InitState(1);
         Engine.RunUntil(() => (bool)Get(stage, "holeIntroductionHasFinished"), 600);
         Engine.Run(2);
         return stage;
     }
 
-    static void BuildHoleObjects()
+    public static void BuildHoleObjects()
     {
         StageFlowBase stage = null;
         {
@@ -295,24 +376,83 @@ public static class HoleScene
             foreach (var bar in new[] { "meetGauge_NiceShotBar", "meetGauge_PerfectShotBar" })
             {
                 var b = Child(meet, bar);
-                foreach (var n in new[] { "Inside:L", "Inside:R" }) Child(b, n).AddComponent<BoxCollider>();
-                Child(b, "LeftSide"); Child(b, "RightSide");
+                foreach (var n in new[] { "Inside:L", "Inside:R", "LeftSide", "RightSide" }) Child(b, n).AddComponent<BoxCollider>();
                 Set(gauge, bar, b);
             }
+            var introGui = Child(gui.gameObject, "HoleIntroductionGui").AddComponent<HoleIntroductionGuiManager>();
+            var holes = new HoleIntroductionGuiManager.HoleNumber[9];
+            for (int i = 0; i < holes.Length; i++)
+                holes[i] = new HoleIntroductionGuiManager.HoleNumber { frameHole = Child(introGui.gameObject, "frame" + i).AddComponent<tk2dSprite>(), holeNum = Child(introGui.gameObject, "num" + i).AddComponent<UnityEngine.UI.Text>() };
+            Set(introGui, "hole", holes);
+            Fill(introGui, 0);
+            Set(gui, "holeIntroductionGui", introGui.gameObject);
             var pms = new ProductionManager[3];
             for (int i = 0; i < 3; i++) pms[i] = Production(Child(gui.gameObject, "ProductionManager" + i));
             Set(gui, "productionManagers", pms);
+            Part<GroundSlope>(managers[3], "groundSlope", c =>
+            {
+                foreach (var ground in new[] { "rough", "green", "bunker" })
+                {
+                    var obj = (GameObject)Get(c, ground + "Obj");
+                    foreach (var n in new[] { "ball", "grass/grass_n", "grass/grass_s", "grass/grass_e", "grass/grass_w" }) At(obj, n);
+                    At(obj, char.ToUpper(ground[0]) + ground.Substring(1) + ":set").AddComponent<SkinnedMeshRenderer>();
+                }
+            });
+            var height = Part<HeightDifferenceDisplay>(managers[3], "heightDifferenceDisplay", c => ((GameObject)Get(c, "sign")).AddComponent<tk2dSprite>());
+            var trail = Part<ParabolaTrail>(managers[5], "parabolaTrail", c =>
+            {
+                c.gameObject.AddComponent<LineRenderer>();
+                At(c.gameObject, "EndTrail").AddComponent<LineRenderer>();
+                var area = (GameObject)Get(c, "landingArea");
+                area.AddComponent<MeshRenderer>();
+                HoleScene.Fill(area.AddComponent<LandingArea>(), 0);
+            }, "heightDifferenceDisplay", height);
+            trail.name = "ParabolaTrail";
+            Set(managers[3], "debug_BlurParabolaTrail", trail);
+            Part<ShotAreaButton>(gui, "shotArea", c =>
+            {
+                ((Transform)Get(c, "cursorSprite")).gameObject.AddComponent<tk2dButton>();
+                ((Component)Get(c, "shotAreaButton")).gameObject.AddComponent<AutoScaleSpriteXY>();
+            }, "parabolaTrail", trail, "meetGui", gauge);
             foreach (var m in managers) Fill(m);
-            ((GameObject)Get(gauge, "impactButton")).AddComponent<BoxCollider>();
-            ((GameObject)Get(gauge, "clubIcon")).AddComponent<LerpAnimation>();
-            foreach (var n in new[] { "clubIcon", "hitCursor", "hitEffect_ShockWave" }) ((GameObject)Get(gauge, n)).AddComponent<AutoScaleSpriteXY>();
+            At(((Component)Get(managers[5], "clubSelect")).gameObject, "ClubSprite").AddComponent<tk2dSprite>();
+            var cupDistance = UnityEngine.Object.FindObjectOfType<CupDistanceDisplay>();
+            cupDistance.obj2d = new[] { Child(cupDistance.gameObject, "yards") };
+            cupDistance.obj2d[0].AddComponent<UnityEngine.UI.Text>();
+            // The meet gauge's layout (GUI units): the club icon runs from x -200 to 200 in a second, the bars' inner parts
+            // reach out from the centre by their scale, the impact button lies right of them, an untouched swing is struck at x 180.
+            LoadTable(gauge);
+            foreach (var bar in new[] { "meetGauge_NiceShotBar", "meetGauge_PerfectShotBar" })
+                for (int i = 0; i < 2; i++) ((GameObject)Get(gauge, bar)).transform.GetChild(i).GetComponent<BoxCollider>().center = new Vector3(i - 0.5f, 0, 0);
+            var icon = (GameObject)Get(gauge, "clubIcon");
+            icon.transform.position = new Vector3(-200, 0, 0);
+            Set(icon.AddComponent<LerpAnimation>(), "targetPosition", new Vector3(200, 0, 0));
+            ((Transform)Get(gauge, "clubIconForceShotPosition")).position = new Vector3(180, 0, 0);
+            var impact = Engine.Prefab("impactButton");
+            impact.AddComponent<BoxCollider>().size = new Vector3(20, 20, 1);
+            impact.transform.position = new Vector3(160, 0, 0);
+            impact.AddComponent<AutoScaleSpriteXY>();
+            impact.AddComponent<Button>();
+            Set(gauge, "impactButtonPrefab", impact);
+            var button = (GameObject)UnityEngine.Object.Instantiate(impact);
+            button.transform.SetParent(gauge.transform, true);
+            Set(gauge, "impactButton", button);
+            foreach (var n in new[] { "clubIcon", "hitCursor", "hitEffect_ShockWave", "hitEffect_ClubLuminescence" }) ((GameObject)Get(gauge, n)).AddComponent<AutoScaleSpriteXY>();
+            foreach (var n in new[] { "hitEffect_ShockWave", "hitEffect_ClubLuminescence" }) ((GameObject)Get(gauge, n)).AddComponent<tk2dSpriteAnimator>();
             ((Component)Get(spin, "spinGaugeAreaButton")).gameObject.AddComponent<tk2dSprite>();
             Child((GameObject)Get(gui, "mainGUI"), "Idle");
 
             ItemWindows();
             var result = new GameObject("ResultGUIManager").AddComponent<ResultGUIManager>();
             Set(result, "stars", new GameObject[3]);
+            foreach (var n in new[] { "resultWindow", "finalResultWindow" })
+            {
+                var window = MenuScene.Result(n);
+                window.transform.SetParent(result.transform, false);
+                Set(result, n, window);
+            }
             Fill(result);
+            var directions = new[] { "practiceResultDirection", "tournamentResultDirection", "carrierResultDirection" };
             var path = new GameObject("HoleIntroductionCameraBezierCurveTransforms").AddComponent<BezierCurveTransform>();
             Set(path, "duration", 1f);
             Child(path.gameObject, "p0").transform.position = new Vector3(0, 30, 340);
@@ -330,8 +470,23 @@ public static class HoleScene
             for (int i = 0; i < 6; i++) { boys[i] = PlayerPrefab("player_boy"); girls[i] = PlayerPrefab("player_girl"); }
             Set(stage, "player_boys", boys);
             Set(stage, "player_girls", girls);
+            foreach (var girl in girls) girl.GetComponent<Player>().Gender_ = Player.Gender.Girl;
+            // The partners' name labels (holes with their replays): the canvas they go on and the label prefab.
+            new GameObject("OpponentNameCanvas_OnBallScreenPosition");
+            var label = Engine.Prefab("OpponentName");
+            label.AddComponent<RectTransform>();
+            label.AddComponent<UnityEngine.UI.Text>();
+            label.AddComponent<CameraBillboard>();
+            Set(stage, "opponentNameText_OnBallScreenPosition_Prefab", label);
             Set(stage, "holeIntroductionCamera", intro);
+            foreach (var n in directions) Set(stage, n, Get(result, n));
             Fill(stage);
+            // Asleep until the round starts them: the start and result directions, the bird's-eye camera. The tutorial's
+            // windows (its manager leaves the scene outside the tutorial).
+            foreach (var n in new[] { "gameStartDirection", "tournamentGameStartDirection", "birdViewCamera" }.Concat(directions))
+                ((Component)Get(stage, n)).gameObject.SetActive(false);
+            var tutorial = Get(stage, "tutorialManager");
+            foreach (var n in new[] { "typeA", "typeB", "typeC" }) Set(Get(tutorial, n), "type", Child(((Component)tutorial).gameObject, n));
         }
     }
 }

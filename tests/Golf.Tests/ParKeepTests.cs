@@ -1,35 +1,63 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ParKeepTests
 {
-    // Day 17 of the event: tournament 5 (par keep, CourseTypes.Num) in round 1, played on the second course.
-    // The round starts as TournamentDetailScreen.TournamentInit and MainMenuManager's OK button start it; each
-    // hole's end hands its score to Game as the hole does (SetCurrentHoleScore), and IsLastHole decides the end.
+    // Day 17 of the event: the menu's first tournament is the daily par-keep course (tournament 5, CourseTypes.Num) of
+    // round 1, on the second course. Five players' results of the day are on the backend (par kept 20..24 holes). The
+    // menu's button, the detail screen and its OK start the round; each hole ends as the hole's own code ends it
+    // (CareerScene.EndHole) with two of those players beside the player, and the result window's next button goes on.
+    // The round goes on while the holes are at or under par, the par-keep count rising; after 18 holes it wraps to the
+    // course's first hole (the 18 scores kept for the par-keep card, the round's list begun again), and the first hole
+    // over par ends it: the count of holes kept is sent and ranks below the five.
     [Fact]
-    public void DailyCourseGoesOnAtOrUnderParAndEndsOnFirstHoleOverPar()
+    public void DailyCourseGoesOnAtOrUnderParWrapsAfter18AndEndsOnFirstHoleOverPar()
     {
-        TournamentScene.NewWorld();
+        Game game = CareerScene.NewWorld();
+        TournamentScene.ParKeepHoles();
         TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(17), "LastDay", 30, "State", 0);
-        TournamentScene.Boot();
-        Game game = Singleton<Game>.Instance;
-        Assert.Equal(17, Singleton<NCMBEventManager>.Instance.EventCourseDay);
-
-        game.GameMode = GameModes.Tournament;
-        game.InitializeHoleListTournament(Utility.FindModeInfoTable().GetTournamentStageInfo[5], 5, false);
+        for (int i = 0; i < 5; i++)
+            TournamentScene.Backend("EventRanking", "EventNo", 17, "ProfileId", "p" + i, "Name", "Keeper" + i, "NpcId", -1,
+                "BestScore", 20 + i, "GoodPlayPoint", 0, "RankingScore", (20 + i) * 100000);
+        NCMBEventManager ncmb = Singleton<NCMBEventManager>.Instance;
+        ncmb.GetNiftyBonusTime();   // the menu's entry (its login bonus check) reads the server time and the event again
+        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
+        MainMenuManager menu = TournamentScene.Menu();
+        TournamentDetailScreen detail = TournamentScene.Detail(menu);
+        menu.OnPressTournamentShortCutButton(0);
+        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
+        menu.StartTournament();
+        Assert.True(detail.gameObject.activeSelf);
+        detail.TournamentInit();
         game.GameStart();
-
+        Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600));
+        Engine.Run(3);
         Assert.Equal(CourseSelect.CourseTypes.Num, game.CurrentCourseType);
         Assert.Equal(1, game.CurrentCourseIndex);
-        Assert.Equal("map2_hole001", game.NowSceneName.GetSceneName());
-        Assert.False(game.IsLastHole());
-        foreach (int score in new[] { -1, 0, -2 })
+
+        int[] overPar = { 0, -1, 0, 0, -2, 0, 0, 0, -1, 0, 0, 0, 0, -1, 0, 0, 0, 0, 0, 1 };
+        for (int n = 0; ; n++)
         {
-            game.SetCurrentHoleScore(score);
+            StageFlowBase stage = Singleton<StageFlowBase>.Instance;
+            Assert.Equal("map2_hole" + (n % 18 + 1).ToString("000"), game.NowSceneName.GetSceneName());
+            Assert.Equal(n, game.ParKeepHoleCount);
+            Assert.All(stage.PlayerKanrenArray.Skip(1), p => Assert.StartsWith("Keeper", p.PlayerName));
+            Assert.Equal(3, stage.PlayerKanrenArray.Length);
+            CareerScene.EndHole(stage.Par + overPar[n]);
+            if (n == overPar.Length - 1) break;
             Assert.False(game.IsLastHole());
+            CareerScene.NextHole();
         }
-        game.SetCurrentHoleScore(1);
+
         Assert.True(game.IsLastHole());
-        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(19, game.ParKeepHoleCount);
+        ScoreManager scores = Singleton<ScoreManager>.Instance;
+        Assert.Equal(overPar.Take(18), scores.GetParKeepScore().listScore);
+        Assert.Equal(overPar.Skip(18), scores.GetAllScore().Single(s => s.npcNo == -1).listScore);
+        ResultGUIManager result = Singleton<ResultGUIManager>.Instance;
+        Assert.True(Engine.RunUntil(() => (int)HoleScene.Get(result, "finalResultNetworkState") == -1, 600));
+        Assert.Equal(19, game.CommunicationData.TournamentScore[5]);
+        Assert.Equal(6, game.PlayerRank);
     }
 }

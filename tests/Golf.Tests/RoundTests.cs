@@ -92,4 +92,24 @@ public class RoundTests
         Assert.Equal(1, game.RetryCount);
         Assert.Equal(2, game.OwnedItemsData.OwnedSyouhiItemsCount[powerUp]);
     }
+
+    // Retiring from a practice hole after the tee shot (the pause menu's quit, then yes): the mode's retire message is
+    // asked, then the stamina the shot spent is given back and the menu opens on the single-play screen.
+    [Fact]
+    public void RetireFromAPracticeHoleRestoresStaminaAndReturnsToSinglePlay()
+    {
+        var stage = Hole();
+        var game = Singleton<Game>.Instance;
+        ShotTests.Swing(stage.PlayerPlayer, false);
+        float max = stage.ComputeStaminaMax();
+        Assert.True(game.CurrentStaminaPoint < max);
+        var gui = Singleton<InGameGUIManager>.Instance;
+        gui.SendMessage("OnQuitButtonPressed");
+        Assert.True(gui.m_AbsenceGUI.activeSelf);
+        Assert.Equal(((TextAsset)Resources.Load("Text/jp/Absence_Practice")).text, gui.m_RetireText.text);
+        gui.SendMessage("RetireButtonYesPressed");
+        Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainMenu", 900));
+        Assert.Equal(max, game.CurrentStaminaPoint);
+        Assert.Equal(Screens.SinglePlay, game.ScreenTransitionHistory.Peek().screen);
+    }
 }

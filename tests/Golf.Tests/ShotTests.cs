@@ -24,29 +24,86 @@ public class ShotTests
         Assert.True(full.y > 0f);
     }
 
-    // A struck ball flies, lands on the ground pieces, bounces, rolls and stops: farther for more power, carried by the wind.
+    // The shot button starts the swing and the meet gauge; the gauge's result sets the shot's power, the swing's impact
+    // strikes the ball, which flies, lands and stops; then the next turn begins and the game counts its stroke.
+    internal static MeetGuiBehaviour Swing(PlayerKanrenMatomari pk, bool tap, float rate = 0f)
+    {
+        Assert.True(Engine.RunUntil(() => pk.ShotCount == 1, 600));
+        if (rate > 0f) Singleton<InGameGUIManager>.Instance.ShotArea.SetRatio(rate, pk.player);
+        ((Button)HoleScene.Get(Singleton<InGameGUIManager>.Instance.ShotArea, "shotButton")).pushButton = true;
+        var gauge = Singleton<MeetGuiBehaviour>.Instance;
+        var icon = ((GameObject)HoleScene.Get(gauge, "clubIcon")).transform;
+        if (tap)
+        {
+            Assert.True(Engine.RunUntil(() => icon.position.x >= -10f, 300));
+            gauge.OnImpactButtonDown();   // the impact button's handler (SetButtonEvent, which would hook it, has no caller)
+        }
+        Assert.True(Engine.RunUntil(() => pk.player.MeetDecided, 300));
+        return gauge;
+    }
+
     [Fact]
-    public void BallFliesLandsAndStopsFartherForMorePowerAndDriftsWithWind()
+    public void TeeShotThroughTheShotButtonAndMeetGaugeFliesStopsAndIsCounted()
+    {
+        var pk = Hole().PlayerPlayer;
+        var gauge = Swing(pk, true);
+        Assert.Equal(MeetGuiBehaviour.MeetLevels.PERFECT_SHOT, gauge.MeetLevel);
+        var perfect = Object.FindObjectOfType<MeetHoseiTable>().GetPutterIgaiMeetHoseiTable()[0];
+        Assert.InRange(pk.player.MeetPowerCoefficient, perfect.min, perfect.max);
+        float top = 0f;
+        Assert.True(Engine.RunUntil(() => { top = Mathf.Max(top, pk.ball.transform.position.y); return pk.ShotCount == 2; }, 1500));
+        Assert.True(top > 2f);
+        Assert.True(pk.ball.transform.position.z > 15f);
+        Assert.InRange(pk.ball.transform.position.y, 0f, 1f);
+    }
+
+    // A gauge left untouched is struck when the club icon passes the forced-impact point: a miss, with the miss power.
+    [Fact]
+    public void UntouchedMeetGaugeStrikesAMissAtItsEnd()
+    {
+        var pk = Hole().PlayerPlayer;
+        var gauge = Swing(pk, false);
+        Assert.Equal(MeetGuiBehaviour.MeetLevels.MISS, gauge.MeetLevel);
+        var miss = Object.FindObjectOfType<MeetHoseiTable>().GetPutterIgaiMeetHoseiTable()[(int)MeetGuiBehaviour.MeetLevels.MISS];
+        Assert.InRange(pk.player.MeetPowerCoefficient, miss.min, miss.max);
+    }
+
+    // A ball that falls in water goes back where it was struck from with a penalty stroke: the next stroke is the third.
+    [Fact]
+    public void BallInTheWaterGoesBackWithAPenaltyStroke()
+    {
+        var pk = Hole().PlayerPlayer;
+        var pond = new GameObject("pond");
+        pond.layer = LayerMask.NameToLayer("WaterHazard");
+        pond.transform.position = new Vector3(0, 0, 100);
+        var water = pond.AddComponent<BoxCollider>();
+        water.isTrigger = true;
+        water.size = new Vector3(60, 2f, 170);   // its surface above a ball at rest: any ball that lands or rolls in is caught
+        Swing(pk, false);
+        Assert.True(Engine.RunUntil(() => pk.IsOb, 600));
+        Assert.True(Engine.RunUntil(() => pk.ShotCount == 3, 1500));
+        Assert.Equal(Vector3.zero, pk.ball.transform.position);
+    }
+
+    // Shots through the same path at a set power (the shot area's SetRatio, as the idle sets it): farther for more
+    // power, carried by the wind's direction.
+    [Fact]
+    public void ShotGoesFartherForMorePowerAndDriftsWithTheWind()
     {
         Vector3 Shot(float rate, float windX)
         {
             var pk = Hole().PlayerPlayer;
             pk.WindManager.WindDirection = new Vector3(Mathf.Sign(windX), 0, 0);
             pk.WindManager.WindSpeed = Mathf.Abs(windX);
-            var start = pk.ball.transform.position;
-            pk.ball.Shot(pk.player.CalcShotPowerUi(rate));
-            Engine.Run(30);
-            Assert.True(pk.ball.transform.position.y > start.y + 1f);
-            Assert.True(Engine.RunUntil(() => pk.ball.GetComponent<Rigidbody>().IsSleeping() || pk.ball.GetComponent<Rigidbody>().velocity.magnitude < 0.01f, 1500));
-            Assert.InRange(pk.ball.transform.position.y, 0f, 1f);
-            return pk.ball.transform.position - start;
+            Swing(pk, true, rate);
+            Assert.True(Engine.RunUntil(() => pk.ShotCount == 2, 1500));
+            return pk.ball.transform.position;
         }
-        Vector3 soft = Shot(0.4f, 0f), hard = Shot(0.8f, 0f), east = Shot(0.8f, 1.2f), west = Shot(0.8f, -1.2f);
+        Vector3 soft = Shot(0.4f, 0f), hard = Shot(0.9f, 0f), east = Shot(0.9f, 3f), west = Shot(0.9f, -3f);
         Assert.True(soft.z > 5f);
         Assert.True(hard.z > soft.z * 1.2f);
-        Assert.InRange(hard.x, -0.01f, 0.01f);
-        Assert.True(east.x > 0.3f);
-        Assert.True(west.x < -0.3f);
+        Assert.True(east.x > hard.x + 0.3f);
+        Assert.True(west.x < hard.x - 0.3f);
     }
 
     // The hole's player gets the hole's par from ParTable (hole 1: par 4); the stroke limit is twice par.

@@ -2,6 +2,7 @@
 // own data, and the menu objects the tournament screens hold (blank placeholders for art).
 using System;
 using System.IO;
+using System.Reflection;
 using NCMB;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,6 +68,48 @@ static class TournamentScene
             menu.m_ModeInfoDialog = info;
         });
         return menu;
+    }
+
+    // The menu's tournament detail screen (its texts and pictures blank placeholders), which StartTournament opens.
+    public static TournamentDetailScreen Detail(MainMenuManager menu)
+    {
+        TournamentDetailScreen detail = null;
+        Engine.Build(() =>
+        {
+            detail = Add<TournamentDetailScreen>("TournamentDetailScreen");
+            detail.gameObject.SetActive(false);
+            Transform canvas = GolfHost.Blank("RoundInfoCanvas", true, detail.transform).transform;
+            foreach (string t in new[] { "WindAveText", "FirstText", "SecondText", "ThirdText", "FourthText", "FifthText", "AllText" })
+                Add<Text>(t, canvas);
+            GolfHost.Set(detail, "mainMenuManager", menu);
+            GolfHost.Set(detail, "tournamentSelectScreen", GolfHost.Blank("TournamentSelectScreen", false).AddComponent<TournamentSelectScreen>());
+            HoleScene.Fill(detail, 1);
+            foreach (var counter in detail.GetComponentsInChildren<UnityNumberCounter>(true)) counter.gameObject.AddComponent<Text>();
+            GolfHost.Set(menu, "tournamentDetailScreen", detail);
+        });
+        return detail;
+    }
+
+    // The hole scenes (CareerScene's builder) with the par-keep scorecard's header tab (a button with its collider) and
+    // the tournament's end direction with its three places (names, counters, panels).
+    public static void ParKeepHoles()
+    {
+        Action<string> build = Engine.SceneBuilder;
+        Engine.SceneBuilder = scene =>
+        {
+            build(scene);
+            if (!scene.Contains("hole")) return;
+            var card = HoleScene.Get(UnityEngine.Object.FindObjectOfType<ScoreCardManager>(), "parKeepScorecard");
+            ((tk2dSprite)HoleScene.Get(card, "headerMain")).gameObject.AddComponent<BoxCollider>();
+            var end = (TournamentResultDirection)HoleScene.Get(UnityEngine.Object.FindObjectOfType<ResultGUIManager>(), "tournamentResultDirection");
+            foreach (var f in typeof(TournamentResultDirection).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                if (f.IsDefined(typeof(SerializeField), false) && f.FieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                    f.SetValue(end, Array.CreateInstance(f.FieldType.GetElementType(), 3));
+            GolfHost.Set(end, "npcOffset", new Vector3[2]);
+            GolfHost.Set(end, "npcAngle", new float[2]);
+            HoleScene.Fill(end, 0);
+            foreach (var counter in end.GetComponentsInChildren<UnityNumberCounter>(true)) counter.gameObject.AddComponent<Text>();
+        };
     }
 
     // The menu's finished-tournament list (FinishIndexGUI, five thumbnails each with its FinishTournamentButton), the
