@@ -95,6 +95,7 @@ public class IdleGuiManager : Singleton<IdleGuiManager>
 			playerCamera.SetWantedAngle_StateWait(player.BaseRotateAngle);
 		}
 		SetActiveSafe(shotButton, true);
+		if (shotButton != null && shotButton.GetComponent<Button>() != null) shotButton.GetComponent<Button>().Reset_();	// 前のショットで押された状態から戻す
 		previousBallOrbitY = player.BallOrbit.y;
 		isIdle = true;
 		UpdateParabolaTrail();

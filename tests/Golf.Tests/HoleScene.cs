@@ -14,7 +14,11 @@ public static class HoleScene
         GolfHost.NewWorld(Path.Combine(Path.GetTempPath(), "golf-hole-" + Guid.NewGuid().ToString("N")));
         Engine.SceneBuilder = name => { if (name.Contains("hole")) BuildHoleObjects(); else GolfHost.BuildScene(name); };
         gamePrefab = null;
+        CupZ = 330;
     }
+
+    // How far the cup lies from the tee, straight ahead, in the green's middle; a test may set it before Build.
+    public static float CupZ;
 
     static void LoadTable(object target) { GolfHost.Fill(target); }
 
@@ -152,24 +156,31 @@ public static class HoleScene
         return Singleton<Game>.Instance;
     }
 
+    // A golf ball's radius: the Ball's own radius (its cup tests, the lift onto the tee) and its colliders'. The ball's and
+    // the green's friction: a putt slows about as the game's putter power (PlayerKanrenMatomari.GetPatterPowerRate) expects.
+    const float R = 0.0214f, F = 0.045f;
     static GameObject BallPrefab()
     {
         var p = Engine.Prefab("ball_00");
         p.tag = "Ball";
         // Its mass makes the weight the ball gives itself each step (9.81 × 0.02 × 6.12 / mass) the 9.81 its trail predicts.
         p.AddComponent<Rigidbody>().mass = 0.1224f;
-        p.AddComponent<SphereCollider>().isTrigger = true;
+        var trig = p.AddComponent<SphereCollider>();
+        trig.isTrigger = true; trig.radius = R;
         p.AddComponent<TrailRenderer>();
         var shadow = Child(p, "shadow");
         shadow.AddComponent<MeshRenderer>();
         shadow.AddComponent<RoundShadow>();
         var solid = Child(p, "ball_00");
-        solid.AddComponent<SphereCollider>();
+        var solidCollider = solid.AddComponent<SphereCollider>();
+        solidCollider.radius = R;
+        solidCollider.material = new PhysicMaterial("ball") { dynamicFriction = F, staticFriction = F };
         solid.AddComponent<MeshRenderer>();
         var ball = p.AddComponent<Ball>();
         var effects = (GameObject[])Get(ball, "effetPrefabs");
         for (int i = 0; i < effects.Length; i++) effects[i] = Engine.Prefab("effect" + i);
         Fill(ball);
+        Set(ball, "radius", R);
         return p;
     }
 
@@ -184,7 +195,7 @@ public static class HoleScene
 
     // The dress-up model parts PlayerModelCustom loads from Resources: blank meshes with an Animator and their model and
     // colour variants as children (m_glove_01_00, g_skin_00_01, ...); the skin holds the club hand bone.
-    static void ModelParts()
+    public static void ModelParts()
     {
         foreach (var dir in new[] { "Dress_up/m_", "Dress_up_girl/g_" })
             foreach (var part in new[] { "tops", "bottoms", "glove", "hat", "glasses", "hair", "skin" })
@@ -228,6 +239,7 @@ public static class HoleScene
         var box = g.AddComponent<BoxCollider>();
         box.size = size;
         box.material = new PhysicMaterial(type.ToString());
+        if (type == global::Ground.Type.Green) box.material.dynamicFriction = box.material.staticFriction = F;
         Set(g.AddComponent<Ground>(), "type", type);
         return g;
     }
@@ -311,6 +323,23 @@ public static class HoleScene
         foreach (var c in new Component[] { address, manager, use, buy }) Fill(c, 0);
     }
 
+    // The hole scene's scorecards (ScoreCardManager), asleep: the practice card with its nine hole rows, their counters' texts.
+    public static PracticeScorecard PracticeScorecard()
+    {
+        var manager = new GameObject("ScoreCardManager").AddComponent<ScoreCardManager>();
+        var card = Part<PracticeScorecard>(manager, "practiceScorecard", c =>
+        {
+            var rows = new PracticeScore[9];
+            for (int i = 0; i < rows.Length; i++) Fill(rows[i] = Child(c.gameObject, "hole" + i).AddComponent<PracticeScore>(), 0);
+            Set(c, "practiceScore", rows);
+            ((tk2dSprite)Get(c, "headerMain")).gameObject.AddComponent<BoxCollider>();
+            foreach (var counter in c.GetComponentsInChildren<UnityNumberCounter>(true)) counter.gameObject.AddComponent<UnityEngine.UI.Text>();
+        });
+        Fill(manager, 1);
+        card.gameObject.SetActive(false);
+        return card;
+    }
+
     // Builds the hole scene (after BuildGame): tee at the origin facing +z, a fairway to the green and the cup.
     // The hole list comes from YardTable as CourseSelect makes it, and Game.GameStart loads the hole scene.
     public static StageFlowBase Build(GameModes mode, int course = 0, int hole = 0)
@@ -340,11 +369,12 @@ public static class HoleScene
             SceneGame();
             var map = new GameObject("map_hole");
             var col = Child(map, "colision_map");
-            Ground(col, "tee", global::Ground.Type.Fairway, new Vector3(0, -0.5f, 150), new Vector3(60, 1, 320));
-            Ground(col, "green", global::Ground.Type.Green, new Vector3(0, -0.5f, 330), new Vector3(40, 1, 40));
+            Ground(col, "tee", global::Ground.Type.Fairway, new Vector3(0, -0.5f, (CupZ - 20) / 2 - 5), new Vector3(60, 1, CupZ - 10));
+            Ground(col, "green", global::Ground.Type.Green, new Vector3(0, -0.5f, CupZ), new Vector3(40, 1, 40));
             var cup = Child(map, "null_cup_000");
             cup.tag = "Goal";
-            cup.transform.position = new Vector3(0, 0, 330);
+            cup.transform.position = new Vector3(0, 0, CupZ);
+            cup.transform.localScale = new Vector3(0.156f, 1, 0.156f);   // the hole's width: the trigger box the stage adds fills it
             cup.AddComponent<GoalPoint>();
             var art = Child(map, "map");
             Child(art, "ground").AddComponent<MeshRenderer>();
@@ -413,6 +443,11 @@ public static class HoleScene
             {
                 ((Transform)Get(c, "cursorSprite")).gameObject.AddComponent<tk2dButton>();
                 ((Component)Get(c, "shotAreaButton")).gameObject.AddComponent<AutoScaleSpriteXY>();
+                // The shot button grows and shrinks back on a press; it is the one the idle shows and hides.
+                var shot = (Button)Get(c, "shotButton");
+                Set(shot, "scaleTimeSeconds", 0.1f);
+                Set(shot, "targetScale", 1.2f);
+                Set(managers[5], "shotButton", shot.gameObject);
             }, "parabolaTrail", trail, "meetGui", gauge);
             foreach (var m in managers) Fill(m);
             At(((Component)Get(managers[5], "clubSelect")).gameObject, "ClubSprite").AddComponent<tk2dSprite>();
@@ -441,6 +476,7 @@ public static class HoleScene
             foreach (var n in new[] { "hitEffect_ShockWave", "hitEffect_ClubLuminescence" }) ((GameObject)Get(gauge, n)).AddComponent<tk2dSpriteAnimator>();
             ((Component)Get(spin, "spinGaugeAreaButton")).gameObject.AddComponent<tk2dSprite>();
             Child((GameObject)Get(gui, "mainGUI"), "Idle");
+            gui.m_TrainPutter.gameObject.SetActive(false);   // the trial ball's putting practice, opened by the item
 
             ItemWindows();
             var result = new GameObject("ResultGUIManager").AddComponent<ResultGUIManager>();

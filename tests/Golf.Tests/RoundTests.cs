@@ -48,29 +48,45 @@ public class RoundTests
         Assert.False(manager.BuyItem(product));
     }
 
-    // Holed out in 5 on the par-4 first hole: the game scores a bogey; after the snapshot's OK the practice result
-    // adds the table's bogey coins and experience to the player and keeps the hole's best score (+1 over par); then the next hole.
+    // The par-4 first hole with the cup 30 m out: the tee shot stops on the green, where the idle takes the putter; the
+    // putt drops into the cup (Ball's cup-in), and the hole ends in 2 strokes, which the game scores an eagle. After the
+    // snapshot's OK the practice result adds the table's eagle coins and experience to the player and keeps the hole's
+    // best score (-2 against par); then the next hole, where the pause shows the first hole's score on the scorecard.
     [Fact]
-    public void PracticeHoleInFiveOnParFourIsBogeyAndPaysTheTableReward()
+    public void PracticeHolePuttedInForTwoOnParFourIsEagleAndPaysTheTableReward()
     {
-        var stage = Hole();
+        HoleScene.NewWorld();
+        HoleScene.BuildGame();
+        HoleScene.CupZ = 30;
+        var stage = HoleScene.Build(GameModes.Practice);
         var game = Singleton<Game>.Instance;
         var pk = stage.PlayerPlayer;
         int money = game.PlayerMoney, exp = game.PlayerData.Exp;
-        pk.ShotCount = 5;
-        pk.StageClear(0f);
-        Assert.Equal(ComputeScore.Scores.BOGEY, pk.score);
+        ShotTests.Swing(pk, true);
+        ShotTests.Swing(pk, true, 0f, 2);
+        Assert.Equal(Club.Type.Patter, pk.clubSelecter.CurrentClubType);
+        Assert.True(Engine.RunUntil(() => pk.IsStageClear, 1500));
+        Assert.True(pk.ball.IsCupIn);
+        Assert.Equal(2, pk.ShotCount);
+        Assert.Equal(ComputeScore.Scores.EAGLE, pk.score);
         Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
         Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");
         Engine.Run(10);
         var table = Utility.FindRewardInfoDataTable();
-        Assert.Equal(money + table.GetRewardCoin(ComputeScore.Scores.BOGEY, 5), game.PlayerMoney);
-        Assert.Equal(exp + table.CalcExp(ComputeScore.Scores.BOGEY, game.GoodPlayPointoneHole), game.PlayerData.Exp);
-        Assert.Equal(1, game.StageData.GetStageClearInfos(0)[0].SinglePlayClearScore);
+        Assert.Equal(money + table.GetRewardCoin(ComputeScore.Scores.EAGLE, 2), game.PlayerMoney);
+        Assert.Equal(exp + table.CalcExp(ComputeScore.Scores.EAGLE, game.GoodPlayPointoneHole), game.PlayerData.Exp);
+        Assert.Equal(-2, game.StageData.GetStageClearInfos(0)[0].SinglePlayClearScore);
         game.GoToPracticeNextHole();
         Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<StageFlowBase>() != null && Object.FindObjectOfType<StageFlowBase>() != stage, 900));
         Assert.Equal(1, game.CurrentHoleIndex);
         Assert.Equal(Utility.FindYardTable().GetCourseInfos(0)[1].SceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        // Paused there (the pause button's ShowPauseMenu): the practice scorecard shows the first hole's strokes and score.
+        var card = HoleScene.PracticeScorecard();
+        Singleton<InGameGUIManager>.Instance.ShowPauseMenu();
+        Assert.True(card.gameObject.activeSelf);
+        var row = ((PracticeScore[])HoleScene.Get(card, "practiceScore"))[0];
+        string Shown(string counter) { return ((Component)HoleScene.Get(row, counter)).GetComponent<UnityEngine.UI.Text>().text; }
+        Assert.Equal(new[] { "1", "4", "2", "-2" }, new[] { Shown("holeNum"), Shown("parNum"), Shown("strokeNum"), Shown("scoreNum") });
     }
 
     // A retry before the tee shot gives back the items used on the hole (Game.GotoRetry) and reloads the hole.

@@ -91,7 +91,7 @@ static class SettingsScene
         device = Application.persistentDataPath;
         Action<string> host = Engine.SceneBuilder;
         Engine.SceneBuilder = scene => { host(scene); if (scene.Contains("hole")) TutorialWindows(); };
-        typeof(HoleScene).GetMethod("ModelParts", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        HoleScene.ModelParts();
         Game game = HoleScene.BuildGame();
         Singleton<TutorialDirectionManager>.Instance.nextButtonWaitTime = 1f;   // the windows' wait and bounce of the scene
         Singleton<TutorialDirectionManager>.Instance.nextButtonAnimationTime = 3f;

@@ -26,9 +26,10 @@ public class ShotTests
 
     // The shot button starts the swing and the meet gauge; the gauge's result sets the shot's power, the swing's impact
     // strikes the ball, which flies, lands and stops; then the next turn begins and the game counts its stroke.
-    internal static MeetGuiBehaviour Swing(PlayerKanrenMatomari pk, bool tap, float rate = 0f)
+    // stroke: the stroke whose turn to wait for (the game counts a stroke when its turn begins).
+    internal static MeetGuiBehaviour Swing(PlayerKanrenMatomari pk, bool tap, float rate = 0f, int stroke = 1)
     {
-        Assert.True(Engine.RunUntil(() => pk.ShotCount == 1, 600));
+        Assert.True(Engine.RunUntil(() => pk.ShotCount == stroke, 1500));
         if (rate > 0f) Singleton<InGameGUIManager>.Instance.ShotArea.SetRatio(rate, pk.player);
         ((Button)HoleScene.Get(Singleton<InGameGUIManager>.Instance.ShotArea, "shotButton")).pushButton = true;
         var gauge = Singleton<MeetGuiBehaviour>.Instance;
@@ -53,8 +54,13 @@ public class ShotTests
         float top = 0f;
         Assert.True(Engine.RunUntil(() => { top = Mathf.Max(top, pk.ball.transform.position.y); return pk.ShotCount == 2; }, 1500));
         Assert.True(top > 2f);
-        Assert.True(pk.ball.transform.position.z > 15f);
-        Assert.InRange(pk.ball.transform.position.y, 0f, 1f);
+        Vector3 first = pk.ball.transform.position;
+        Assert.True(first.z > 15f);
+        Assert.InRange(first.y, 0f, 1f);
+        // The idle gives the shot button back for the second stroke.
+        Swing(pk, true, 0f, 2);
+        Assert.True(Engine.RunUntil(() => pk.ShotCount == 3, 1500));
+        Assert.True(pk.ball.transform.position.z > first.z + 5f);
     }
 
     // A gauge left untouched is struck when the club icon passes the forced-impact point: a miss, with the miss power.
@@ -82,7 +88,8 @@ public class ShotTests
         Swing(pk, false);
         Assert.True(Engine.RunUntil(() => pk.IsOb, 600));
         Assert.True(Engine.RunUntil(() => pk.ShotCount == 3, 1500));
-        Assert.Equal(Vector3.zero, pk.ball.transform.position);
+        Assert.Equal(pk.ball.Radius, pk.ball.transform.position.y, 3);   // back on the tee at the origin
+        Assert.Equal(0f, new Vector2(pk.ball.transform.position.x, pk.ball.transform.position.z).magnitude, 3);
     }
 
     // Shots through the same path at a set power (the shot area's SetRatio, as the idle sets it): farther for more
@@ -106,15 +113,21 @@ public class ShotTests
         Assert.True(west.x < hard.x - 0.3f);
     }
 
-    // The hole's player gets the hole's par from ParTable (hole 1: par 4); the stroke limit is twice par.
+    // Played on from the tee of the par-4 first hole (par from ParTable), the hole ends after the 8th stroke, twice par,
+    // short of the cup: the stroke limit, scored +4.
     [Fact]
-    public void StrokeLimitIsTwiceTheHolePar()
+    public void EighthStrokeOnParFourEndsTheHoleAtTheStrokeLimit()
     {
         var pk = Hole().PlayerPlayer;
         Assert.Equal(4, pk.Par);
-        pk.ShotCount = 7;
-        Assert.False(pk.StrokeOverCheck());
-        pk.ShotCount = 8;
-        Assert.True(pk.StrokeOverCheck());
+        for (int n = 1; !pk.IsStageClear; n++)
+        {
+            Assert.True(n <= 8);
+            Swing(pk, true, 0f, n);
+            Assert.True(Engine.RunUntil(() => pk.ShotCount > n || pk.IsStageClear, 2000));
+        }
+        Assert.Equal(8, pk.ShotCount);
+        Assert.True(Vector3.Distance(pk.ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition) > 1f);
+        Assert.Equal(ComputeScore.Scores.QUADRUPLE_BOGEY, pk.score);
     }
 }
