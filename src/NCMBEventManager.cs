@@ -48,7 +48,6 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 	const string MigrationClass = "DataMigration";
 	const string MigrationLogClass = "DataMigrationLog";
 	const string ServerTimeClass = "ServerTime";
-	const string SaveFileName = "SaveData.xml";	// SaveData が書くファイル
 	const int TournamentNum = 12;
 	const int NeedRankingNum = 5;		// 大会で対戦相手に選ぶ人数
 
@@ -604,19 +603,13 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 	#endregion
 
 	#region データ引き継ぎ
-	static string SaveFilePath()
-	{
-		string path = Game.GetDocumentPath();
-		return (string.IsNullOrEmpty(path) ? Application.persistentDataPath + "/" : path) + SaveFileName;
-	}
-
 	/// <summary> 旧端末: 今のセーブを ID/パスワードで預ける. 送り始められたら true </summary>
 	public bool SetDataMigrationData(string id, string password)
 	{
 		Game game = Singleton<Game>.Instance;
 		if (!ReachableNetwork()) return false;
 		game.Save();
-		if (!File.Exists(SaveFilePath())) return false;
+		if (!File.Exists(SaveData.FilePath)) return false;
 		game.NiftyCloudData.DataMigrationId = id;
 		game.NiftyCloudData.DataMigrationPassword = password;
 		game.SaveNifty();
@@ -626,7 +619,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		record["Password"] = password;
 		record["Parameter"] = (int)DATAMIGRATION_TYPE.START;
 		record["ProfileId"] = ProfileId;
-		record["SaveData"] = Convert.ToBase64String(File.ReadAllBytes(SaveFilePath()));
+		record["SaveData"] = Convert.ToBase64String(File.ReadAllBytes(SaveData.FilePath));
 		Begin(true);
 		record.SaveAsync((NCMBException e) => End(true, e));
 		return true;
@@ -652,7 +645,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 				game.MigrationParameter = (int)DATAMIGRATION_TYPE.DATA_NOT_GET_START;
 				return;
 			}
-			File.WriteAllBytes(SaveFilePath(), Convert.FromBase64String(Convert.ToString(record["SaveData"])));
+			File.WriteAllBytes(SaveData.FilePath, Convert.FromBase64String(Convert.ToString(record["SaveData"])));
 			game.Load();
 			if (record.ContainsKey("ProfileId") && record["ProfileId"] != null) {
 				game.NiftyCloudData.ProfileId = Convert.ToString(record["ProfileId"]);

@@ -110,6 +110,14 @@ public class SaveData
 		}
 	}
 
+	/// <summary>
+	/// セーブファイルのパス（データ引き継ぎでファイルごと預ける）
+	/// </summary>
+	public static string FilePath
+	{
+		get { return DocumentPath + SaveFileName; }
+	}
+
 	static void Write<T>(string fileName, T data)
 	{
 		Directory.CreateDirectory(DocumentPath);

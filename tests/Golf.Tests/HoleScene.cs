@@ -40,15 +40,7 @@ public static class HoleScene
     static GameObject Sprite(GameObject parent, string name) { return Sprite(Child(parent, name)); }
     static GameObject Sprite(GameObject g) { g.AddComponent<tk2dSprite>(); return g; }
 
-    public static object Get(object obj, string field)
-    {
-        for (var t = obj.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(obj);
-        }
-        throw new MissingFieldException(obj.GetType().Name, field);
-    }
+    public static object Get(object obj, string field) { return GolfHost.Get(obj, field); }
     static void Set(object obj, string field, object value) { GolfHost.Set(obj, field, value); }
 
     // What the engine gives a scene object's serialized fields that this host leaves unset: serializable plain classes are

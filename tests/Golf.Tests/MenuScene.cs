@@ -61,15 +61,7 @@ public static class MenuScene
 
     public static void Set(object o, string field, object value) { GolfHost.Set(o, field, value); }
 
-    public static object Get(object o, string field)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(o);
-        }
-        throw new MissingFieldException(o.GetType().Name, field);
-    }
+    public static object Get(object o, string field) { return GolfHost.Get(o, field); }
 
     // Unity's serializer leaves no serialized array or string null: unset ones load empty.
     public static T Serialized<T>(T c) where T : Component
@@ -382,19 +374,31 @@ public static class MenuScene
         Set(ps, "modelObj", model);
         Set(ps, "modelMan", Golfer(Player.Gender.Man, model.transform));
         Set(ps, "modelGirl", Golfer(Player.Gender.Girl, model.transform));
-        var hosei = Go("ClubSetHoseiTable", root.transform).AddComponent<ClubSetHoseiTable>();
-        GolfHost.Fill(hosei);
-        Set(ps, "m_ClubHoseiTable", hosei.gameObject);
+        Set(ps, "m_ClubHoseiTable", ClubHoseiTable(root.transform));
         Set(ps, "plusButton", Gos(root, "Plus", 4));
         Set(ps, "minusButton", Gos(root, "Minus", 4));
         AutoFill(ps, 6);
+        RateNames(ps);
+        return ps;
+    }
+
+    // The club set table a profile screen reads, filled from its table values.
+    static GameObject ClubHoseiTable(Transform parent)
+    {
+        var hosei = Go("ClubSetHoseiTable", parent).AddComponent<ClubSetHoseiTable>();
+        GolfHost.Fill(hosei);
+        return hosei.gameObject;
+    }
+
+    // The win-rate and hole-rate captions' language variants (children "<name>_jp" and "<name>_en").
+    static void RateNames(object screen)
+    {
         foreach (var f in new[] { "winRateName", "holeRateName" })
         {
-            var g = (GameObject)Get(ps, f);
+            var g = (GameObject)Get(screen, f);
             Child(g, g.name + "_jp");
             Child(g, g.name + "_en");
         }
-        return ps;
     }
 
     // The MainMenu scene as GolfHost builds it, loaded by the game once the title has settled, with the real main menu screen (its golfers and
@@ -425,9 +429,7 @@ public static class MenuScene
     {
         var root = Go("UserInfoScreen", null, false);
         var ui = root.AddComponent<UserInfoScreen>();
-        var hosei = Go("ClubSetHoseiTable", root.transform).AddComponent<ClubSetHoseiTable>();
-        GolfHost.Fill(hosei);
-        Set(ui, "m_ClubHoseiTable", hosei.gameObject);
+        Set(ui, "m_ClubHoseiTable", ClubHoseiTable(root.transform));
         Set(ui, "m_ManDisplayCharacter", Golfer(Player.Gender.Man, root.transform));
         Set(ui, "m_GirlDisplayCharacter", Golfer(Player.Gender.Girl, root.transform));
         var trophies = Go("TrophyTab", root.transform).AddComponent<UserInfoTrophyTab>();
@@ -440,12 +442,7 @@ public static class MenuScene
         }
         Set(ui, "m_UserTrophyTab", trophies);
         AutoFill(ui, 6);
-        foreach (var f in new[] { "winRateName", "holeRateName" })
-        {
-            var g = (GameObject)Get(ui, f);
-            Child(g, g.name + "_jp");
-            Child(g, g.name + "_en");
-        }
+        RateNames(ui);
         return ui;
     }
 

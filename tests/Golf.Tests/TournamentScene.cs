@@ -70,19 +70,26 @@ static class TournamentScene
         return menu;
     }
 
+    // A tournament detail screen, asleep, with its round-info texts (built inside Engine.Build).
+    static TournamentDetailScreen DetailScreen(string name, MainMenuManager menu)
+    {
+        TournamentDetailScreen detail = Add<TournamentDetailScreen>(name);
+        detail.gameObject.SetActive(false);
+        Transform canvas = GolfHost.Blank("RoundInfoCanvas", true, detail.transform).transform;
+        foreach (string t in new[] { "WindAveText", "FirstText", "SecondText", "ThirdText", "FourthText", "FifthText", "AllText" })
+            Add<Text>(t, canvas);
+        GolfHost.Set(detail, "mainMenuManager", menu);
+        GolfHost.Set(detail, "tournamentSelectScreen", GolfHost.Blank("TournamentSelectScreen", false).AddComponent<TournamentSelectScreen>());
+        return detail;
+    }
+
     // The menu's tournament detail screen (its texts and pictures blank placeholders), which StartTournament opens.
     public static TournamentDetailScreen Detail(MainMenuManager menu)
     {
         TournamentDetailScreen detail = null;
         Engine.Build(() =>
         {
-            detail = Add<TournamentDetailScreen>("TournamentDetailScreen");
-            detail.gameObject.SetActive(false);
-            Transform canvas = GolfHost.Blank("RoundInfoCanvas", true, detail.transform).transform;
-            foreach (string t in new[] { "WindAveText", "FirstText", "SecondText", "ThirdText", "FourthText", "FifthText", "AllText" })
-                Add<Text>(t, canvas);
-            GolfHost.Set(detail, "mainMenuManager", menu);
-            GolfHost.Set(detail, "tournamentSelectScreen", GolfHost.Blank("TournamentSelectScreen", false).AddComponent<TournamentSelectScreen>());
+            detail = DetailScreen("TournamentDetailScreen", menu);
             HoleScene.Fill(detail, 1);
             foreach (var counter in detail.GetComponentsInChildren<UnityNumberCounter>(true)) counter.gameObject.AddComponent<Text>();
             GolfHost.Set(menu, "tournamentDetailScreen", detail);
@@ -125,13 +132,7 @@ static class TournamentScene
             rewardScreen = Add<TournamentReward>("TournamentReward");
             rewardScreen.gameObject.SetActive(false);
             HoleScene.Fill(rewardScreen);
-            TournamentDetailScreen detail = Add<TournamentDetailScreen>("EndTournamentDetailScreen");
-            detail.gameObject.SetActive(false);
-            Transform canvas = GolfHost.Blank("RoundInfoCanvas", true, detail.transform).transform;
-            foreach (string t in new[] { "WindAveText", "FirstText", "SecondText", "ThirdText", "FourthText", "FifthText", "AllText" })
-                Add<Text>(t, canvas);
-            GolfHost.Set(detail, "mainMenuManager", menu);
-            GolfHost.Set(detail, "tournamentSelectScreen", GolfHost.Blank("TournamentSelectScreen", false).AddComponent<TournamentSelectScreen>());
+            TournamentDetailScreen detail = DetailScreen("EndTournamentDetailScreen", menu);
             HoleScene.Fill(detail);
             for (int i = 0; i < buttons.Length; i++)
             {
