@@ -320,7 +320,7 @@ public class SoundManager : Singleton<SoundManager>
             mBGMVolume = value;
             for (int i = 0; i < mBGMSources.Length; ++i)
             {
-                mBGMSources[i].volume = mBGMVolume * mBGMRequestVolume[i];
+                mBGMSources[i].volume = mBGMVolume * mBGMRequestVolume[i] * subBGMVolume;
             }
         }
         get

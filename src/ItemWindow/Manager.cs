@@ -163,6 +163,7 @@ namespace ItemWindow
             {
                 // 購入ウインドウを開く
                 this.buyWindow.gameObject.SetActive(true);
+                this.buyWindow.setItemInfoIndex(infoIndex);
                 this.buyWindow.Open(Singleton<Game>.Instance.PlayerMoney,syouhiItemProductTable.ProductTable[selectItemIndex],info);
             }
 

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity engine): plain .NET replacement so the game's scripts run
-// off-engine. Text comes from files under the project's assets/Resources/ (any extension); other asset types are
-// blank placeholders, and a GameObject asked for is a blank prefab-like asset outside the scene.
+// off-engine. Text comes from files under the project's assets/Resources/ (any extension), a sound from a .wav file
+// there as a blank AudioClip; other asset types are blank placeholders, and a GameObject asked for is a blank
+// prefab-like asset outside the scene.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,7 +50,7 @@ namespace UnityEngine
             if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
             {
                 var file = FindFile(path);
-                if (file != null) o = new TextAsset(File.ReadAllBytes(file));
+                if (file != null) o = file.EndsWith(".wav", StringComparison.OrdinalIgnoreCase) ? new AudioClip() : (Object)new TextAsset(File.ReadAllBytes(file));
             }
             else if (systemTypeInstance == typeof(GameObject)) o = Engine.Prefab(leaf);
             else o = Placeholder(systemTypeInstance);

@@ -306,6 +306,14 @@ public static class HoleScene
         Set(use, "manager", manager);
         Set(buy, "manager", manager);
         Set(buy, "nextWindow_Use", use);
+        buy.m_ItemInfoTable = tab;
+        var enough = Child(manager.gameObject, "Item_Enough");   // wakes with its manager set: the shop's limit of 99
+        enough.SetActive(false);
+        At(enough, "Frame/ItemWindowCanvas/Message").AddComponent<UnityEngine.UI.Text>();
+        var limit = enough.AddComponent<Item_EnoughWindow>();
+        limit.manager = manager;
+        Set(buy, "Item_Enough", limit);
+        enough.SetActive(true);
         var counts = new UnityEngine.UI.Text[5];
         for (int i = 0; i < counts.Length; i++) counts[i] = Child(tab, "Count" + i).AddComponent<UnityEngine.UI.Text>();
         var address = tab.AddComponent<AddressItemWindow>();

@@ -142,9 +142,7 @@ public class RewardsTests
         int release = int.Parse(DateTime.UtcNow.AddDays(-daysSinceRelease).ToString("yyyyMMdd"));
         SaveOnBackend("AppVersion", "LatestVersion", Game.AppVersion, "ReleaseDate", release);
         TitleManager title = GolfHost.BuildTitleScene();
-        GolfHost.Set(title, "RewardDays", 7);
         BenefitsReward reward = (BenefitsReward)typeof(TitleManager).GetField("benefitsReward", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(title);
-        GolfHost.Set(reward, "rewardCoin", 1000);
         Game game = Singleton<Game>.Instance;
         int money = game.PlayerMoney;
         Engine.RunUntil(() => game.SystemData.BenefitsRewardFlag || reward.gameObject.activeSelf, 600);
@@ -155,7 +153,7 @@ public class RewardsTests
 
         Assert.True(game.SystemData.BenefitsRewardFlag);
         Assert.False(reward.gameObject.activeSelf);
-        Assert.Equal(money + (offered ? 1000 : 0), game.PlayerMoney);
+        Assert.Equal(money + (offered ? 1000 : 0), game.PlayerMoney);   // the table's 7 days and 1000 coins
         Assert.Empty(Engine.Exceptions);
     }
 }

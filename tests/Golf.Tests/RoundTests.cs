@@ -28,24 +28,26 @@ public class RoundTests
         Assert.Null(Object.FindObjectOfType<ItemWindow.UseWindow>());
     }
 
-    // With none owned the tab offers the buy window; buying with coins adds the product's set and takes its price.
+    // With none owned the tab offers the buy window; buying with coins adds the product's set, takes its price and opens
+    // the bought item's use window; short of coins the purchase is refused.
     [Fact]
     public void WithNoneOwnedTheItemWindowOffersToBuy()
     {
         Hole();
         var game = Singleton<Game>.Instance;
-        int guide = (int)SyouhiItem.Types.HoleMapGuide;
-        game.OwnedItemsData.OwnedSyouhiItemsCount[guide] = 0;
-        game.PlayerMoney = 250;
-        Object.FindObjectOfType<AddressItemWindow>().OnItemButtonPressed(guide);
-        Assert.NotNull(Object.FindObjectOfType<ItemWindow.BuyWindow>());
+        int powerUp = (int)SyouhiItem.Types.PowerUp;
+        game.OwnedItemsData.OwnedSyouhiItemsCount[powerUp] = 0;
+        game.PlayerMoney = 350;
+        Object.FindObjectOfType<AddressItemWindow>().OnItemButtonPressed(powerUp);
         Assert.Null(Object.FindObjectOfType<ItemWindow.UseWindow>());
-        var manager = Object.FindObjectOfType<ItemWindow.Manager>();
-        var product = Object.FindObjectOfType<SyouhiItemProductTable>().ProductTable[guide];
-        Assert.True(manager.BuyItem(product));
-        Assert.Equal(product.count, game.OwnedItemsData.OwnedSyouhiItemsCount[guide]);
-        Assert.Equal(250 - product.price, game.PlayerMoney);
-        Assert.False(manager.BuyItem(product));
+        var table = Object.FindObjectOfType<SyouhiItemProductTable>();
+        var product = table.ProductTable[powerUp];
+        Object.FindObjectOfType<ItemWindow.BuyWindow>().SendMessage("OnYesButtonPressed");
+        Assert.Equal(product.count, game.OwnedItemsData.OwnedSyouhiItemsCount[powerUp]);
+        Assert.Equal(350 - product.price, game.PlayerMoney);
+        var use = Object.FindObjectOfType<ItemWindow.UseWindow>();
+        Assert.Equal(table.ItemInfoTable[powerUp].name, ((UnityEngine.UI.Text)HoleScene.Get(use, "itemNameText")).text);
+        Assert.False(Object.FindObjectOfType<ItemWindow.Manager>().BuyItem(product));
     }
 
     // The par-4 first hole with the cup 30 m out: the tee shot stops on the green, where the idle takes the putter; the

@@ -54,6 +54,12 @@ public class SettingsTests
         help.SendMessage("TouchHelp1");   // the help screen's BGM switch: off, saved at once
         Assert.False(Singleton<SoundManager>.Instance.BGMFlag);
         Assert.Equal("button_bgm_off", help.BGMIcon.CurrentSprite.name);
+        // Its press played "Decide" at the SE volume; the title's BGM stays silent when the BGM bar moves.
+        var sources = Singleton<SoundManager>.Instance.GetComponents<AudioSource>();
+        Assert.Contains(sources, s => s.clip != null && s.clip.name == "Decide" && s.volume == 0.25f);
+        Touch(bgm, Screen.width / 2f + 200f * unit);
+        Assert.Equal("TitleBGM", sources[0].clip.name);
+        Assert.Equal(0f, sources[0].volume);
 
         game = SettingsScene.Boot(device);
         Assert.Equal(0.75f, game.BGMVolume, 2);
