@@ -19,7 +19,6 @@ public class DebugManager : Singleton<DebugManager>
 			}
 			return debugParams;
 		}
-		set { debugParams = value; }
 	}
 
 	void Awake()

@@ -342,16 +342,11 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 	}
 
 	/// <summary>
-	/// 大会成績の登録. entry が null なら自分の成績(CommunicationData と今回のスコア)を自分のプロフィールで登録/更新する.
-	/// それ以外は entry を profileId で登録/更新する(NPC は毎回新しい行).
+	/// 大会成績の登録. 自分の成績(CommunicationData と今回のスコア)を自分のプロフィールで登録/更新する.
 	/// </summary>
 	public void SetEventData(int eventNo, bool isNpc, RankingParams entry, string profileId)
 	{
-		if (entry == null) {
-			EnsureProfile(() => SaveEntry(eventNo, OwnEntry(eventNo), ProfileId));
-			return;
-		}
-		SaveEntry(eventNo, entry, isNpc ? null : profileId);
+		EnsureProfile(() => SaveEntry(eventNo, OwnEntry(eventNo), ProfileId));
 	}
 
 	/// <summary> 参加者が足りなければ NPC で埋めてから読み直す </summary>

@@ -307,18 +307,12 @@ public class SaveData
 		public int AbilityStamina;
 		public int StackAbility;					// 振り分け前の能力ポイント
 		public TitleNameRank titleNameRank = TitleNameRank.LowestRank;
-		int money = StartMoney;
+		public int Money = StartMoney;
 
 		// リザルト演出用の作業値
 		[XmlIgnore] public int WorkExp;
 		[XmlIgnore] public int displayWorkLv = -1;
 		[XmlIgnore] public int workAddAbility;
-
-		public int Money
-		{
-			get { return money; }
-			set { money = Mathf.Clamp(value, 0, Game.MaxMoney); }
-		}
 
 		public int Lv { get { return LevelOf(Exp); } }
 
