@@ -3,7 +3,7 @@ using System;
 
 /// <summary>
 /// 着せ替え・クラブ・ボールなどのアイテム情報テーブル（プレハブのシリアライズ値を男女別に持つ）
-/// 一次元目が ItemTypes、二次元目がアイテム番号
+/// ItemTypes 順にアイテムの種類ごとの表を持つ
 /// </summary>
 public class ItemInfoTable : MonoBehaviour
 {
@@ -30,10 +30,18 @@ public class ItemInfoTable : MonoBehaviour
 		public float percentSecond;
 	}
 
-	[SerializeField] ItemInfo[][] manItemInfoTables;
-	[SerializeField] ItemInfo[][] girlItemInfoTables;
-	[SerializeField] int[][] manItemDisplayTables;		// 画面に並べる順（アイテム番号）
-	[SerializeField] int[][] girlItemDisplayTables;
+	/// <summary>
+	/// 1種類のアイテムの表（itemInfos: アイテム番号順、displayTable: 画面に並べる順（アイテム番号））
+	/// </summary>
+	[Serializable]
+	public class ItemTypeInfo
+	{
+		public ItemInfo[] itemInfos;
+		public int[] displayTable;
+	}
+
+	[SerializeField] ItemTypeInfo[] manItemTypeInfos;
+	[SerializeField] ItemTypeInfo[] girlItemTypeInfos;
 	[SerializeField] string[] manItemSpriteNameBases;	// サムネイル画像名の頭
 	[SerializeField] string[] girlItemSpriteNameBases;
 	[SerializeField] string[] manNameSpriteNameBases;	// 名前画像名の頭
@@ -47,12 +55,29 @@ public class ItemInfoTable : MonoBehaviour
 
 	public ItemInfo[][] GetItemInfoTables(Player.Gender gender)
 	{
-		return gender == Player.Gender.Man ? manItemInfoTables : girlItemInfoTables;
+		ItemTypeInfo[] types = GetItemTypeInfos(gender);
+		ItemInfo[][] tables = new ItemInfo[types.Length][];
+		for (int i = 0; i < types.Length; i++)
+		{
+			tables[i] = types[i].itemInfos;
+		}
+		return tables;
 	}
 
 	public int[][] GetItemDisplayTables(Player.Gender gender)
 	{
-		return gender == Player.Gender.Man ? manItemDisplayTables : girlItemDisplayTables;
+		ItemTypeInfo[] types = GetItemTypeInfos(gender);
+		int[][] tables = new int[types.Length][];
+		for (int i = 0; i < types.Length; i++)
+		{
+			tables[i] = types[i].displayTable;
+		}
+		return tables;
+	}
+
+	ItemTypeInfo[] GetItemTypeInfos(Player.Gender gender)
+	{
+		return gender == Player.Gender.Man ? manItemTypeInfos : girlItemTypeInfos;
 	}
 
 	public string[] GetItemSpriteNameBases(Player.Gender gender)
