@@ -190,7 +190,7 @@ public class ClubSelecter : MonoBehaviour
     {
         try
         {
-            // Invalid only gets logged; the type is still stored, and all models stay hidden
+            // Num only gets logged; the type is still stored, and all models stay hidden
             // because no branch matches it.
             if (type == Club.Type.Num)
             {

@@ -95,7 +95,12 @@ public class IdleGuiManager : Singleton<IdleGuiManager>
 			playerCamera.SetWantedAngle_StateWait(player.BaseRotateAngle);
 		}
 		SetActiveSafe(shotButton, true);
-		if (shotButton != null && shotButton.GetComponent<Button>() != null) shotButton.GetComponent<Button>().Reset_();	// 前のショットで押された状態から戻す
+		// 前のショットで押された状態から戻す
+		Button button = shotButton != null ? shotButton.GetComponent<Button>() : null;
+		if (button != null)
+		{
+			button.Reset_();
+		}
 		previousBallOrbitY = player.BallOrbit.y;
 		isIdle = true;
 		UpdateParabolaTrail();

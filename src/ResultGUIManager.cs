@@ -651,7 +651,7 @@ public class ResultGUIManager : Singleton<ResultGUIManager>
 			}
 			
 			finalResultWindow.SetResult(info, titleCheck, true);
-			// PlayerMoney gets the flat reward here, in addition to whatever RewardProc added.
+			// PlayerMoney gets the flat reward here; RewardProc adds coins only in practice.
 			Singleton<Game>.Instance.PlayerMoney += Utility.FindRewardInfoDataTable().GetRewardCoin(ComputeScore.Scores.NULL, 0);
 		}
 		else

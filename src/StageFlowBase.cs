@@ -734,7 +734,11 @@ public class StageFlowBase : Singleton<StageFlowBase>
 		{
 			Par = Utility.FindParTable().GetHolePar( Singleton<Game>.Instance.CurrentCourseIndex, Singleton<Game>.Instance.CurrentHoleIndex );
 		}
-		foreach ( PlayerKanrenMatomari p in playerKanrenArray ) p.Par = Par;	// 各プレイヤーの基準打数
+		// 各プレイヤーの基準打数
+		foreach ( PlayerKanrenMatomari p in playerKanrenArray )
+		{
+			p.Par = Par;
+		}
 
 		mPlayerCamera.SetActive( false );
 		holeIntroductionCamera.SetActive ( false );//一応呼び出して初期化しとく
