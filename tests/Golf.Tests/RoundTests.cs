@@ -127,5 +127,6 @@ public class RoundTests
         Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainMenu", 900));
         Assert.Equal(max, game.CurrentStaminaPoint);
         Assert.Equal(Screens.SinglePlay, game.ScreenTransitionHistory.Peek().screen);
+        Assert.NotNull(Utility.FindModeInfoTable());   // the menu's Game copy made the tables the hole scene took with it
     }
 }
