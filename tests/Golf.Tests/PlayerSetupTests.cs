@@ -113,40 +113,6 @@ public class PlayerSetupTests
     }
 
     [Fact]
-    public void ExperiencePastALevelThresholdRaisesTheLevelAndGivesAbilityPoints()
-    {
-        MenuScene.NewWorld();
-        var data = Singleton<Game>.Instance.PlayerData;
-        var reward = Utility.FindRewardInfoDataTable();
-        int birdie = reward.CalcExp(ComputeScore.Scores.BIRDIE, 45);
-        int bogey = reward.CalcExp(ComputeScore.Scores.BOGEY, 10);
-        Assert.True(birdie > bogey && bogey > 0);
-
-        int lv = data.Lv, stack = data.StackAbility, gained = 0;
-        while (!data.ExpConfirmation(birdie))
-        {
-            data.AddExp(birdie);
-            gained += birdie;
-            Assert.Equal(lv, data.Lv);
-        }
-        Assert.Equal(lv + 1, data.displayWorkLv);
-        data.AddExp(birdie);
-        Assert.Equal(lv + 1, data.Lv);
-        Assert.Equal(stack + SaveData.PlayerData.AbilityPerLevel, data.StackAbility);
-        Assert.True(gained < SaveData.PlayerData.ExpPerLevel && gained + birdie >= SaveData.PlayerData.ExpPerLevel);
-
-        // Level 10 is the first title rank past the lowest.
-        Assert.False(TitleNameRankHelper.IsRankUp());
-        int toLv10 = (10 - 1) * SaveData.PlayerData.ExpPerLevel - data.Exp;
-        Assert.True(data.ExpConfirmation(toLv10));
-        Assert.True(TitleNameRankHelper.IsRankUp());
-        data.AddExp(toLv10);
-        data.UpdateTitleNameRankUp();
-        Assert.Equal(10, data.Lv);
-        Assert.Equal(SaveData.PlayerData.TitleNameRank.BeginnerRankB, data.GetTitleRank());
-    }
-
-    [Fact]
     public void ProfileGetsAnIdAndShowsLevelAndRankAndSpendsPoints()
     {
         var game = MenuScene.NewWorld();

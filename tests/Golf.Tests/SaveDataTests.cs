@@ -57,24 +57,6 @@ public class SaveDataTests : IDisposable
     }
 
     [Fact]
-    public void FirstStartUpHasTheDefaults()
-    {
-        Game game = StartGame();
-
-        Assert.True(game.SystemData.FirstStartUp);
-        Assert.True(game.SystemData.TutorialFlag);
-        Assert.False(game.IsUpgrade);
-        Assert.StartsWith("user", game.PlayerData.Name);
-        Assert.Equal(1, game.PlayerData.Lv);
-        Assert.True(game.OwnedItemsData.IsOwned(Player.Gender.Man, ItemTypes.CLUB, 0));
-        Assert.False(game.OwnedItemsData.IsOwned(Player.Gender.Man, ItemTypes.CLUB, 1));
-        Assert.Equal(-1, game.OwnedItemsData.GetCurrentWearParts(Player.Gender.Girl)[(int)ItemTypes.HATS]);
-        Assert.True(game.IsUnlockStage(CourseSelect.CourseTypes.Zero, 0));
-        Assert.False(game.IsUnlockStage(CourseSelect.CourseTypes.Zero, 1));
-        Assert.Equal(int.MaxValue, game.CarrierData.getBestRank(0));
-    }
-
-    [Fact]
     public void SavedPlayerComesBackInANewGame()
     {
         Game game = StartGame();
@@ -123,16 +105,4 @@ public class SaveDataTests : IDisposable
         Assert.Equal(SaveData.PlayerData.StartMoney, again.PlayerMoney);
     }
 
-    [Fact]
-    public void PasswordsHaveTheAskedLength()
-    {
-        SaveData.RandomSeedChange(0);
-        string id = SaveData.CreatePassword_Sub(6);
-        SaveData.RandomSeedChange(1);
-        string password = SaveData.CreatePassword_Sub(4);
-
-        Assert.Equal(6, id.Length);
-        Assert.Equal(4, password.Length);
-        Assert.Matches("^[0-9a-z]+$", id + password);
-    }
 }

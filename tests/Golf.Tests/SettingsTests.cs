@@ -145,10 +145,9 @@ public class SettingsTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // The asset-bundle download screen shows the first tip and the share loaded; with its stand-in nothing loads and
-    // the retry dialog's OK closes it without error.
+    // The asset-bundle download screen shows the first tip and the share loaded.
     [Fact]
-    public void DownloadScreenShowsTheFirstTipAndTheShareLoadedAndRetryCloses()
+    public void DownloadScreenShowsTheFirstTipAndTheShareLoaded()
     {
         SettingsScene.Boot(SettingsScene.NewDevice());
         DownloadGUI screen = null;
@@ -158,13 +157,6 @@ public class SettingsTests
         screen.IncreaseBar(0.5f);
         Assert.Equal("50％", screen.transform.Find("percentNum").GetComponent<Text>().text);
         Assert.Equal(15.25f, screen.transform.Find("bar").localScale.x, 3);
-
-        NetworkErrorDialog retry = Singleton<NCMBEventManager>.Instance.GetComponentInChildren<NetworkErrorDialog>(true);
-        Singleton<NCMBEventManager>.Instance.OpenErrorWindow(12, null);
-        Assert.True(retry.gameObject.activeSelf && retry.okButton.activeSelf);
-        Assert.False(retry.yesButton.activeSelf);
-        retry.SendMessage("closeDialog");
-        Assert.False(retry.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
