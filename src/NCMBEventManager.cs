@@ -17,7 +17,8 @@ using NCMB;
 ///                     Yard, RankingScore(並び順. 大きいほど上位), HoleScore_0..17, PlayerWear_0..11(性別, 装備10, 髪色)
 ///  Present          : PresentId(int, 1 から増える), Coin(int)  … PresentId の一番大きいものが全員へのプレゼント
 ///  PersonalPresent  : ProfileId, PresentId, Coin
-///  Profile          : NCMBPlayerData のフィールド(先頭大文字). objectId がプロフィールID
+///  Profile          : NCMBPlayerData のフィールド(先頭大文字). objectId がプロフィールID. ほかにリーダーボードの値(LeaderboardKeys)、
+///                     Week(送った週 = CourseDay / 7), Medal(称号), Trophy_0..11(大会ごとの一番良いトロフィー: 金1/銀2/銅3 * 10000 + 個数)
 ///  PurchaseRecord   : ProfileId, PurchaseType
 ///  DataMigration    : MigrationId, Password, Parameter(DATAMIGRATION_TYPE), ProfileId, SaveData(セーブファイルの base64)
 ///  DataMigrationLog : MigrationId, Parameter
@@ -545,6 +546,76 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 	}
 	#endregion
 
+	#region リーダーボード
+	// タブ(LeaderboardScreen.SCREEN 順)ごとの Profile のキー { 通算, 週間, 2つめの値, 週間の2つめの値 }. ベストスコアは CourseHalf が続く
+	static readonly string[][] LeaderboardKeys = {
+		new string[] { "BestScore", "BestScore", "BestGoodPoint", "BestGoodPoint" },
+		null,
+		new string[] { "TrophyPoint", "TrophyPointWeekly", "TrophyPoint", "TrophyPoint" },
+		new string[] { "WhatWins", "WhatWinsWeekly", "WinsRate", "WinsRateWeekly" },
+		new string[] { "BestLongDrive", "LongDriveWeekly", null, null },
+		new string[] { "EagleNum", "EagleNum", "EagleNum", "EagleNum" },
+		new string[] { "HoleInOneNum", "HoleInOneNum", "HoleInOneNum", "HoleInOneNum" },
+	};
+	static readonly string[] CourseHalf = { "Course0In", "Course0Out", "Course1In", "Course1Out" };
+	const int NoRecordScore = 999;
+
+	/// <summary>
+	/// リーダーボードのタブ screen (ベストスコアは number 番のコース)の上位を RankingTopPlayer へ(週間なら今週送られたものを RankingWeeklyPlayer へ)、
+	/// 自分の順位を PlayerRank (PlayerWeeklyRank) へ. 記録の無いプレイヤーは並ばない
+	/// </summary>
+	public void GetLeaderboardData(LeaderboardScreen.SCREEN screen, int number, bool weekly)
+	{
+		Game game = Singleton<Game>.Instance;
+		bool ascending = screen == LeaderboardScreen.SCREEN.BESTSCORE_RANK;	// スコアは少ないほど上
+		string half = ascending ? CourseHalf[number] : string.Empty;
+		string key = LeaderboardKeys[(int)screen][weekly ? 1 : 0] + half;
+		string key1 = LeaderboardKeys[(int)screen][weekly ? 3 : 2];
+		RankingParams[] dest = weekly ? game.RankingWeeklyPlayer : game.RankingTopPlayer;
+		NCMBQuery<NCMBObject> top = LeaderboardQuery(key, ascending, weekly, ascending ? NoRecordScore : 0);
+		if (key1 != null) top.AddDescendingOrder(key1 + half);
+		top.Limit = dest.Length;
+		FindRanking(top, (List<NCMBObject> list) => {
+			for (int i = 0; i < dest.Length; i++) {
+				dest[i] = new RankingParams();
+				dest[i].Initialize();
+				if (i >= list.Count) continue;
+				dest[i].BestScore = GetInt(list[i], key, 0);
+				dest[i].GoodPlayPoint = key1 != null ? GetInt(list[i], key1 + half, 0) : 0;
+				dest[i].PlayerName = list[i].ContainsKey("Name") ? Convert.ToString(list[i]["Name"]) : string.Empty;
+				dest[i].ProfileId = list[i].ObjectId;
+			}
+		});
+
+		if (weekly) game.PlayerWeeklyRank = -1; else game.PlayerRank = -1;
+		if (string.IsNullOrEmpty(ProfileId)) return;
+		NCMBQuery<NCMBObject> own = LeaderboardQuery(key, ascending, weekly, ascending ? NoRecordScore : 0);
+		own.WhereEqualTo("objectId", ProfileId);
+		FindRanking(own, (List<NCMBObject> list) => {
+			if (list.Count == 0) return;
+			Begin(true);
+			LeaderboardQuery(key, ascending, weekly, GetInt(list[0], key, 0)).CountAsync((int count, NCMBException e) => Finish(true, e, () => {
+				if (weekly) game.PlayerWeeklyRank = count + 1; else game.PlayerRank = count + 1;
+			}));
+		});
+	}
+
+	// key の値が bound より良い Profile を良い順に. weekly なら今週送られたものだけ
+	NCMBQuery<NCMBObject> LeaderboardQuery(string key, bool ascending, bool weekly, int bound)
+	{
+		NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>(ProfileClass);
+		if (ascending) {
+			query.WhereLessThan(key, bound);
+			query.OrderByAscending(key);
+		} else {
+			query.WhereGreaterThan(key, bound);
+			query.OrderByDescending(key);
+		}
+		if (weekly) query.WhereEqualTo("Week", eventCourseDay / 7);
+		return query;
+	}
+	#endregion
+
 	#region プロフィール・購入記録
 	string ProfileId { get { return Singleton<Game>.Instance.NiftyCloudData.ProfileId; } }
 
@@ -572,6 +643,27 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		foreach (FieldInfo field in typeof(NCMBPlayerData).GetFields()) {
 			profile[char.ToUpper(field.Name[0]) + field.Name.Substring(1)] = field.GetValue(data);
 		}
+		// リーダーボードの値のうち NCMBPlayerData に無いもの. 週間の値は今週(CourseDay / 7)の分
+		foreach (string half in CourseHalf) {
+			profile["BestScore" + half] = typeof(SaveData.PerformanceData).GetField("BestScore" + half).GetValue(game.PerformanceData);
+			profile["BestGoodPoint" + half] = typeof(SaveData.PerformanceData).GetField("BestGoodPoint" + half).GetValue(game.PerformanceData);
+		}
+		profile["BestLongDrive"] = (int)(game.PerformanceData.LongDrive * 10f);
+		profile["LongDriveWeekly"] = WeeklyValue(game.PerformanceData.LongDrive_Weekly, true);
+		profile["WhatWins"] = game.MatchPlayData.WhatWins;
+		profile["WinsRate"] = WinsRate(game.MatchPlayData.WhatWins, game.MatchPlayData.WhatGame);
+		profile["WhatWinsWeekly"] = WeeklyValue(game.MatchPlayData.WhatWinsWeekly, false);
+		profile["WinsRateWeekly"] = WinsRate(WeeklyValue(game.MatchPlayData.WhatWinsWeekly, false), WeeklyValue(game.MatchPlayData.WhatGameWeekly, false));
+		profile["TrophyPoint"] = game.CarrierData.GetTrophyPoint();
+		int trophyPointWeekly = 0;
+		for (int day = eventCourseDay / 7 * 7; day <= eventCourseDay; day++) trophyPointWeekly += game.CarrierData.GetTrophyPointWeekly(day);
+		profile["TrophyPointWeekly"] = trophyPointWeekly;
+		profile["Week"] = eventCourseDay / 7;
+		profile["Medal"] = (int)game.PlayerData.GetTitleRank();
+		for (int i = 0; i < TournamentNum; i++) {
+			int gold = game.TournamentData.getGoldTrophyNum(i), silver = game.TournamentData.getSilverTrophyNum(i), bronze = game.TournamentData.getBronzeTrophyNum(i);
+			profile["Trophy_" + i] = gold > 0 ? 10000 + gold : silver > 0 ? 20000 + silver : bronze > 0 ? 30000 + bronze : 0;
+		}
 		Begin(sync);
 		profile.SaveAsync((NCMBException e) => {
 			if (e != null && e.ErrorCode == "E404001" && !string.IsNullOrEmpty(profileId)) {
@@ -589,6 +681,56 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 				game.PerformanceData.IsProfileUpdated = false;
 				if (saved != null) saved();
 			});
+		});
+	}
+
+	// 週データ(曜日ごとに 週番号*100000 + 値)の今週の合計(max なら一番大きい値)
+	int WeeklyValue(int[] weekly, bool max)
+	{
+		int value = 0;
+		foreach (int v in weekly) {
+			if (v / 100000 != eventCourseDay / 7) continue;
+			value = max ? Mathf.Max(value, v % 100000) : value + v % 100000;
+		}
+		return value;
+	}
+
+	// 勝率の10倍(BestScoreRankingGui と同じ 0.1% 単位)
+	static int WinsRate(int wins, int games) { return games == 0 ? 0 : wins * 1000 / games; }
+
+	/// <summary> ランキングの行のプレイヤーのプロフィールを読んで row.ProfileData へ(UserInfoScreen 用) </summary>
+	public void GetProfileData(RankingParams row)
+	{
+		NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>(ProfileClass);
+		query.WhereEqualTo("objectId", row.ProfileId);
+		FindRanking(query, (List<NCMBObject> list) => {
+			if (list.Count == 0) return;
+			NCMBPlayerData data = new NCMBPlayerData();
+			NCMBPlayerData.SetNCMBPlayerData(list[0], ref data);
+			TournamentParams p = new TournamentParams();
+			p.RecordData = new TournamentParams.cRecordData();
+			p.StatusData = new TournamentParams.cStatusData();
+			p.TorophyData = new TournamentParams.cTorophyData();
+			p.RecordData.name = data.name;
+			p.RecordData.level = data.lv;
+			p.RecordData.medal = GetInt(list[0], "Medal", 0);
+			p.RecordData.averageScore = data.averageScore;
+			p.RecordData.bestScore = data.bestScore;
+			// 距離は FloatConversion の int で送られている. 画面は 0.1 ヤード単位
+			p.RecordData.longDrive = FloatConversion.IntChangeFloat((int)data.longDrive) * 10f;
+			p.RecordData.longPutt = FloatConversion.IntChangeFloat((int)data.longPutt) * 10f;
+			p.RecordData.longChipin = FloatConversion.IntChangeFloat((int)data.longChipin) * 10f;
+			p.RecordData.playerWear = new int[] { data.currentUseCharacterGender, data.currentWearPartsClub, data.currentWearPartsBall,
+				data.currentWearPartsTops, data.currentWearPartsBottoms, data.currentWearPartsGlove, data.currentWearPartsHats,
+				data.currentWearPartsGlasses, data.currentWearPartsHair, data.currentWearPartsSkin, data.currentWearPartsOrherItem, data.currentHairColorIndex };
+			p.StatusData.power = data.abilityPower;
+			p.StatusData.impact = data.abilityImpact;
+			p.StatusData.controll = data.abilitySpin;
+			p.StatusData.stamina = data.abilityStamina;
+			p.StatusData.equipSet = data.currentWearPartsClub;
+			p.StatusData.equipBall = data.currentWearPartsBall;
+			for (int i = 0; i < TournamentNum; i++) p.TorophyData.torophyNum[i] = GetInt(list[0], "Trophy_" + i, 0);
+			row.ProfileData = p;
 		});
 	}
 

@@ -131,16 +131,15 @@ public class NCMBPlayerData {
 	/// <param name="param">抽出したデータが格納されたNCMBObject.</param>
 	/// <param name="setPlayerParams">変換したデータを格納する変数.</param>
 	public static void SetNCMBPlayerData(NCMBObject param,ref NCMBPlayerData setPlayerParams){
-		// Every key must be present in the NCMBObject; the names are case-sensitive, and
-		// abilityStamina is looked up with a lower-case first letter.
+		// Every key must be present in the NCMBObject; the names are case-sensitive.
 		setPlayerParams.version						= Convert.ToInt32 (param ["Version"]);
 		setPlayerParams.currentUseCharacterGender	= Convert.ToInt32 (param ["CurrentUseCharacterGender"]);
 		setPlayerParams.name						= Convert.ToString(param ["Name"]);
 		setPlayerParams.lv							= Convert.ToInt32 (param ["Lv"]);
 		setPlayerParams.abilityPower				= Convert.ToInt32 (param ["AbilityPower"]);
 		setPlayerParams.abilityImpact				= Convert.ToInt32 (param ["AbilityImpact"]);
-		// abilitySpin is not read here and keeps whatever value the target already held.
-		setPlayerParams.abilityStamina				= Convert.ToInt32 (param ["abilityStamina"]);
+		setPlayerParams.abilitySpin					= Convert.ToInt32 (param ["AbilitySpin"]);
+		setPlayerParams.abilityStamina				= Convert.ToInt32 (param ["AbilityStamina"]);
 		setPlayerParams.currentWearPartsClub		= Convert.ToInt32 (param ["CurrentWearPartsClub"]);
 		setPlayerParams.currentWearPartsBall		= Convert.ToInt32 (param ["CurrentWearPartsBall"]);
 		setPlayerParams.currentWearPartsTops		= Convert.ToInt32 (param ["CurrentWearPartsTops"]);

@@ -340,7 +340,8 @@ public static class MenuScene
     }
 
     // Fills each unset serialized field of c whose type is a plain UI part (GameObject, Text, a 2D Toolkit part,
-    // UnityNumberCounter, AutoTextSetter) with a blank child named after the field; arrays get count entries.
+    // UnityNumberCounter, AutoTextSetter) with a blank child named after the field; arrays (empty or all null) get
+    // count entries.
     public static T AutoFill<T>(T c, int count) where T : Component
     {
         for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -350,7 +351,7 @@ public static class MenuScene
                 var v = f.GetValue(c);
                 var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
                 if (!(type == typeof(GameObject) || type == typeof(Text) || type.Name.StartsWith("tk2d") || type == typeof(UnityNumberCounter) || type == typeof(AutoTextSetter))
-                    || (v != null && !(v is Array && ((Array)v).Length == 0))) continue;
+                    || (v != null && !(v is Array && Array.TrueForAll((object[])v, e => e == null)))) continue;
                 Func<string, object> make = n =>
                 {
                     var g = Child(c.gameObject, n);
@@ -401,8 +402,53 @@ public static class MenuScene
         }
     }
 
+    // A ranking list of the leaderboard (BestScoreRankingGui or TournamentRankingGUI): twenty rows, the player's own
+    // face after them, and each row's arrow a button.
+    static T RankingList<T>(GameObject parent, string name, LeaderboardScreen screen) where T : Component
+    {
+        var gui = Go(name, parent.transform, false).AddComponent<T>();
+        AutoFill(gui, 21);
+        Set(gui, "m_parentObject", screen);
+        Set(gui, "m_scrollRect", Add<ScrollRect>(gui.gameObject, "Scroll"));
+        foreach (var arrow in (GameObject[])Get(gui, "arrowObject")) arrow.AddComponent<tk2dButton>();
+        return gui;
+    }
+
+    // The leaderboard screen: a ranking list per tab (SCREEN order; the tournament tab's six trophies, each a button,
+    // open the tournament ranking), the tab and best-score course buttons, the weekly switch and the user info screen
+    // a row opens, with its back button.
+    public static LeaderboardScreen Leaderboard(Transform parent)
+    {
+        var root = Go("LeaderboardScreen", parent, false);
+        var ls = root.AddComponent<LeaderboardScreen>();
+        var lists = new GameObject[7];
+        for (int i = 0; i < lists.Length; i++)
+        {
+            if (i == (int)LeaderboardScreen.SCREEN.TOURNAMENT_SCORE_RANK)
+            {
+                var trophies = AutoFill(Go("Trophies", root.transform, false).AddComponent<LeaderboardTrophyGUI>(), 6);
+                foreach (var t in trophies.m_TournamentThumbnail) t.gameObject.AddComponent<tk2dButton>();
+                lists[i] = trophies.gameObject;
+                continue;
+            }
+            var list = RankingList<BestScoreRankingGui>(root, ((LeaderboardScreen.SCREEN)i).ToString(), ls);
+            list.rankingState = (LeaderboardScreen.SCREEN)i;
+            lists[i] = list.gameObject;
+        }
+        Set(ls, "screenObjects", lists);
+        Set(ls, "tournamentRanking", RankingList<TournamentRankingGUI>(root, "TournamentRanking", ls));
+        Set(ls, "tabButtons", Array.ConvertAll(Gos(root, "Tab", 7), g => g.AddComponent<tk2dButton>().gameObject));
+        Set(ls, "courseButtons", Array.ConvertAll(Gos(root, "Course", 4), g => g.AddComponent<tk2dButton>().gameObject));
+        Button(root, "WeeklyButton", root, "OnWeeklyButtonPressed");
+        ls.noTouchFilter = Go("NoTouchFilter", root.transform, false);
+        var info = UserInfo();
+        Button(info.gameObject, "BackButton", root, "OnProfileBackButtonPressed");
+        Set(ls, "userInfoScreen", info);
+        return ls;
+    }
+
     // The MainMenu scene as GolfHost builds it, loaded by the game once the title has settled, with the real main menu screen (its golfers and
-    // name, level, coin, rank and medal labels) in place of GolfHost's blank one.
+    // name, level, coin, rank and medal labels) and leaderboard in place of GolfHost's blank ones.
     public static MainMenuScreen LoadMainMenu()
     {
         MainMenuScreen screen = null;
@@ -416,6 +462,7 @@ public static class MenuScene
             Set(screen, "playerGirl", Golfer(Player.Gender.Girl).GetComponentInChildren<PlayerModelCustom>());
             AutoFill(screen, 0);
             Set(menu, "mainMenuScreen", screen.gameObject);
+            Set(menu, "leaderboardScreen", Leaderboard(menu.transform).gameObject);
         };
         Engine.RunUntil(GolfHost.TitleTakesTaps, 600);
         Singleton<Game>.Instance.LoadNextScene("MainMenu");

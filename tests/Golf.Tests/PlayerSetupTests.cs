@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // First start-up (CharacterSelect), the name rules of TextInput, experience and level, and the screens that show them
-// (main menu, user info with its trophies, the hole's result with its experience gauge).
+// (main menu, the leaderboard and a golfer's profile from it, the hole's result with its experience gauge).
 public class PlayerSetupTests
 {
     static FirstStartUpChara StartCharacterSelect()
@@ -212,51 +212,84 @@ public class PlayerSetupTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // Nothing in src sets Game.SelectProfile or opens this screen (its opener is not among the scripts): the test does.
+    // The player sends a profile as each of three golfers (the game's own sender) in the event's second week; one
+    // more, sent in the first week, stands in the backend. The main menu's leaderboard lists the best-score course (fewest strokes first) and the
+    // eagles (most first) from there, the weekly switch only this week's, and a row opens that golfer's profile; with
+    // nothing in the backend the rows are empty.
     [Fact]
-    public void UserInfoShowsTheSelectedProfileAndItsTrophies()
+    public void LeaderboardListsTheBackendsGolfersAndARowOpensTheirProfile()
     {
         var game = MenuScene.NewWorld();
-        var profile = new TournamentParams { RecordData = new TournamentParams.cRecordData(),
-            StatusData = new TournamentParams.cStatusData(), TorophyData = new TournamentParams.cTorophyData() };
-        profile.RecordData.name = "Rival";
-        profile.RecordData.level = 23;
-        profile.RecordData.medal = 3;
-        profile.RecordData.averageScore = 999;   // no score yet
-        profile.RecordData.longDrive = 2345;     // tenths of a yard
-        profile.StatusData.equipSet = 1;
-        int[] trophies = profile.TorophyData.torophyNum;
-        trophies[0] = 10001;                     // gold, once
-        trophies[1] = 20003;                     // silver, three times
-        trophies[7] = 30012;                     // bronze, twelve times
-        game.SelectProfile = profile;
-        game.MatchPlayData.WhatGame = 3;
-        game.MatchPlayData.WhatWins = 2;
-        UserInfoScreen ui = null;
-        Engine.Build(() => ui = MenuScene.UserInfo());
+        game.SystemData.FirstStartUp = game.SystemData.TutorialFlag = false;
+        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(8), "LastDay", 30, "State", 0);   // week 1
+        MenuScene.LoadMainMenu();
+        var ncmb = Singleton<NCMBEventManager>.Instance;
+        var menu = Object.FindObjectOfType<MainMenuManager>();
+        var board = menu.GetComponentInChildren<LeaderboardScreen>(true);
+        var best = board.transform.Find("BESTSCORE_RANK");
+        menu.SendMessage("OnLeaderBoardButtonPressed");
+        Assert.True(Engine.RunUntil(() => best.gameObject.activeSelf, 300));
+        Engine.Frame();
+        Assert.Equal("", Label(best, "m_PlayerName0"));
+        Assert.Equal("-", Label(best, "m_MyRanking"));
 
-        ui.SetUserInfoScreenTab(UserInfoScreen.Tab.Profile);
-        var shown = ui.transform;
-        Assert.Equal("Rival", Label(shown, "profileName"));
-        Assert.Equal("23", Label(shown, "profileLevel"));
+        Assert.Equal(8, ncmb.EventCourseDay);
+        TournamentScene.Backend("Profile", "Name", "Cho", "BestScoreCourse0In", 30, "EagleNum", 20, "Week", 0);
+        foreach (var (name, score, eagles) in new[] { ("Ben", 35, 9), ("Aki", 38, 5), ("Me", 40, 1) })
+        {
+            game.PlayerData.Name = name;
+            game.PlayerData.Exp = (eagles + 20) * SaveData.PlayerData.ExpPerLevel;
+            game.PlayerData.titleNameRank = (SaveData.PlayerData.TitleNameRank)3;
+            game.PerformanceData.BestScoreCourse0In = score;
+            game.PerformanceData.EagleNum = eagles;
+            game.PerformanceData.LongDrive = 234.5f;
+            game.TournamentData.silverTrophy[1] = 3;
+            game.NiftyCloudData.ProfileId = null;
+            ncmb.SetProfileData();
+            Assert.True(Engine.RunUntil(() => !ncmb.IsAsyncConnecting(), 300));
+        }
+        var tabs = (GameObject[])MenuScene.Get(board, "tabButtons");
+        tabs[(int)LeaderboardScreen.SCREEN.BESTSCORE_RANK].GetComponent<tk2dButton>().Click();
+        Assert.True(Engine.RunUntil(() => best.gameObject.activeSelf, 300));
+        Engine.Frame();
+        Assert.Equal(new[] { "Cho 30", "Ben 35", "Aki 38", "Me 40", " " }, Rows(best, 5));
+        Assert.Equal("4", Label(best, "m_MyRanking"));
+
+        var eagle = board.transform.Find("TOTALEAGLE_RANK");
+        tabs[(int)LeaderboardScreen.SCREEN.TOTALEAGLE_RANK].GetComponent<tk2dButton>().Click();
+        Assert.True(Engine.RunUntil(() => eagle.gameObject.activeSelf, 300));
+        Assert.Equal(new[] { "Cho 20", "Ben 9", "Aki 5", "Me 1", " " }, Rows(eagle, 5));
+        Tap(board.gameObject, "WeeklyButton");
+        Assert.True(Engine.RunUntil(() => eagle.gameObject.activeSelf, 300));
+        Engine.Frame();
+        Assert.Equal(new[] { "Ben 9", "Aki 5", "Me 1", " " }, Rows(eagle, 4));
+        Assert.Equal("3", Label(eagle, "m_MyRanking"));
+
+        Tap(eagle.gameObject, "arrowObject0");
+        var shown = ((UserInfoScreen)MenuScene.Get(board, "userInfoScreen")).transform;
+        Assert.True(Engine.RunUntil(() => shown.gameObject.activeSelf, 300));
+        Assert.False(eagle.gameObject.activeSelf);
+        Assert.Equal("Ben", Label(shown, "profileName"));
+        Assert.Equal("30", Label(shown, "profileLevel"));
         Assert.Equal(game.RankTitle[3, (int)Game.LanguageIndex.Japanese], Label(shown, "m_ProfileTitleRank"));
         Assert.Equal("medal_03", Sprite(shown, "m_ProfileMedalGUI"));
-        Assert.Equal(Resources.Load<TextAsset>("Text/jp/clubset_name_1").text, Label(shown, "clubName"));
-        Assert.Equal("-", Label(shown, "numberAverageScore"));
+        Assert.Equal(Resources.Load<TextAsset>("Text/jp/clubset_name_0").text, Label(shown, "clubName"));
         Assert.Equal("234.5", Label(shown, "numberLongDrive"));
-        Assert.Equal("1", Label(shown, "numberWhatLoose"));
-        Assert.Equal("66.67", Label(shown, "numberWinsRate"));
-
-        ui.OnPressTrophyTab();
-        Assert.True(shown.Find("m_TrophyTab").gameObject.activeSelf);
-        Assert.Equal("trophy_00_gold", Sprite(shown, "TrophyTab/Trophy0"));
-        Assert.Equal("", Label(shown, "TrophyTab/Trophy0/Num"));
+        shown.GetComponent<UserInfoScreen>().OnPressTrophyTab();
         Assert.Equal("trophy_01_silver", Sprite(shown, "TrophyTab/Trophy1"));
         Assert.Equal("×3", Label(shown, "TrophyTab/Trophy1/Num"));
-        Assert.Equal("trophy_02_bronze", Sprite(shown, "TrophyTab/Trophy7"));
-        Assert.Equal("×12", Label(shown, "TrophyTab/Trophy7/Num"));
         Assert.Equal("trophy_03_non", Sprite(shown, "TrophyTab/Trophy3"));
+        Tap(shown.gameObject, "BackButton");
+        Assert.True(eagle.gameObject.activeSelf);
+        Assert.False(shown.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    static string[] Rows(Transform list, int count)
+    {
+        var rows = new string[count];
+        for (int i = 0; i < count; i++) rows[i] = Label(list, "m_PlayerName" + i) + " " + Label(list, "m_Score0" + i);
+        return rows;
     }
 
     // A birdie that takes the experience past the level: the hole's result shows the new level and its points, then
