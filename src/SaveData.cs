@@ -87,17 +87,6 @@ public class SaveData
 		return (array != null && index >= 0 && index < array.Length) ? array[index] : 0;
 	}
 
-	// 週データの今日の枠を1増やす (週が変わっていたら1から)
-	static void AddWeekly(int[] weekly, int slot, int eventDay, int add)
-	{
-		int weeks = eventDay / WeekDays;
-		if (weekly[slot] / WeeklyBase == weeks) {
-			weekly[slot] += add;
-		} else {
-			weekly[slot] = weeks * WeeklyBase + add;
-		}
-	}
-
 	#region ファイル入出力
 	/// <summary>
 	/// 保存先フォルダ. 端末ではドキュメントパス、それ以外は persistentDataPath.
