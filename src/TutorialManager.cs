@@ -527,7 +527,8 @@ public class TutorialManager : MonoBehaviour
         if (Singleton<Game>.Instance.GameMode != GameModes.Tutorial)
         {
             // Outside tutorial mode the object removes itself before registering any buttons or
-            // changing item counts.
+            // changing item counts. Disabled at once, so this frame's Update does not run before it goes.
+            enabled = false;
             Destroy(gameObject);
             return;
         }

@@ -300,6 +300,7 @@ public static class Utility
 	public static PlayerCamera FindPlayerCamera()
 	{
 		GameObject gameObj = GameObject.Find("PlayerCamera");
+		if (gameObj == null) return null;	// 非アクティブの間は見つからない（ParabolaTrail は見つかるまで探し直す）
 		PlayerCamera cameraArm = gameObj.GetComponent<PlayerCamera>();
 		return cameraArm;
 	}

@@ -63,15 +63,19 @@ public static class CareerScene
         Engine.Run(3);
     }
 
-    // The golfers' dress-up model parts (as the menu scenes load them), their skins with the face material.
+    // The golfers' dress-up model parts (as the menu scenes load them), their skins with the face material and the club hand.
     static void DressUp()
     {
         MenuScene.Golfer(Player.Gender.Man, Engine.Prefab("DressUp").transform);
         for (int m = 0; m < 6; m++)
             for (int t = 0; t < 4; t++)
                 foreach (var path in new[] { "Mesh/Dress_up/m_skin_", "Mesh/Dress_up_girl/g_skin_" })
-                    foreach (var skin in Resources.Load<GameObject>(path + m.ToString("00") + "_" + t.ToString("00")).GetComponentsInChildren<SkinnedMeshRenderer>(true))
+                {
+                    var prefab = Resources.Load<GameObject>(path + m.ToString("00") + "_" + t.ToString("00"));
+                    foreach (var skin in prefab.GetComponentsInChildren<SkinnedMeshRenderer>(true))
                         skin.materials = new[] { new Material() };
+                    HoleScene.At(prefab, "kosi/hara/mune/sakotuR/jyowanR/hijiR/teR/club_R");   // the club hand bone
+                }
     }
 
     // The result GUI of a hole scene as far as the round's end needs it: the result windows, the career end

@@ -25,6 +25,7 @@ public class CareerTests
         Assert.Equal(GameModes.Career, game.GameMode);
         Assert.Equal(12, scores.GetAllScore().Count);
         int money = game.PlayerMoney;
+        game.CourseIntroduction = true;   // as the round screen's member scene (CarrierGUI.MemberScene) leaves it
 
         game.GameStart();
         Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600);

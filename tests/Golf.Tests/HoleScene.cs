@@ -8,11 +8,11 @@ using UnityEngine;
 // with the table values from assets/tables, blank placeholders for art. Entry: HoleScene.Build(mode, course, hole).
 public static class HoleScene
 {
-    // A fresh world (GolfHost's) whose scene builder also makes the hole scenes.
+    // A fresh world (GolfHost's) whose scene builder also makes the hole scenes (with the practice scorecards).
     public static void NewWorld()
     {
         GolfHost.NewWorld(Path.Combine(Path.GetTempPath(), "golf-hole-" + Guid.NewGuid().ToString("N")));
-        Engine.SceneBuilder = name => { if (name.Contains("hole")) BuildHoleObjects(); else GolfHost.BuildScene(name); };
+        Engine.SceneBuilder = name => { if (name.Contains("hole")) { BuildHoleObjects(); PracticeScorecard(); } else GolfHost.BuildScene(name); };
         gamePrefab = null;
         CupZ = 330;
     }
@@ -219,7 +219,14 @@ public static class HoleScene
         tee.AddComponent<Rigidbody>().useGravity = false;
         Set(player, "tee", tee.AddComponent<Tee>());
         Fill(player);
-        ((Component)Get(player, "ballCamera")).gameObject.AddComponent<Camera>();
+        // Its cameras, each with its listener: the ball's, the hole end's, the idle one it has as a partner.
+        foreach (var n in new[] { "ballCamera", "gameEndCamera", "opponentOnly_IdleCamera" })
+        {
+            var o = Get(player, n);
+            var cam = o as GameObject ?? ((Component)o).gameObject;
+            if (cam.GetComponent<Camera>() == null) cam.AddComponent<Camera>();
+            cam.AddComponent<AudioListener>();
+        }
         return p;
     }
 
@@ -283,12 +290,17 @@ public static class HoleScene
         Set(pm, "goodStrokeScoreAnimations", Banners("good", 4, typeof(ScaleBouncingAnimation)));
         Set(pm, "badStrokeScoreAnimations", Banners("bad", 5, typeof(FallBouncingAnimation)));
         Set(pm, "shotMeetResultAnimations", Banners("meet", (int)MeetGuiBehaviour.MeetLevels.NUM, typeof(ScaleBouncingAnimation)));
-        var start = Child(go, "gameStart");
-        start.AddComponent<AutoScaleSpriteXY>();
-        var fall = start.AddComponent<FallBouncingAnimation>();
-        Set(fall, "targetObject", go);
-        Set(fall, "methodName", "EndGameStartAnimation");
-        Set(pm, "gameStart", fall);
+        // The round's start banner and the near-pin tournament's own, asleep until shown; both hand the start back to the manager.
+        foreach (var n in new[] { "gameStart", "nearPinStart" })
+        {
+            var start = Child(go, n);
+            start.AddComponent<AutoScaleSpriteXY>();
+            var fall = start.AddComponent<FallBouncingAnimation>();
+            Set(fall, "targetObject", go);
+            Set(fall, "methodName", "EndGameStartAnimation");
+            Set(pm, n, fall);
+            start.SetActive(false);
+        }
         Fill(pm);
         return pm;
     }
@@ -312,7 +324,43 @@ public static class HoleScene
         Set(address, "manager", manager);
         Set(address, "ownedCountTexts", counts);
         use.m_AddressItemWindow = address;
-        foreach (var c in new Component[] { address, manager, use, buy }) Fill(c, 0);
+        // The windows it opens when the coins are short or the owned count is full, closed, with their message.
+        var coins = Window<ItemWindow.CoinNotEnoughWindow>(manager.gameObject, "CoinNotEnoughWindow");
+        var full = Window<Item_EnoughWindow>(manager.gameObject, "Item_EnoughWindow");
+        Set(buy, "nextWindow_CoinNotEnough", coins);
+        Set(buy, "Item_Enough", full);
+        foreach (var c in new Component[] { address, manager, use, buy, coins, full }) Fill(c, 0);
+    }
+
+    static T Window<T>(GameObject parent, string name) where T : Component
+    {
+        var w = Child(parent, name);
+        w.SetActive(false);
+        At(w, "Frame/ItemWindowCanvas/Message").AddComponent<UnityEngine.UI.Text>();
+        return w.AddComponent<T>();
+    }
+
+    // A row of a score panel (a serializable struct): an object with its frame sprite, its texts and counters on a canvas
+    // under it (the frame is found from the name's grandparent), its other objects beside them.
+    static object Row(Type type, GameObject parent, string name)
+    {
+        var row = Child(parent, name);
+        var frame = Child(row, "frame").AddComponent<tk2dSprite>();
+        var canvas = Child(row, "Canvas");
+        var r = Activator.CreateInstance(type);
+        foreach (var f in type.GetFields())
+        {
+            if (f.Name == "frame") f.SetValue(r, frame);
+            else if (f.FieldType == typeof(GameObject)) f.SetValue(r, Child(row, f.Name));
+            else if (f.FieldType.IsArray) f.SetValue(r, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+            else
+            {
+                var g = Child(canvas, f.Name);
+                if (f.FieldType != typeof(UnityEngine.UI.Text)) g.AddComponent<UnityEngine.UI.Text>();
+                f.SetValue(r, g.AddComponent(f.FieldType));
+            }
+        }
+        return r;
     }
 
     // The hole scene's scorecards (ScoreCardManager), asleep: the practice card with its nine hole rows, their counters' texts.
@@ -328,7 +376,7 @@ public static class HoleScene
             foreach (var counter in c.GetComponentsInChildren<UnityNumberCounter>(true)) counter.gameObject.AddComponent<UnityEngine.UI.Text>();
         });
         Fill(manager, 1);
-        card.gameObject.SetActive(false);
+        foreach (Transform c in manager.transform) c.gameObject.SetActive(false);
         return card;
     }
 
@@ -341,6 +389,7 @@ public static class HoleScene
         game.CurrentCourseType = (CourseSelect.CourseTypes)course;
         game.InitializeHoleList(Utility.FindYardTable().GetCourseInfos(course));
         game.ContinuityHoleCount = hole;
+        game.CourseIntroduction = true;   // as the course select's member scene (CourseSelect.MemberScene) leaves it
         ModelParts();
         game.GameStart();
         Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<StageFlowBase>() != null, 600);
@@ -374,6 +423,13 @@ public static class HoleScene
             cupArt.tag = "CupRenderer";
             cupArt.AddComponent<MeshRenderer>();
             Child(map, "cup_000").tag = "CupCollider";
+            // The course's bounds: a ball leaving them is out of bounds.
+            var bounds = Child(map, "InBounds");
+            bounds.tag = "InBounds";
+            bounds.transform.position = new Vector3(0, 40, CupZ / 2);
+            var inside = bounds.AddComponent<BoxCollider>();
+            inside.isTrigger = true;
+            inside.size = new Vector3(120, 100, CupZ + 80);
             var tee = Child(map, "null_tee");
             tee.AddComponent<StartPoint>();
 
@@ -384,7 +440,17 @@ public static class HoleScene
             var gui = new GameObject("InGameGUIManager").AddComponent<InGameGUIManager>();
             var managers = new Component[] { gauge, spin, gui, new GameObject("DependencyProc").AddComponent<DependencyProc>(),
                 new GameObject("ScoreManager").AddComponent<ScoreManager>(), new GameObject("IdleGuiManager").AddComponent<IdleGuiManager>() };
-            new GameObject("PlayerCamera").AddComponent<Camera>().gameObject.AddComponent<PlayerCamera>();
+            var playerCamera = new GameObject("PlayerCamera");
+            playerCamera.AddComponent<Camera>();
+            playerCamera.AddComponent<AudioListener>();
+            playerCamera.AddComponent<PlayerCamera>();
+            // The wind panel: its number and unit, the 3D arrow with its scrolling texture.
+            var wind = new GameObject("WindGuiManager").AddComponent<WindGuiManager>();
+            wind.numberText = Child(wind.gameObject, "number").AddComponent<UnityEngine.UI.Text>();
+            Set(wind, "unit", Child(wind.gameObject, "unit").AddComponent<UnityEngine.UI.Text>());
+            var arrow = Child(wind.gameObject, "windDirectionIcon3d");
+            Child(arrow, "wind_00").AddComponent<MeshRenderer>().material = new Material();
+            Set(wind, "windDirectionIcon3d", arrow);
             new GameObject("MeetDelayCounter").AddComponent<MeetDelayCounter>();
             new GameObject("GroundManager").AddComponent<GroundManager>();
             var guiCam = new GameObject("GUICamera");
@@ -441,7 +507,24 @@ public static class HoleScene
                 Set(shot, "targetScale", 1.2f);
                 Set(managers[5], "shotButton", shot.gameObject);
             }, "parabolaTrail", trail, "meetGui", gauge);
+            // The idle's camera gauge with the touch area it finds by name; its score panel with its rows.
+            Part<CameraControlGui>(managers[5], "cameraControlGui", c =>
+            {
+                At(c.gameObject, "CameraGaugeTouchArea").AddComponent<tk2dButton>();
+                ((Component)Get(c, "scrollMeter")).gameObject.AddComponent<BoxCollider>();
+            });
+            Part<UserScore>(managers[5], "useScore", c =>
+            {
+                Set(c, "singleModeDataSet", Row(typeof(UserScore.SingleModeDataSet), c.gameObject, "single"));
+                foreach (var n in new[] { "multiModeDataSet", "tournamentModeDataSet", "tournamentCTTHModeDataSet", "matchPlayModeDataSet" })
+                {
+                    var rows = Array.CreateInstance(c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).FieldType.GetElementType(), 3);
+                    for (int i = 0; i < rows.Length; i++) rows.SetValue(Row(rows.GetType().GetElementType(), c.gameObject, n + i), i);
+                    Set(c, n, rows);
+                }
+            });
             foreach (var m in managers) Fill(m);
+            Set(Get(Get(managers[5], "putterGridManager"), "grainArrow"), "texture", new Texture2D(1, 1));
             At(((Component)Get(managers[5], "clubSelect")).gameObject, "ClubSprite").AddComponent<tk2dSprite>();
             var cupDistance = UnityEngine.Object.FindObjectOfType<CupDistanceDisplay>();
             cupDistance.obj2d = new[] { Child(cupDistance.gameObject, "yards") };
@@ -508,6 +591,11 @@ public static class HoleScene
             Set(stage, "opponentNameText_OnBallScreenPosition_Prefab", label);
             Set(stage, "holeIntroductionCamera", intro);
             foreach (var n in directions) Set(stage, n, Get(result, n));
+            // The tutorial's manager points at the round's own GUI, which its steps move and press.
+            Part<TutorialManager>(stage, "tutorialManager", null, "cameraGui", Get(managers[5], "cameraControlGui"), "shotAreaButton", gui.ShotArea,
+                "itemWindow", UnityEngine.Object.FindObjectOfType<AddressItemWindow>(), "itemManager", UnityEngine.Object.FindObjectOfType<ItemWindow.Manager>(),
+                "shotButton", Get(gui.ShotArea, "shotButton"), "impactButton", button.GetComponent<Button>(), "meetGauge", gauge,
+                "clubIcon", icon, "guiCamera", guiCam.GetComponent<Camera>());
             Fill(stage);
             // Asleep until the round starts them: the start and result directions, the bird's-eye camera. The tutorial's
             // windows (its manager leaves the scene outside the tutorial).

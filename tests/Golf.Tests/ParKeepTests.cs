@@ -30,6 +30,7 @@ public class ParKeepTests
         menu.StartTournament();
         Assert.True(detail.gameObject.activeSelf);
         detail.TournamentInit();
+        game.CourseIntroduction = true;   // as the detail screen's member scene (TournamentDetailScreen.MemberScene) leaves it
         game.GameStart();
         Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600));
         Engine.Run(3);
@@ -59,5 +60,6 @@ public class ParKeepTests
         Assert.True(Engine.RunUntil(() => (int)HoleScene.Get(result, "finalResultNetworkState") == -1, 600));
         Assert.Equal(19, game.CommunicationData.TournamentScore[5]);
         Assert.Equal(6, game.PlayerRank);
+        Assert.Empty(Engine.Exceptions);
     }
 }

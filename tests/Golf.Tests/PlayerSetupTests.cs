@@ -301,5 +301,6 @@ public class PlayerSetupTests
         levelUp.GetComponent<PopUpDual>().Close();
         Assert.True(shown.Find("StatusEdit").gameObject.activeSelf);
         Assert.Equal(SaveData.PlayerData.AbilityPerLevel.ToString(), Label(shown, "StatusEdit/numberStackAbilityPoint"));
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -26,6 +26,7 @@ public class RoundTests
         Assert.True(stage.PlayerPlayer.player.PowerUpFlg);
         Assert.Equal(before * 1.1f, stage.PlayerPlayer.player.CalcShotPowerUi(1f).magnitude, 3);
         Assert.Null(Object.FindObjectOfType<ItemWindow.UseWindow>());
+        Assert.Empty(Engine.Exceptions);
     }
 
     // With none owned the tab offers the buy window; buying with coins adds the product's set and takes its price.
@@ -46,6 +47,7 @@ public class RoundTests
         Assert.Equal(product.count, game.OwnedItemsData.OwnedSyouhiItemsCount[guide]);
         Assert.Equal(250 - product.price, game.PlayerMoney);
         Assert.False(manager.BuyItem(product));
+        Assert.Empty(Engine.Exceptions);
     }
 
     // The par-4 first hole with the cup 30 m out: the tee shot stops on the green, where the idle takes the putter; the
@@ -81,7 +83,7 @@ public class RoundTests
         Assert.Equal(1, game.CurrentHoleIndex);
         Assert.Equal(Utility.FindYardTable().GetCourseInfos(0)[1].SceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         // Paused there (the pause button's ShowPauseMenu): the practice scorecard shows the first hole's strokes and score.
-        var card = HoleScene.PracticeScorecard();
+        var card = (PracticeScorecard)HoleScene.Get(Singleton<ScoreCardManager>.Instance, "practiceScorecard");
         Singleton<InGameGUIManager>.Instance.ShowPauseMenu();
         Assert.True(card.gameObject.activeSelf);
         var row = ((PracticeScore[])HoleScene.Get(card, "practiceScore"))[0];
@@ -107,6 +109,7 @@ public class RoundTests
         Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<StageFlowBase>() != null && Object.FindObjectOfType<StageFlowBase>() != first, 900));
         Assert.Equal(1, game.RetryCount);
         Assert.Equal(2, game.OwnedItemsData.OwnedSyouhiItemsCount[powerUp]);
+        Assert.Empty(Engine.Exceptions);
     }
 
     // Retiring from a practice hole after the tee shot (the pause menu's quit, then yes): the mode's retire message is
@@ -127,5 +130,6 @@ public class RoundTests
         Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainMenu", 900));
         Assert.Equal(max, game.CurrentStaminaPoint);
         Assert.Equal(Screens.SinglePlay, game.ScreenTransitionHistory.Peek().screen);
+        Assert.Empty(Engine.Exceptions);
     }
 }

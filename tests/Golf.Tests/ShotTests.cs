@@ -22,6 +22,7 @@ public class ShotTests
         Assert.Equal(2f * half.magnitude, full.magnitude, 3);
         Assert.True(Vector3.Dot(full.normalized, player.transform.forward) > 0.5f);
         Assert.True(full.y > 0f);
+        Assert.Empty(Engine.Exceptions);
     }
 
     // The shot button starts the swing and the meet gauge; the gauge's result sets the shot's power, the swing's impact
@@ -61,6 +62,7 @@ public class ShotTests
         Swing(pk, true, 0f, 2);
         Assert.True(Engine.RunUntil(() => pk.ShotCount == 3, 1500));
         Assert.True(pk.ball.transform.position.z > first.z + 5f);
+        Assert.Empty(Engine.Exceptions);
     }
 
     // A gauge left untouched is struck when the club icon passes the forced-impact point: a miss, with the miss power.
@@ -72,6 +74,7 @@ public class ShotTests
         Assert.Equal(MeetGuiBehaviour.MeetLevels.MISS, gauge.MeetLevel);
         var miss = Object.FindObjectOfType<MeetHoseiTable>().GetPutterIgaiMeetHoseiTable()[(int)MeetGuiBehaviour.MeetLevels.MISS];
         Assert.InRange(pk.player.MeetPowerCoefficient, miss.min, miss.max);
+        Assert.Empty(Engine.Exceptions);
     }
 
     // A ball that falls in water goes back where it was struck from with a penalty stroke: the next stroke is the third.
@@ -90,6 +93,7 @@ public class ShotTests
         Assert.True(Engine.RunUntil(() => pk.ShotCount == 3, 1500));
         Assert.Equal(pk.ball.Radius, pk.ball.transform.position.y, 3);   // back on the tee at the origin
         Assert.Equal(0f, new Vector2(pk.ball.transform.position.x, pk.ball.transform.position.z).magnitude, 3);
+        Assert.Empty(Engine.Exceptions);
     }
 
     // Shots through the same path at a set power (the shot area's SetRatio, as the idle sets it): farther for more
@@ -111,6 +115,7 @@ public class ShotTests
         Assert.True(hard.z > soft.z * 1.2f);
         Assert.True(east.x > hard.x + 0.3f);
         Assert.True(west.x < hard.x - 0.3f);
+        Assert.Empty(Engine.Exceptions);
     }
 
     // Played on from the tee of the par-4 first hole (par from ParTable), the hole ends after the 8th stroke, twice par,
@@ -129,5 +134,6 @@ public class ShotTests
         Assert.Equal(8, pk.ShotCount);
         Assert.True(Vector3.Distance(pk.ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition) > 1f);
         Assert.Equal(ComputeScore.Scores.QUADRUPLE_BOGEY, pk.score);
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -141,4 +141,36 @@ public class TournamentTests
         Assert.Equal(1, game.TournamentData.getBronzeTrophyNum(2));
         Assert.Empty(Engine.Exceptions);
     }
+
+    // Day 1 of the event: the menu's first tournament is the near-pin one (tournament 1). Its hole starts, the player's
+    // one shot ends the player's hole with its distance to the pin, and after the snapshot's OK the partners take their turns.
+    [Fact]
+    public void NearPinHoleEndsThePlayersHoleAfterOneShotAndGoesOnToThePartners()
+    {
+        Game game = CareerScene.NewWorld();
+        TournamentScene.ParKeepHoles();
+        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(1), "LastDay", 30, "State", 0);
+        for (int i = 0; i < 5; i++)
+            TournamentScene.Backend("EventRanking", "EventNo", 1, "ProfileId", "p" + i, "Name", "Pin" + i, "NpcId", -1,
+                "BestScore", 500 + i * 100, "GoodPlayPoint", 0, "RankingScore", 999000000 - i * 100);
+        NCMBEventManager ncmb = Singleton<NCMBEventManager>.Instance;
+        ncmb.GetNiftyBonusTime();
+        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
+        MainMenuManager menu = TournamentScene.Menu();
+        TournamentDetailScreen detail = TournamentScene.Detail(menu);
+        menu.OnPressTournamentShortCutButton(0);
+        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
+        menu.StartTournament();
+        detail.TournamentInit();
+        game.CourseIntroduction = true;   // as the detail screen's member scene leaves it
+        game.GameStart();
+        Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600));
+        Assert.Equal(Golf2Define.GameKind.NearPin, game.TournamentInfo.gameKind);
+        StageFlowBase stage = Singleton<StageFlowBase>.Instance;
+        ShotTests.Swing(stage.PlayerPlayer, true);
+        Assert.True(Engine.RunUntil(() => stage.PlayerPlayer.IsStageClear, 1500));
+        Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");   // the snapshot's OK
+        Assert.True(Engine.RunUntil(() => stage.PlayerKanrenArray[1].ShotCount == 1, 600));
+        Assert.Empty(Engine.Exceptions);
+    }
 }

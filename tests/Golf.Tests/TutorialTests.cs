@@ -56,7 +56,7 @@ public class TutorialTests
         Assert.Equal(2, wear[1]);
         Assert.Equal(5, game.OwnedItemsData.OwnedSyouhiItemsCount[0]);
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 300));
-        Assert.DoesNotContain(Engine.Exceptions, e => e.ToString().Contains("Tutorial"));   // (the hole host's blank art throws in its own Awakes)
+        Assert.Empty(Engine.Exceptions);
 
         game = SettingsScene.Boot(device);
         wear = game.OwnedItemsData.GetCurrentWearParts(Player.Gender.Man);
