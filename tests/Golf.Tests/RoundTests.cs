@@ -55,7 +55,8 @@ public class RoundTests
     // The par-4 first hole with the cup 30 m out: the tee shot stops on the green, where the idle takes the putter; the
     // putt drops into the cup (Ball's cup-in), and the hole ends in 2 strokes, which the game scores an eagle. After the
     // snapshot's OK the practice result adds the table's eagle coins and experience to the player and keeps the hole's
-    // best score (-2 against par); then the next hole, where the pause shows the first hole's score on the scorecard.
+    // best score (-2 against par); then the result's continue button to the next hole, where the pause shows the first
+    // hole's score on the scorecard.
     [Fact]
     public void PracticeHolePuttedInForTwoOnParFourIsEagleAndPaysTheTableReward()
     {
@@ -80,7 +81,7 @@ public class RoundTests
         Assert.Equal(money + table.GetRewardCoin(ComputeScore.Scores.EAGLE, 2), game.PlayerMoney);
         Assert.Equal(exp + table.CalcExp(ComputeScore.Scores.EAGLE, game.GoodPlayPointoneHole), game.PlayerData.Exp);
         Assert.Equal(-2, game.StageData.GetStageClearInfos(0)[0].SinglePlayClearScore);
-        game.GoToPracticeNextHole();
+        Singleton<ResultGUIManager>.Instance.SendMessage("OnContinueButtonPressed");
         Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<StageFlowBase>() != null && Object.FindObjectOfType<StageFlowBase>() != stage, 900));
         Assert.Equal(1, game.CurrentHoleIndex);
         Assert.Equal(Utility.FindYardTable().GetCourseInfos(0)[1].SceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -91,6 +92,7 @@ public class RoundTests
         var row = ((PracticeScore[])HoleScene.Get(card, "practiceScore"))[0];
         string Shown(string counter) { return ((Component)HoleScene.Get(row, counter)).GetComponent<UnityEngine.UI.Text>().text; }
         Assert.Equal(new[] { "1", "4", "2", "-2" }, new[] { Shown("holeNum"), Shown("parNum"), Shown("strokeNum"), Shown("scoreNum") });
+        Assert.Empty(Engine.Exceptions);
     }
 
     // A retry before the tee shot gives back the items used on the hole (Game.GotoRetry) and reloads the hole.
