@@ -443,7 +443,10 @@ public static class HoleScene
             var gauge = new GameObject("MeetGaugeStuff").AddComponent<MeetGuiBehaviour>();
             var meet = gauge.gameObject;
             var spin = new GameObject("SpinGaugeManager").AddComponent<SpinGaugeManager>();
-            var gui = new GameObject("InGameGUIManager").AddComponent<InGameGUIManager>();
+            // The round's GUI (GameGUI) with its main part and that part's idle GUI, which CourseManager finds by name.
+            var gui = new GameObject("GameGUI").AddComponent<InGameGUIManager>();
+            var idle = Child(Child(gui.gameObject, "Main"), "Idle");
+            Set(gui, "mainGUI", idle.transform.parent.gameObject);
             var managers = new Component[] { gauge, spin, gui, new GameObject("DependencyProc").AddComponent<DependencyProc>(),
                 new GameObject("ScoreManager").AddComponent<ScoreManager>(), new GameObject("IdleGuiManager").AddComponent<IdleGuiManager>() };
             var playerCamera = new GameObject("PlayerCamera");
@@ -451,7 +454,7 @@ public static class HoleScene
             playerCamera.AddComponent<AudioListener>();
             playerCamera.AddComponent<PlayerCamera>();
             // The wind panel: its number and unit, the 3D arrow with its scrolling texture.
-            var wind = new GameObject("WindGuiManager").AddComponent<WindGuiManager>();
+            var wind = new GameObject("WindManager").AddComponent<WindGuiManager>();
             wind.numberText = Child(wind.gameObject, "number").AddComponent<UnityEngine.UI.Text>();
             Set(wind, "unit", Child(wind.gameObject, "unit").AddComponent<UnityEngine.UI.Text>());
             var arrow = Child(wind.gameObject, "windDirectionIcon3d");
@@ -532,6 +535,8 @@ public static class HoleScene
             foreach (var m in managers) Fill(m);
             Set(Get(Get(managers[5], "putterGridManager"), "grainArrow"), "texture", new Texture2D(1, 1));
             At(((Component)Get(managers[5], "clubSelect")).gameObject, "ClubSprite").AddComponent<tk2dSprite>();
+            ((Component)Get(managers[5], "clubSelect")).transform.SetParent(idle.transform, false);
+            ((Component)Get(managers[5], "putterGridManager")).name = "PutterGridStuff";
             var cupDistance = UnityEngine.Object.FindObjectOfType<CupDistanceDisplay>();
             cupDistance.obj2d = new[] { Child(cupDistance.gameObject, "yards") };
             cupDistance.obj2d[0].AddComponent<UnityEngine.UI.Text>();
@@ -556,8 +561,13 @@ public static class HoleScene
             foreach (var n in new[] { "clubIcon", "hitCursor", "hitEffect_ShockWave", "hitEffect_ClubLuminescence" }) ((GameObject)Get(gauge, n)).AddComponent<AutoScaleSpriteXY>();
             foreach (var n in new[] { "hitEffect_ShockWave", "hitEffect_ClubLuminescence" }) ((GameObject)Get(gauge, n)).AddComponent<tk2dSpriteAnimator>();
             ((Component)Get(spin, "spinGaugeAreaButton")).gameObject.AddComponent<tk2dSprite>();
-            Child((GameObject)Get(gui, "mainGUI"), "Idle");
             gui.m_TrainPutter.gameObject.SetActive(false);   // the trial ball's putting practice, opened by the item
+            // The course manager, which hides the round's GUI and these parts (background art, monitor cameras, the
+            // shot grid) on a hole shown as a preview behind the menu.
+            foreach (var n in new[] { "BG", "MonitorCameraManager", "PutterIgaiGridStuff" }) new GameObject(n);
+            var course = new GameObject("CourseManager").AddComponent<CourseManager>();
+            Set(course, "yardTablePrefab", GolfHost.TablePrefab<YardTable>().gameObject);
+            Set(course, "parTablePrefab", GolfHost.TablePrefab<ParTable>().gameObject);
 
             ItemWindows();
             var result = new GameObject("ResultGUIManager").AddComponent<ResultGUIManager>();
