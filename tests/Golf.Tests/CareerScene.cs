@@ -107,7 +107,13 @@ public static class CareerScene
             var o = MenuScene.Get(gui, name);
             (o as GameObject ?? ((Component)o).gameObject).SetActive(false);
         }
-        foreach (Transform card in Fill(new GameObject("ScoreCardManager").AddComponent<ScoreCardManager>(), 2).transform) card.gameObject.SetActive(false);
+        var cards = Fill(new GameObject("ScoreCardManager").AddComponent<ScoreCardManager>(), 2);
+        // The match play card's nine hole rows, one under the other (the three-hole match shows the first three).
+        var match = (MatchPlayScorecard)MenuScene.Get(cards, "matchPlayScorecard");
+        var rows = Many<MatchPlayScore>(match, "Hole", 9);
+        for (int i = 0; i < rows.Length; i++) { rows[i].transform.localPosition = new Vector3(0, -40 * i, 0); Fill(rows[i]); }
+        GolfHost.Set(match, "matchPlayScore", rows);
+        foreach (Transform card in cards.transform) card.gameObject.SetActive(false);
         foreach (var counter in UnityEngine.Object.FindObjectsOfType<UnityNumberCounter>())
             if (counter.GetComponent<Text>() == null) counter.gameObject.AddComponent<Text>().text = "0";
     }
@@ -166,6 +172,21 @@ public static class CareerScene
             GolfHost.Set(opponent, "matchPlayScreen", screen.gameObject);
             GolfHost.Set(opponent, "m_MatchPlayNpcMan", MenuScene.Golfer(Player.Gender.Man));
             GolfHost.Set(opponent, "m_MatchPlayNpcGirl", MenuScene.Golfer(Player.Gender.Girl));
+            // The equipment confirmation the opponent screen opens once the preview hole is up: the player's model as man
+            // and girl, the club and ball icons named as the sprite sheet's first ones.
+            var confirm = new GameObject("EquipmentConfirmation").AddComponent<ConfirmationManager>();
+            var model = new GameObject("modelObj");
+            GolfHost.Set(confirm, "modelObj", model);
+            GolfHost.Set(confirm, "modelMan", MenuScene.Golfer(Player.Gender.Man, model.transform));
+            GolfHost.Set(confirm, "modelGirl", MenuScene.Golfer(Player.Gender.Girl, model.transform));
+            GolfHost.Set(confirm, "matchPlayOpponentScreen", opponent);
+            Fill(confirm, 0);
+            foreach (var other in new[] { "courseSelectScreen", "carrierGUIScreen", "tournamentDetailScreen" })   // the other modes' screens, asleep
+                ((Component)MenuScene.Get(confirm, other)).gameObject.SetActive(false);
+            ((tk2dSprite)MenuScene.Get(confirm, "useClubSprite")).SetSprite("club_00");
+            ((tk2dSprite)MenuScene.Get(confirm, "useBallSprite")).SetSprite("ball_00");
+            confirm.gameObject.SetActive(false);
+            GolfHost.Set(opponent, "m_EquipmentConfirmationWindow", confirm.gameObject);
             Fill(screen);
             Fill(opponent);
             opponent.gameObject.SetActive(false);

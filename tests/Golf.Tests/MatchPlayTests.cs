@@ -3,10 +3,11 @@ using Xunit;
 
 public class MatchPlayTests
 {
-    // The 3-hole match: the opponent comes by the player's title rank, the player plays each hole the given strokes
-    // against the opponent's own score there (one better wins the hole, one worse loses it), and the match's end counts
-    // the game, the win, draw or the NPC's win for that NPC, and pays (RewardInfoTable: 150 for the 3-hole match plus
-    // the first title rank's 10% bonus for a win, half for a draw, 100 for a loss).
+    // The 3-hole match: the opponent comes by the player's title rank, the equipment confirmation over the preview hole
+    // starts it, the player plays each hole the given strokes against the opponent's own score there (one better wins the
+    // hole, one worse loses it), and the match's end counts the game, the win, draw or the NPC's win for that NPC, and
+    // pays (RewardInfoTable: 150 for the 3-hole match plus the first title rank's 10% bonus for a win, half for a draw,
+    // 100 for a loss).
     [Theory]
     [InlineData(-1, -1, 1, Golf2Define.MatchResult.Win, 165)]
     [InlineData(1, 1, -1, Golf2Define.MatchResult.Lose, 100)]
@@ -15,13 +16,15 @@ public class MatchPlayTests
     {
         var game = CareerScene.NewWorld();
         var (screen, opponent) = CareerScene.MatchPlayMenu();
+        game.ModeInfomation = Game.ModeInfo.MatchPlay;   // as the main menu's match play button leaves it
         screen.OnPress3HoleMatchButtonPressed();
         Assert.True(opponent.gameObject.activeSelf);
         var npc = game.MatchNpcData;
         opponent.OnPlayButtonPressed();
         Engine.Run(90);
         var preview = Singleton<StageFlowBase>.Instance;
-        opponent.StartGame();
+        var confirm = Object.FindObjectOfType<ConfirmationManager>();   // the equipment confirmation over the preview hole
+        confirm.StartPressed();
         Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null && Singleton<StageFlowBase>.Instance != preview, 600);
         Engine.Run(3);
         int money = game.PlayerMoney;
@@ -45,5 +48,6 @@ public class MatchPlayTests
         Assert.Equal(result == Golf2Define.MatchResult.Drow ? 1 : 0, data.GetDrawNumToNpc(npc.no));
         Assert.Equal(result == Golf2Define.MatchResult.Lose ? 1 : 0, data.GetWinNumToNpc(npc.no));
         Assert.Equal(money + coins, game.PlayerMoney);
+        Assert.Empty(Engine.Exceptions);
     }
 }
