@@ -13,7 +13,6 @@ public static class HoleScene
     {
         GolfHost.NewWorld(Path.Combine(Path.GetTempPath(), "golf-hole-" + Guid.NewGuid().ToString("N")));
         Engine.SceneBuilder = name => { if (name.Contains("hole")) { BuildHoleObjects(); PracticeScorecard(); } else GolfHost.BuildScene(name); };
-        gamePrefab = null;
         CupZ = 330;
     }
 
@@ -110,27 +109,6 @@ public static class HoleScene
         var t = root.transform;
         foreach (var n in path.Split('/')) t = t.Find(n) ?? Child(t.gameObject, n).transform;
         return t.gameObject;
-    }
-
-    static GameObject gamePrefab;
-
-    // Every scene holds a Game with the table prefabs; a later scene's copy makes the tables again and destroys itself.
-    static Game SceneGame()
-    {
-        if (gamePrefab == null)
-        {
-            gamePrefab = Engine.Prefab("Game");
-            var g = gamePrefab.AddComponent<Game>();
-            Set(g, "yardTablePrefab", GolfHost.TablePrefab<YardTable>().gameObject);
-            Set(g, "parTablePrefab", GolfHost.TablePrefab<ParTable>().gameObject);
-            Set(g, "modeInfoTablePrefab", GolfHost.TablePrefab<ModeInfoTable>().gameObject);
-            Set(g, "npcTablePrefab", GolfHost.TablePrefab<NpcDataTable>().gameObject);
-            Set(g, "rewardInfoTablePrefab", GolfHost.TablePrefab<RewardInfoTable>().gameObject);
-            Set(g, "itemInfoTablePrefab", GolfHost.TablePrefab<ItemInfoTable>());
-        }
-        var game = ((GameObject)UnityEngine.Object.Instantiate(gamePrefab)).GetComponent<Game>();
-        game.name = "Game";
-        return game;
     }
 
     static bool IsSingleton(Type t)
@@ -413,7 +391,7 @@ public static class HoleScene
     {
         StageFlowBase stage = null;
         {
-            SceneGame();
+            GolfHost.SceneGame();
             var map = new GameObject("map_hole");
             var col = Child(map, "colision_map");
             Ground(col, "tee", global::Ground.Type.Fairway, new Vector3(0, -0.5f, (CupZ - 20) / 2 - 5), new Vector3(60, 1, CupZ - 10));
