@@ -431,7 +431,7 @@ public static class HoleScene
             playerCamera.AddComponent<Camera>();
             playerCamera.AddComponent<AudioListener>();
             playerCamera.AddComponent<PlayerCamera>();
-            // The wind panel: its number and unit, the 3D arrow with its scrolling texture.
+            // The wind panel (the scene's WindManager object): its number and unit, the 3D arrow with its scrolling texture.
             var wind = new GameObject("WindManager").AddComponent<WindGuiManager>();
             wind.numberText = Child(wind.gameObject, "number").AddComponent<UnityEngine.UI.Text>();
             Set(wind, "unit", Child(wind.gameObject, "unit").AddComponent<UnityEngine.UI.Text>());
