@@ -50,6 +50,9 @@ public class WindManager : MonoBehaviour {
 				tmpSpeedLevel = 0;
 				tmpIndex = 0;
 			}
+			// 自分のリプレイに風を残す(NPCはリプレイの風で同じ打球を再現する)
+			owner.player.HoleReplayParams.WindDirectionIndex = tmpIndex;
+			owner.player.HoleReplayParams.WindSpeedLevel = tmpSpeedLevel;
 		}
 		
 		WindDirectionIndex = tmpIndex;

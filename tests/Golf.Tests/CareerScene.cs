@@ -41,7 +41,7 @@ public static class CareerScene
         var scores = Singleton<ScoreManager>.Instance;
         var player = stage.PlayerPlayer;
         player.ShotCount = strokes;
-        player.CurrentCamera = player.player.GetGameEndCamera();
+        foreach (var golfer in stage.PlayerKanrenArray) golfer.CurrentCamera = golfer.player.GetGameEndCamera();
         foreach (var partner in scores.GetAllScore().ToArray())
             if (partner.isPlayerMember && partner.npcNo >= 0) scores.AddScoreForName(partner.playerName);
         scores.AddScoreForName(player.PlayerName);

@@ -220,6 +220,7 @@ public static class HoleScene
         Set(player, "tee", tee.AddComponent<Tee>());
         Fill(player);
         ((Component)Get(player, "ballCamera")).gameObject.AddComponent<Camera>();
+        ((GameObject)Get(player, "opponentOnly_IdleCamera")).AddComponent<Camera>();
         return p;
     }
 

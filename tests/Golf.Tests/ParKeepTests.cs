@@ -5,21 +5,24 @@ using Xunit;
 public class ParKeepTests
 {
     // Day 17 of the event: the menu's first tournament is the daily par-keep course (tournament 5, CourseTypes.Num) of
-    // round 1, on the second course. Five players' results of the day are on the backend (par kept 20..24 holes). The
+    // round 1, on the second course (day 29: round 2, on the first course). Five players' results of the day are on the
+    // backend (par kept 30..34 holes), the partners past the wrap play at or one under par. The
     // menu's button, the detail screen and its OK start the round; each hole ends as the hole's own code ends it
-    // (CareerScene.EndHole) with two of those players beside the player, and the result window's next button goes on.
+    // (CareerScene.EndHole) with two of those players beside the player, each playing a shipped replay, and the result window's next button goes on.
     // The round goes on while the holes are at or under par, the par-keep count rising; after 18 holes it wraps to the
     // course's first hole (the 18 scores kept for the par-keep card, the round's list begun again), and the first hole
     // over par ends it: the count of holes kept is sent and ranks below the five.
-    [Fact]
-    public void DailyCourseGoesOnAtOrUnderParWrapsAfter18AndEndsOnFirstHoleOverPar()
+    [Theory]
+    [InlineData(17, 1, new[] { 0, -1, 0, 0, -2, 0, 0, 0, -1, 0, 0, 0, 0, -1, 0, 0, 0, 0, 0, -1, 0, 1 })]
+    [InlineData(29, 0, new[] { 0, -1, 1 })]
+    public void DailyCourseGoesOnAtOrUnderParWrapsAfter18AndEndsOnFirstHoleOverPar(int day, int course, int[] overPar)
     {
         Game game = CareerScene.NewWorld();
         TournamentScene.ParKeepHoles();
-        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(17), "LastDay", 30, "State", 0);
+        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(day), "LastDay", 30, "State", 0);
         for (int i = 0; i < 5; i++)
-            TournamentScene.Backend("EventRanking", "EventNo", 17, "ProfileId", "p" + i, "Name", "Keeper" + i, "NpcId", -1,
-                "BestScore", 20 + i, "GoodPlayPoint", 0, "RankingScore", (20 + i) * 100000);
+            TournamentScene.Backend("EventRanking", "EventNo", day, "ProfileId", "p" + i, "Name", "Keeper" + i, "NpcId", -1,
+                "BestScore", 30 + i, "GoodPlayPoint", 0, "RankingScore", (30 + i) * 100000);
         NCMBEventManager ncmb = Singleton<NCMBEventManager>.Instance;
         ncmb.GetNiftyBonusTime();   // the menu's entry (its login bonus check) reads the server time and the event again
         Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
@@ -34,15 +37,15 @@ public class ParKeepTests
         Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600));
         Engine.Run(3);
         Assert.Equal(CourseSelect.CourseTypes.Num, game.CurrentCourseType);
-        Assert.Equal(1, game.CurrentCourseIndex);
+        Assert.Equal(course, game.CurrentCourseIndex);
 
-        int[] overPar = { 0, -1, 0, 0, -2, 0, 0, 0, -1, 0, 0, 0, 0, -1, 0, 0, 0, 0, 0, 1 };
         for (int n = 0; ; n++)
         {
             StageFlowBase stage = Singleton<StageFlowBase>.Instance;
-            Assert.Equal("map2_hole" + (n % 18 + 1).ToString("000"), game.NowSceneName.GetSceneName());
+            Assert.Equal((course == 1 ? "map2_hole" : "hole") + (n % 18 + 1).ToString("000"), game.NowSceneName.GetSceneName());
             Assert.Equal(n, game.ParKeepHoleCount);
             Assert.All(stage.PlayerKanrenArray.Skip(1), p => Assert.StartsWith("Keeper", p.PlayerName));
+            Assert.All(stage.PlayerKanrenArray.Skip(1), p => Assert.NotEmpty(p.ReplayNotamenoHoleReplayParams.ShotReplayParamsContainer));
             Assert.Equal(3, stage.PlayerKanrenArray.Length);
             CareerScene.EndHole(stage.Par + overPar[n]);
             if (n == overPar.Length - 1) break;
@@ -51,13 +54,14 @@ public class ParKeepTests
         }
 
         Assert.True(game.IsLastHole());
-        Assert.Equal(19, game.ParKeepHoleCount);
+        int kept = overPar.Length - 1, wrapped = overPar.Length > 18 ? 18 : 0;
+        Assert.Equal(kept, game.ParKeepHoleCount);
         ScoreManager scores = Singleton<ScoreManager>.Instance;
-        Assert.Equal(overPar.Take(18), scores.GetParKeepScore().listScore);
-        Assert.Equal(overPar.Skip(18), scores.GetAllScore().Single(s => s.npcNo == -1).listScore);
+        Assert.Equal(overPar.Take(wrapped), scores.GetParKeepScore().listScore);
+        Assert.Equal(overPar.Skip(wrapped), scores.GetAllScore().Single(s => s.npcNo == -1).listScore);
         ResultGUIManager result = Singleton<ResultGUIManager>.Instance;
         Assert.True(Engine.RunUntil(() => (int)HoleScene.Get(result, "finalResultNetworkState") == -1, 600));
-        Assert.Equal(19, game.CommunicationData.TournamentScore[5]);
+        Assert.Equal(kept, game.CommunicationData.TournamentScore[5]);
         Assert.Equal(6, game.PlayerRank);
     }
 }

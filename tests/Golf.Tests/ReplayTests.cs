@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -121,10 +122,46 @@ public class ReplayTests
         Assert.Empty(game.ReadNpcReplayData(0, 0).ShotReplayParamsContainer);   // both opponents have theirs
         npcs.ResetNpc();
         Assert.NotEmpty(game.ReadNpcReplayData(0, 0).ShotReplayParamsContainer);
-
-        // A hole without shipped replays: the player plays it alone.
-        game.NowSceneName = new SceneName("hole002");
-        Assert.False(npcs.IsReplayDataEnable(0, 1));
         Assert.Empty(Engine.Exceptions);
+    }
+
+    // Practice with partners on course 1's 6th hole (par 3), both planned at one over par there: each plays a shipped
+    // 4-stroke replay (written on the host's hole with the cup 20 m out) turn by turn with the player; each of its first
+    // three strokes comes to rest, by its own flight and roll, where the replay recorded it.
+    [Fact]
+    public void PracticePartnersPlayTheirRecordedStrokesToTheRecordedStops()
+    {
+        HoleScene.NewWorld();
+        HoleScene.CupZ = 20;
+        Game game = HoleScene.BuildGame();
+        game.CurrentHoleIndex = 5;   // as the course select sets the chosen hole
+        Singleton<ScoreManager>.Instance.InitPracticeScore();   // its play with partners
+        foreach (var npc in Singleton<ScoreManager>.Instance.GetNpcScore().Skip(1)) npc.listScore[5] = 1;
+        StageFlowBase stage = HoleScene.Build(GameModes.Practice, 1, 5);
+        PlayerKanrenMatomari[] partners = stage.PlayerKanrenArray.Skip(1).ToArray();
+        Assert.Equal(2, partners.Length);
+        Assert.All(partners, p => Assert.Equal(4, p.ReplayNotamenoHoleReplayParams.ShotReplayParamsContainer.Count));
+
+        ShotTests.Swing(stage.PlayerPlayer, true);
+        var stops = partners.Select(p => new Vector3[3]).ToArray();
+        var moving = new bool[2];
+        Assert.True(Engine.RunUntil(() =>
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                bool asleep = partners[i].ball.GetComponent<Rigidbody>().IsSleeping();
+                int stroke = partners[i].ShotCountDabatuNuki;
+                if (!asleep) moving[i] = true;
+                else if (moving[i] && stroke <= 3) { stops[i][stroke - 1] = partners[i].ball.transform.position; moving[i] = false; }
+            }
+            return stops.All(s => s[2] != Vector3.zero);
+        }, 4000));
+        for (int i = 0; i < 2; i++)
+            for (int stroke = 1; stroke <= 3; stroke++)
+            {
+                Vector3 recorded = partners[i].ReplayNotamenoHoleReplayParams.ShotReplayParamsContainer[stroke - 1].BallStopPosition;
+                Assert.True(recorded.z > 1f);
+                Assert.True(Vector3.Distance(recorded, stops[i][stroke - 1]) < 0.05f, "partner " + i + " stroke " + stroke + " stopped at " + stops[i][stroke - 1] + ", recorded " + recorded);
+            }
     }
 }
