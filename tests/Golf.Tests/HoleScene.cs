@@ -169,7 +169,7 @@ public static class HoleScene
     {
         foreach (var dir in new[] { "Dress_up/m_", "Dress_up_girl/g_" })
             foreach (var part in new[] { "tops", "bottoms", "glove", "hat", "glasses", "hair", "skin" })
-                for (int m = 0; m < 4; m++)
+                for (int m = 0; m < 6; m++)
                     for (int t = 0; t < 4; t++)
                     {
                         var p = (GameObject)Resources.Load("Mesh/" + dir + part + "_" + m.ToString("00") + "_" + t.ToString("00"), typeof(GameObject));
@@ -443,6 +443,7 @@ public static class HoleScene
             var guiCam = new GameObject("GUICamera");
             guiCam.AddComponent<Camera>();
             guiCam.AddComponent<tk2dCamera>();
+            Utility.OnHolePlayInitialize();   // Utility's GUI camera, as the Title scene's first use of it caches one
             Add<MeetHoseiTable>(meet);
             Add<ClubSetHoseiTable>(new GameObject("ClubSetHoseiTable"));
             Add<BlurHoseiTable>(new GameObject("BlurHoseiTable"));
