@@ -404,7 +404,7 @@ public class Ball : MonoBehaviour {
 
         ForceStopWaitShotEnd_InFixed();
 
-        GetComponentInChildren<MeshRenderer>().enabled = false;
+        GetComponentInChildren<MeshRenderer>(true).enabled = false;   // an NPC's ball is already hidden (inactive) here
 
         if (Owner.IsPlayer)
         {

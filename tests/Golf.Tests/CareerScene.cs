@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The host's part for career and match play: the menu screens' objects, the result GUI a hole scene holds,
-// and the end of a hole as the hole's own code makes it (the player's strokes given, no shots played).
+// and the end of a hole as the game makes it (the player's ball in at the strokes given, no shots played; the partners play theirs).
 public static class CareerScene
 {
     // A fresh world with the Title scene's lasting objects; hole scenes are built by HoleScene plus the result GUI.
@@ -13,6 +13,7 @@ public static class CareerScene
     {
         GolfHost.NewWorld(Path.Combine(Path.GetTempPath(), "golf-career-" + Guid.NewGuid().ToString("N")));
         GolfHost.BuildTitleScene();
+        HoleScene.CupZ = 20;   // the cup as far out as on the hole the partners' replays were written on
         Engine.SceneBuilder = scene =>
         {
             if (!scene.Contains("hole")) { GolfHost.BuildScene(scene); return; }
@@ -31,27 +32,22 @@ public static class CareerScene
         return Singleton<Game>.Instance;
     }
 
-    // The end of the current hole as the hole's own code makes it when the balls are in (the calls of the golfers'
-    // stage clear, without its camera and animation waits): the partners in the player's group hole out with their
-    // planned scores, then the player after the strokes given.
-    public static void EndHole(int strokes)
+    // The end of the current hole as the game makes it: once the player's turn has come, the player's ball is in at the
+    // strokes against par given (the golfer's own stage clear, the game capping them at double par), the snapshot's OK
+    // goes on, the partners play on to their cup-ins, and the last one in opens the result.
+    public static void EndHole(int overPar)
     {
         var stage = Singleton<StageFlowBase>.Instance;
-        var game = Singleton<Game>.Instance;
-        var scores = Singleton<ScoreManager>.Instance;
         var player = stage.PlayerPlayer;
-        player.ShotCount = strokes;
-        foreach (var golfer in stage.PlayerKanrenArray) golfer.CurrentCamera = golfer.player.GetGameEndCamera();
-        foreach (var partner in scores.GetAllScore().ToArray())
-            if (partner.isPlayerMember && partner.npcNo >= 0) scores.AddScoreForName(partner.playerName);
-        scores.AddScoreForName(player.PlayerName);
-        int score = stage.CalcPlayerScore();
-        game.SetCurrentHoleScore(score);
-        game.SetHoleHighScore(score);
-        Singleton<ResultGUIManager>.Instance.Open(new ResultGUIManager.ResultInfo
-        {
-            stageNo = game.CurrentHoleIndex, limitType = StageFlowBase.LimitType.Stroke, strokeLimit = stage.Par, clearStroke = strokes, score = score
-        });
+        var golfers = Array.ConvertAll(stage.PlayerKanrenArray, g => Singleton<ScoreManager>.Instance.GetAllScore().Find(s => s.playerName == g.PlayerName));
+        var before = Array.ConvertAll(golfers, s => s.listScore.Count);
+        Xunit.Assert.True(Engine.RunUntil(() => player.IsTurnPlayer, 3000));
+        player.ShotCount = stage.Par + overPar;
+        player.StageClear(0f);
+        Xunit.Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
+        Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");
+        // Each golfer's score is added as its hole ends; the last one's opens the result in the same step.
+        Xunit.Assert.True(Engine.RunUntil(() => Array.TrueForAll(golfers, s => s.listScore.Count != before[Array.IndexOf(golfers, s)]), 30000));
     }
 
     // The result window's next button: on to the next hole's scene, run until its stage has started.
@@ -59,7 +55,7 @@ public static class CareerScene
     {
         var old = Singleton<StageFlowBase>.Instance;
         Singleton<ResultGUIManager>.Instance.SendMessage("OnContinueButtonPressed");
-        Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null && Singleton<StageFlowBase>.Instance != old, 600);
+        Xunit.Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null && Singleton<StageFlowBase>.Instance != old, 600));
         Engine.Run(3);
     }
 
@@ -121,7 +117,13 @@ public static class CareerScene
     static T[] Many<T>(Component owner, string name, int n) where T : Component
     {
         var a = new T[n];
-        for (int i = 0; i < n; i++) { var g = new GameObject(name + i); g.transform.SetParent(owner.transform, false); a[i] = g.AddComponent<T>(); }
+        for (int i = 0; i < n; i++)
+        {
+            var g = new GameObject(name + i);
+            g.transform.SetParent(owner.transform, false);
+            if (typeof(T) == typeof(UnityNumberCounter)) g.AddComponent<Text>().text = "0";   // the number it shows
+            a[i] = g.AddComponent<T>();
+        }
         return a;
     }
 

@@ -5,7 +5,8 @@ using Xunit;
 public class CareerTests
 {
     // Round 1 from the career list: its button opens the round screen, the pairing draws the NPC field, the player
-    // plays the nine holes at the given strokes against par (the NPCs' scores are the game's own), and the round's end
+    // holes out on the nine holes at the given strokes against par while the partners play theirs (the NPCs' scores are the
+    // game's own), and the round's end
     // ranks the player by total among the twelve, records the best rank and score, pays that rank's coins
     // (RewardInfoTable: top three by rank, else the participation coins) and opens round 2 for a place of 5th or better.
     [Theory]
@@ -29,9 +30,11 @@ public class CareerTests
 
         game.GameStart();
         Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600);
+        int total = 0;
         while (true)
         {
-            CareerScene.EndHole(Singleton<StageFlowBase>.Instance.Par + overPar);
+            CareerScene.EndHole(overPar);
+            total += System.Math.Min(overPar, Singleton<StageFlowBase>.Instance.Par);   // the game counts no more than double par
             if (game.IsLastHole()) break;
             CareerScene.NextHole();
         }
@@ -39,7 +42,7 @@ public class CareerTests
         var all = scores.GetAllScore();
         var player = all.Single(s => s.npcNo == -1);
         Assert.All(all, s => Assert.Equal(9, s.listScore.Count));
-        Assert.Equal(9 * overPar, player.sumScore);
+        Assert.Equal(total, player.sumScore);
         int place = 1 + all.Count(s => s.sumScore < player.sumScore);
         Assert.Equal(overPar < 0 ? 1 : 12, place);
         Assert.Equal(place, game.CarrierData.getBestRank(0));
@@ -50,5 +53,6 @@ public class CareerTests
         Assert.Equal(place <= 5, game.CarrierData.getRoundUnlock(1));
         Assert.Equal(place <= 5 ? SaveData.PlayerData.TitleNameRank.BeginnerRankB : SaveData.PlayerData.TitleNameRank.LowestRank,
             game.PlayerData.GetTitleRank());
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -265,6 +265,8 @@ public static class HoleScene
         for (int i = 0; i < lies.Length; i++) lies[i] = Fader("lie" + i);
         Set(pm, "groundTypeAnimations", lies);
         Set(pm, "onGreenAnimation", Fader("onGreen"));
+        Sprite(go, "skipButton").AddComponent<BoxCollider>();   // the partners' skip button, its taps turned on and off
+        Set(pm, "skipButton", go.transform.Find("skipButton").gameObject);
         Set(pm, "goodStrokeScoreAnimations", Banners("good", 4, typeof(ScaleBouncingAnimation)));
         Set(pm, "badStrokeScoreAnimations", Banners("bad", 5, typeof(FallBouncingAnimation)));
         Set(pm, "shotMeetResultAnimations", Banners("meet", (int)MeetGuiBehaviour.MeetLevels.NUM, typeof(ScaleBouncingAnimation)));

@@ -34,7 +34,7 @@ public class MatchPlayTests
         for (int hole = 0; ; hole++)
         {
             int npcScore = scores.GetNpcScore()[1].listScore[hole];
-            CareerScene.EndHole(Singleton<StageFlowBase>.Instance.Par + npcScore + againstNpc[hole]);
+            CareerScene.EndHole(npcScore + againstNpc[hole]);
             if (game.IsLastHole()) break;
             CareerScene.NextHole();
         }

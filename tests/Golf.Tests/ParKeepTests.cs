@@ -48,7 +48,7 @@ public class ParKeepTests
             Assert.All(stage.PlayerKanrenArray.Skip(1), p => Assert.StartsWith("Keeper", p.PlayerName));
             Assert.All(stage.PlayerKanrenArray.Skip(1), p => Assert.NotEmpty(p.ReplayNotamenoHoleReplayParams.ShotReplayParamsContainer));
             Assert.Equal(3, stage.PlayerKanrenArray.Length);
-            CareerScene.EndHole(stage.Par + overPar[n]);
+            CareerScene.EndHole(overPar[n]);
             if (n == overPar.Length - 1) break;
             Assert.False(game.IsLastHole());
             CareerScene.NextHole();
