@@ -7,13 +7,14 @@ public class ParKeepTests
     // Day 17 of the event: the menu's first tournament is the daily par-keep course (tournament 5, CourseTypes.Num) of
     // round 1, on the second course (day 29: round 2, on the first course). Five players' results of the day are on the
     // backend (par kept 30..34 holes), the partners past the wrap play at or one under par. The
-    // menu's button, the detail screen and its OK start the round; each hole ends as the hole's own code ends it
-    // (CareerScene.EndHole) with two of those players beside the player, each playing a shipped replay, and the result window's next button goes on.
+    // menu's button, the detail screen and its OK start the round; each hole ends as the game ends it (CareerScene.EndHole:
+    // the player's ball in, the partners' played on), with two of those players beside the player, each playing a shipped
+    // replay, and the result window's next button goes on.
     // The round goes on while the holes are at or under par, the par-keep count rising; after 18 holes it wraps to the
     // course's first hole (the 18 scores kept for the par-keep card, the round's list begun again), and the first hole
     // over par ends it: the count of holes kept is sent and ranks below the five.
     [Theory]
-    [InlineData(17, 1, new[] { 0, -1, 0, 0, -2, 0, 0, 0, -1, 0, 0, 0, 0, -1, 0, 0, 0, 0, 0, -1, 0, 1 })]
+    [InlineData(17, 1, new[] { 0, -1, 0, 0, -2, 0, 0, 0, -1, 0, 0, 0, 0, -1, 0, 0, 0, 0, 1 })]
     [InlineData(29, 0, new[] { 0, -1, 1 })]
     public void DailyCourseGoesOnAtOrUnderParWrapsAfter18AndEndsOnFirstHoleOverPar(int day, int course, int[] overPar)
     {
