@@ -177,16 +177,19 @@ namespace UnityEngine
             foreach (Transform child in g.transform) Refresh(child.gameObject);
         }
 
-        internal static List<Object> FindAll(Type type)
+        internal static List<Object> FindAll(Type type) { return new List<Object>(Each(type)); }
+
+        // The live objects and components of the type, in order; an object's activity is looked up only for a match.
+        internal static IEnumerable<Object> Each(Type type)
         {
-            var l = new List<Object>();
             foreach (var g in Objects)
             {
-                if (g.destroyed || !g.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(g)) l.Add(g);
-                foreach (var c in g.components) if (type.IsInstanceOfType(c)) l.Add(c);
+                if (g.destroyed) continue;
+                bool? active = null;
+                if (type.IsInstanceOfType(g) && (active = g.activeInHierarchy).Value) yield return g;
+                foreach (var c in g.components)
+                    if (type.IsInstanceOfType(c) && (active ?? (active = g.activeInHierarchy).Value)) yield return c;
             }
-            return l;
         }
 
         internal static void QueueDestroy(Object o, float t) { destroyQueue.Add(new KeyValuePair<Object, double>(o, Time.now + t)); }

@@ -47,7 +47,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (var o in Engine.FindAll(type)) return o;
+            foreach (var o in Engine.Each(type)) return o;
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
