@@ -24,19 +24,7 @@ public class ParKeepTests
         for (int i = 0; i < 5; i++)
             TournamentScene.Backend("EventRanking", "EventNo", day, "ProfileId", "p" + i, "Name", "Keeper" + i, "NpcId", -1,
                 "BestScore", 30 + i, "GoodPlayPoint", 0, "RankingScore", (30 + i) * 100000);
-        NCMBEventManager ncmb = Singleton<NCMBEventManager>.Instance;
-        ncmb.GetNiftyBonusTime();   // the menu's entry (its login bonus check) reads the server time and the event again
-        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
-        MainMenuManager menu = TournamentScene.Menu();
-        TournamentDetailScreen detail = TournamentScene.Detail(menu);
-        menu.OnPressTournamentShortCutButton(0);
-        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
-        menu.StartTournament();
-        Assert.True(detail.gameObject.activeSelf);
-        detail.TournamentInit();
-        game.CourseIntroduction = true;   // as the detail screen's member scene (TournamentDetailScreen.MemberScene) leaves it
-        game.GameStart();
-        Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600));
+        TournamentScene.StartFromMenu(game);
         Engine.Run(3);
         Assert.Equal(CourseSelect.CourseTypes.Num, game.CurrentCourseType);
         Assert.Equal(course, game.CurrentCourseIndex);

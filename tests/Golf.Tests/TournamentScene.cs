@@ -1,3 +1,4 @@
+using Xunit;
 // Host's part for the tournament and par-keep tests: a fresh world with GolfHost's Title scene, the backend's
 // own data, and the menu objects the tournament screens hold (blank placeholders for art).
 using System;
@@ -95,6 +96,25 @@ static class TournamentScene
             GolfHost.Set(menu, "tournamentDetailScreen", detail);
         });
         return detail;
+    }
+
+    // From the menu into the first tournament's hole: the menu's entry (its login bonus check) reads the server time and
+    // the event again, the thumbnail opens the detail screen, and its member scene leaves the introduction set.
+    public static void StartFromMenu(Game game)
+    {
+        NCMBEventManager ncmb = Singleton<NCMBEventManager>.Instance;
+        ncmb.GetNiftyBonusTime();
+        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
+        MainMenuManager menu = Menu();
+        TournamentDetailScreen detail = Detail(menu);
+        menu.OnPressTournamentShortCutButton(0);
+        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
+        menu.StartTournament();
+        Assert.True(detail.gameObject.activeSelf);
+        detail.TournamentInit();
+        game.CourseIntroduction = true;   // as the detail screen's member scene (TournamentDetailScreen.MemberScene) leaves it
+        game.GameStart();
+        Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600));
     }
 
     // The hole scenes (CareerScene's builder) with the par-keep scorecard's header tab (a button with its collider) and

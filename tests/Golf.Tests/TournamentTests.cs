@@ -153,18 +153,7 @@ public class TournamentTests
         for (int i = 0; i < 5; i++)
             TournamentScene.Backend("EventRanking", "EventNo", 1, "ProfileId", "p" + i, "Name", "Pin" + i, "NpcId", -1,
                 "BestScore", 500 + i * 100, "GoodPlayPoint", 0, "RankingScore", 999000000 - i * 100);
-        NCMBEventManager ncmb = Singleton<NCMBEventManager>.Instance;
-        ncmb.GetNiftyBonusTime();
-        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
-        MainMenuManager menu = TournamentScene.Menu();
-        TournamentDetailScreen detail = TournamentScene.Detail(menu);
-        menu.OnPressTournamentShortCutButton(0);
-        Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
-        menu.StartTournament();
-        detail.TournamentInit();
-        game.CourseIntroduction = true;   // as the detail screen's member scene leaves it
-        game.GameStart();
-        Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600));
+        TournamentScene.StartFromMenu(game);
         Assert.Equal(Golf2Define.GameKind.NearPin, game.TournamentInfo.gameKind);
         StageFlowBase stage = Singleton<StageFlowBase>.Instance;
         ShotTests.Swing(stage.PlayerPlayer, true);
