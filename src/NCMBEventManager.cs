@@ -606,7 +606,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 			query.WhereGreaterThan(key, bound);
 			query.OrderByDescending(key);
 		}
-		if (weekly) query.WhereEqualTo("Week", eventCourseDay / 7);
+		if (weekly) query.WhereEqualTo("Week", EventWeek);
 		return query;
 	}
 	#endregion
@@ -651,9 +651,9 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		profile["WinsRateWeekly"] = WinsRate(WeeklyValue(game.MatchPlayData.WhatWinsWeekly, false), WeeklyValue(game.MatchPlayData.WhatGameWeekly, false));
 		profile["TrophyPoint"] = game.CarrierData.GetTrophyPoint();
 		int trophyPointWeekly = 0;
-		for (int day = eventCourseDay / 7 * 7; day <= eventCourseDay; day++) trophyPointWeekly += game.CarrierData.GetTrophyPointWeekly(day);
+		for (int day = EventWeek * SaveData.WeekDays; day <= eventCourseDay; day++) trophyPointWeekly += game.CarrierData.GetTrophyPointWeekly(day);
 		profile["TrophyPointWeekly"] = trophyPointWeekly;
-		profile["Week"] = eventCourseDay / 7;
+		profile["Week"] = EventWeek;
 		profile["Medal"] = (int)game.PlayerData.GetTitleRank();
 		for (int i = 0; i < TournamentNum; i++) {
 			int gold = game.TournamentData.getGoldTrophyNum(i), silver = game.TournamentData.getSilverTrophyNum(i), bronze = game.TournamentData.getBronzeTrophyNum(i);
@@ -679,13 +679,16 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		});
 	}
 
+	// 今週の番号(サーバーの日 / 7)
+	int EventWeek { get { return eventCourseDay / SaveData.WeekDays; } }
+
 	// 週データ(曜日ごとに 週番号*100000 + 値)の今週の合計(max なら一番大きい値)
 	int WeeklyValue(int[] weekly, bool max)
 	{
 		int value = 0;
 		foreach (int v in weekly) {
-			if (v / 100000 != eventCourseDay / 7) continue;
-			value = max ? Mathf.Max(value, v % 100000) : value + v % 100000;
+			if (v / SaveData.WeeklyBase != EventWeek) continue;
+			value = max ? Mathf.Max(value, v % SaveData.WeeklyBase) : value + v % SaveData.WeeklyBase;
 		}
 		return value;
 	}

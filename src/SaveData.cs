@@ -17,8 +17,8 @@ public class SaveData
 	const int TournamentNum = 12;		// トーナメント数
 	const int WearPartsNum = 10;		// 装着部位数 (RoundReplayParams と同じ)
 	const int SyouhiItemsNum = 99;		// 消費アイテムの種類数 (Game.stackOwnedSyouhiItemsCount と同じ)
-	const int WeekDays = 7;
-	const int WeeklyBase = 100000;		// 週データ = 週番号 * 100000 + 値
+	public const int WeekDays = 7;
+	public const int WeeklyBase = 100000;		// 週データ = 週番号 * 100000 + 値
 	const int NoRecordScore = 999;		// 記録なし
 
 	#region 保存データ
