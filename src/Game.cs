@@ -1030,7 +1030,8 @@ public class Game : Singleton<Game>
 	public GameModes GameMode
 	{
 		get { return gameMode; }
-		set { gameMode = value; }
+		// 制限はラウンドごと: トーナメントは TournamentDetailScreen.TournamentInit がルールから付け直す
+		set { gameMode = value; mLimitType = TournamentLimitType.NoLimit; }
 	}
 	GameModes gameMode;
 

@@ -33,6 +33,8 @@ public class LeaderboardScreen : MonoBehaviour
 	private TournamentRankingGUI tournamentRanking;	// 大会のトロフィーを押した時のランキング
 	[SerializeField]
 	private UserInfoScreen userInfoScreen;
+	[SerializeField]
+	private MainMenuManager mainMenuManager;
 	public RenderTexture[] renderTexture;
 	public Rect defaultRectUV = new Rect(0f, 0f, 1f, 1f);
 	public Vector2 correctionPos;				// 顔テクスチャ内の1人分のずれ
@@ -81,6 +83,17 @@ public class LeaderboardScreen : MonoBehaviour
 		}
 		IsWeeklyRank = false;
 		StartCoroutine(ShowRanking(screenObjects[(int)SCREEN.BESTSCORE_RANK]));
+	}
+
+	/// <summary>
+	/// 戻るボタン: 画面を閉じてメインメニューのボタンを戻す
+	/// </summary>
+	public void OnBackButtonPressed()
+	{
+		Singleton<SoundManager>.Instance.PlaySE("Cancel");
+		IndexOpen(false);
+		mainMenuManager.OnButton();
+		AdMobManager.instance.hideNormal();
 	}
 
 	/// <summary>

@@ -428,7 +428,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 	}
 
 	// 並び順の値. ResultWindow が仮順位を出す式と同じ(大きいほど上位)
-	static int RankingScore(int eventNo, int bestScore, int goodPlayPoint)
+	public static int RankingScore(int eventNo, int bestScore, int goodPlayPoint)
 	{
 		switch (eventNo % TournamentNum) {
 		case 1:

@@ -528,6 +528,11 @@ public class TournamentDetailScreen : MonoBehaviour
         //トーナメント情報から開催コース情報を取得
         ModeInfoTable.StageInfo[] stageInfo = Utility.FindModeInfoTable().GetTournamentStageInfo;
         Singleton<Game>.Instance.TournamentInfo = Utility.FindModeInfoTable().GetTournamentInfo[selectButton];
+        //奇数番アイアンのルールはウッドと偶数番アイアンを外す制限（GameMode を変えると制限なしに戻る）
+        if (Singleton<Game>.Instance.TournamentInfo.tournamrntRule == Golf2Define.TournamentRule.OddIron)
+        {
+            Singleton<Game>.Instance.LimitType = Game.TournamentLimitType.EvenIron;
+        }
         
         //選択されたトーナメントの設定を元にホールを作成する
         Singleton<Game>.Instance.InitializeHoleListTournament(stageInfo[selectButton], selectButton, OddEvenFlag);

@@ -132,6 +132,15 @@ public class TournamentReward : MonoBehaviour
 		// display is built.
 		setRewardCoin(mPlayerRank,Index);
 		Singleton<Game>.Instance.PlayerMoney += mRewardCoin;
+		//最終BEST・最終SCORE: 大会の並び順（NCMBEventManager.RankingScore）で良ければ記録
+		SaveData.TournamentData tournamentData = Singleton<Game>.Instance.TournamentData;
+		int score = Singleton<Game>.Instance.CommunicationData.TournamentScore[Index];
+		tournamentData.bestRank[Index] = Mathf.Min(tournamentData.bestRank[Index], mPlayerRank);
+		if (tournamentData.bestScore[Index] == int.MaxValue
+			|| NCMBEventManager.RankingScore(Index, score, 0) > NCMBEventManager.RankingScore(Index, tournamentData.bestScore[Index], 0))
+		{
+			tournamentData.bestScore[Index] = score;
+		}
 		// Clearing the flag before saving keeps the same reward from being claimed again after the
 		// save.
 		Singleton<Game>.Instance.CommunicationData.TournamentRewardFlag[Index] = false;

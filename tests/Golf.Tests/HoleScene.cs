@@ -377,8 +377,9 @@ public static class HoleScene
         game.ContinuityHoleCount = hole;
         game.CourseIntroduction = true;   // as the course select's member scene (CourseSelect.MemberScene) leaves it
         ModelParts();
+        var before = UnityEngine.Object.FindObjectOfType<StageFlowBase>();   // a hole played before this one
         game.GameStart();
-        Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<StageFlowBase>() != null, 600);
+        Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<StageFlowBase>() is StageFlowBase s && s != before, 600);
         var stage = Singleton<StageFlowBase>.Instance;
         // The hole introduction reseeds Random from the device's clock; the host's device gives it a fixed seed then.
         var intro = UnityEngine.Object.FindObjectOfType<HoleIntroductionGuiManager>();

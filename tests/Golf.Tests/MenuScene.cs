@@ -415,8 +415,8 @@ public static class MenuScene
     }
 
     // The leaderboard screen: a ranking list per tab (SCREEN order; the tournament tab's six trophies, each a button,
-    // open the tournament ranking), the tab and best-score course buttons, the weekly switch and the user info screen
-    // a row opens, with its back button.
+    // open the tournament ranking), the tab and best-score course buttons, the weekly switch, its back button to the
+    // menu, and the user info screen a row opens, with its back button.
     public static LeaderboardScreen Leaderboard(Transform parent)
     {
         var root = Go("LeaderboardScreen", parent, false);
@@ -440,6 +440,8 @@ public static class MenuScene
         Set(ls, "tabButtons", Array.ConvertAll(Gos(root, "Tab", 7), g => g.AddComponent<tk2dButton>().gameObject));
         Set(ls, "courseButtons", Array.ConvertAll(Gos(root, "Course", 4), g => g.AddComponent<tk2dButton>().gameObject));
         Button(root, "WeeklyButton", root, "OnWeeklyButtonPressed");
+        Button(root, "BackButton", root, "OnBackButtonPressed");
+        Set(ls, "mainMenuManager", parent.GetComponent<MainMenuManager>());
         ls.noTouchFilter = Go("NoTouchFilter", root.transform, false);
         var info = UserInfo();
         Button(info.gameObject, "BackButton", root, "OnProfileBackButtonPressed");

@@ -10,7 +10,7 @@ public class ParKeepTests
     // menu's button, the detail screen and its OK start the round; each hole ends as the game ends it (CareerScene.EndHole:
     // the player's ball in, the partners' played on), with two of those players beside the player, each playing a shipped
     // replay, and the result window's next button goes on.
-    // The round goes on while the holes are at or under par, the par-keep count rising; after 18 holes it wraps to the
+    // The round goes on while the holes are at or under par, the par-keep count rising (the pause's card shows it); after 18 holes it wraps to the
     // course's first hole (the 18 scores kept for the par-keep card, the round's list begun again), and the first hole
     // over par ends it: the count of holes kept is sent and ranks below the five.
     [Theory]
@@ -37,6 +37,11 @@ public class ParKeepTests
             Assert.All(stage.PlayerKanrenArray.Skip(1), p => Assert.StartsWith("Keeper", p.PlayerName));
             Assert.All(stage.PlayerKanrenArray.Skip(1), p => Assert.NotEmpty(p.ReplayNotamenoHoleReplayParams.ShotReplayParamsContainer));
             Assert.Equal(3, stage.PlayerKanrenArray.Length);
+            Assert.True(Engine.RunUntil(() => stage.PlayerPlayer.IsTurnPlayer, 3000));
+            ScoreCardManager cards = Object.FindObjectOfType<ScoreCardManager>();
+            cards.OpenScoreCardPause();   // the pause's par-keep card: the player's count of holes kept
+            Assert.Equal(n.ToString(), ((UnityEngine.UI.Text)HoleScene.Get(HoleScene.Get(cards, "parKeepScorecard"), "parSave1")).text);
+            cards.Close();
             CareerScene.EndHole(overPar[n]);
             if (n == overPar.Length - 1) break;
             Assert.False(game.IsLastHole());

@@ -181,19 +181,21 @@ public class PlayerSetupTests
     // The player sends a profile as each of three golfers (the game's own sender) in the event's second week; one
     // more, sent in the first week, stands in the backend. The main menu's leaderboard lists the best-score course (fewest strokes first) and the
     // eagles (most first) from there, the weekly switch only this week's, and a row opens that golfer's profile; with
-    // nothing in the backend the rows are empty.
+    // nothing in the backend the rows are empty. Its back button closes it and gives the menu its buttons back.
     [Fact]
     public void LeaderboardListsTheBackendsGolfersAndARowOpensTheirProfile()
     {
         var game = MenuScene.NewWorld();
         game.SystemData.FirstStartUp = game.SystemData.TutorialFlag = false;
         TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(8), "LastDay", 30, "State", 0);   // week 1
-        MenuScene.LoadMainMenu();
+        var screen = MenuScene.LoadMainMenu();
         var ncmb = Singleton<NCMBEventManager>.Instance;
         var menu = Object.FindObjectOfType<MainMenuManager>();
         var board = menu.GetComponentInChildren<LeaderboardScreen>(true);
         var best = board.transform.Find("BESTSCORE_RANK");
-        menu.SendMessage("OnLeaderBoardButtonPressed");
+        var open = MenuScene.Button(screen.gameObject, "LeaderboardButton", menu.gameObject, "OnLeaderBoardButtonPressed").gameObject.AddComponent<BoxCollider>();
+        open.GetComponent<tk2dButton>().Click();
+        Assert.False(open.enabled);
         Assert.True(Engine.RunUntil(() => best.gameObject.activeSelf, 300));
         Engine.Frame();
         Assert.Equal("", Label(best, "m_PlayerName0"));
@@ -248,6 +250,9 @@ public class PlayerSetupTests
         Tap(shown.gameObject, "BackButton");
         Assert.True(eagle.gameObject.activeSelf);
         Assert.False(shown.gameObject.activeSelf);
+        Tap(board.gameObject, "BackButton");
+        Assert.False(board.gameObject.activeSelf);
+        Assert.True(open.enabled);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -1,4 +1,6 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class TournamentTests
@@ -92,7 +94,7 @@ public class TournamentTests
     // Day 3 of the event: the finished list's first thumbnail is tournament 2 of round 0, whose result the round's end
     // sent (CommunicationData: the round, its score, the reward pending). The backend ranks it 3rd of four, so the
     // thumbnail's button pays the table's rank-3 coins and a bronze trophy once, which the trophy tab shows; pressed
-    // again, it pays nothing.
+    // again, it pays nothing, and the tournament's button shows the best rank (2nd, from before) and the better score.
     [Fact]
     public void FinishedTournamentPaysTheRewardForItsRankOnce()
     {
@@ -108,6 +110,8 @@ public class TournamentTests
         game.CommunicationData.TournamentRound[2] = 0;
         game.CommunicationData.TournamentScore[2] = 70;
         game.CommunicationData.TournamentRewardFlag[2] = true;
+        game.TournamentData.bestRank[2] = 2;
+        game.TournamentData.bestScore[2] = 75;
         ncmb.SetEventData(2, false, null, null);
         Assert.True(Engine.RunUntil(() => !ncmb.IsSyncConnecting(), 300));
         MainMenuManager menu = TournamentScene.Menu();
@@ -139,6 +143,8 @@ public class TournamentTests
         Assert.False(reward.gameObject.activeSelf);
         Assert.Equal(money + coin, game.PlayerMoney);
         Assert.Equal(1, game.TournamentData.getBronzeTrophyNum(2));
+        TournamentButton shown = (TournamentButton)HoleScene.Get(Object.FindObjectOfType<TournamentDetailScreen>(), "tournamentInfo");
+        Assert.Equal(new[] { "2", "70" }, new[] { "bestRankNum", "bestScoreNum" }.Select(f => ((Text)HoleScene.Get(HoleScene.Get(shown, f), "numberText")).text));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -161,5 +167,37 @@ public class TournamentTests
         Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");   // the snapshot's OK
         Assert.True(Engine.RunUntil(() => stage.PlayerKanrenArray[1].ShotCount == 1, 600));
         Assert.Empty(Engine.Exceptions);
+    }
+
+    // Day 8 of the event: the menu's first tournament is tournament 8, whose rule is odd irons only. On its hole the club
+    // buttons step past the woods and the even irons, and a stroke is played; the practice hole after it has them all.
+    [Fact]
+    public void OddIronTournamentLeavesOutTheWoodsAndEvenIronsButNotTheNextPracticeHole()
+    {
+        Game game = CareerScene.NewWorld();
+        TournamentScene.ParKeepHoles();
+        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(8), "LastDay", 30, "State", 0);
+        for (int i = 0; i < 5; i++)
+            TournamentScene.Backend("EventRanking", "EventNo", 8, "ProfileId", "p" + i, "Name", "Odd" + i, "NpcId", -1,
+                "BestScore", 70 + i, "GoodPlayPoint", 0, "RankingScore", (30 - i) * 1000);
+        TournamentScene.StartFromMenu(game);
+        Assert.Equal(Golf2Define.TournamentRule.OddIron, game.TournamentInfo.tournamrntRule);
+        PlayerKanrenMatomari player = Singleton<StageFlowBase>.Instance.PlayerPlayer;
+        Club.Type[] evens = { Club.Type.Wood1, Club.Type.Wood3, Club.Type.Wood5, Club.Type.Iron4, Club.Type.Iron6, Club.Type.Iron8 };
+        Assert.True(Engine.RunUntil(() => player.IsTurnPlayer, 3000));
+        Assert.Empty(Clubs(player).Intersect(evens));
+        ShotTests.Swing(player, true);
+        Assert.True(Engine.RunUntil(() => player.ShotCount == 2, 1500));
+
+        player = HoleScene.Build(GameModes.Practice).PlayerPlayer;
+        Assert.Equal(evens, Clubs(player).Intersect(evens));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Every club the club button steps to from the one in hand, in the order of Club.Type.
+    static Club.Type[] Clubs(PlayerKanrenMatomari player)
+    {
+        return Enumerable.Range(0, (int)Club.Type.Num).Select(i => { player.clubSelecter.NextClub(); return player.clubSelecter.CurrentClubType; })
+            .Distinct().OrderBy(c => c).ToArray();
     }
 }
