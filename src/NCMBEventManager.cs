@@ -553,7 +553,6 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		new string[] { "HoleInOneNum", "HoleInOneNum", "HoleInOneNum", "HoleInOneNum" },
 	};
 	static readonly string[] CourseHalf = { "Course0In", "Course0Out", "Course1In", "Course1Out" };
-	const int NoRecordScore = 999;
 
 	/// <summary>
 	/// リーダーボードのタブ screen (ベストスコアは number 番のコース)の上位を RankingTopPlayer へ(週間なら今週送られたものを RankingWeeklyPlayer へ)、
@@ -567,7 +566,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 		string key = LeaderboardKeys[(int)screen][weekly ? 1 : 0] + half;
 		string key1 = LeaderboardKeys[(int)screen][weekly ? 3 : 2];
 		RankingParams[] dest = weekly ? game.RankingWeeklyPlayer : game.RankingTopPlayer;
-		NCMBQuery<NCMBObject> top = LeaderboardQuery(key, ascending, weekly, ascending ? NoRecordScore : 0);
+		NCMBQuery<NCMBObject> top = LeaderboardQuery(key, ascending, weekly, ascending ? SaveData.NoRecordScore : 0);
 		if (key1 != null) top.AddDescendingOrder(key1 + half);
 		top.Limit = dest.Length;
 		FindRanking(top, (List<NCMBObject> list) => {
@@ -584,7 +583,7 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 
 		if (weekly) game.PlayerWeeklyRank = -1; else game.PlayerRank = -1;
 		if (string.IsNullOrEmpty(ProfileId)) return;
-		NCMBQuery<NCMBObject> own = LeaderboardQuery(key, ascending, weekly, ascending ? NoRecordScore : 0);
+		NCMBQuery<NCMBObject> own = LeaderboardQuery(key, ascending, weekly, ascending ? SaveData.NoRecordScore : 0);
 		own.WhereEqualTo("objectId", ProfileId);
 		FindRanking(own, (List<NCMBObject> list) => {
 			if (list.Count == 0) return;

@@ -19,7 +19,7 @@ public class SaveData
 	const int SyouhiItemsNum = 99;		// 消費アイテムの種類数 (Game.stackOwnedSyouhiItemsCount と同じ)
 	public const int WeekDays = 7;
 	public const int WeeklyBase = 100000;		// 週データ = 週番号 * 100000 + 値
-	const int NoRecordScore = 999;		// 記録なし
+	public const int NoRecordScore = 999;		// 記録なし
 
 	#region 保存データ
 	public PlayerData playerData = new PlayerData();
