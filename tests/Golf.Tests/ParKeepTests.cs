@@ -18,13 +18,7 @@ public class ParKeepTests
     [InlineData(29, 0, new[] { 0, -1, 1 })]
     public void DailyCourseGoesOnAtOrUnderParWrapsAfter18AndEndsOnFirstHoleOverPar(int day, int course, int[] overPar)
     {
-        Game game = CareerScene.NewWorld();
-        TournamentScene.ParKeepHoles();
-        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(day), "LastDay", 30, "State", 0);
-        for (int i = 0; i < 5; i++)
-            TournamentScene.Backend("EventRanking", "EventNo", day, "ProfileId", "p" + i, "Name", "Keeper" + i, "NpcId", -1,
-                "BestScore", 30 + i, "GoodPlayPoint", 0, "RankingScore", (30 + i) * 100000);
-        TournamentScene.StartFromMenu(game);
+        Game game = TournamentScene.StartOnDay(day, "Keeper", i => 30 + i);
         Engine.Run(3);
         Assert.Equal(CourseSelect.CourseTypes.Num, game.CurrentCourseType);
         Assert.Equal(course, game.CurrentCourseIndex);

@@ -100,7 +100,7 @@ static class TournamentScene
 
     // From the menu into the first tournament's hole: the menu's entry (its login bonus check) reads the server time and
     // the event again, the thumbnail opens the detail screen, and its member scene leaves the introduction set.
-    public static void StartFromMenu(Game game)
+    static void StartFromMenu(Game game)
     {
         NCMBEventManager ncmb = Singleton<NCMBEventManager>.Instance;
         ncmb.GetNiftyBonusTime();
@@ -117,9 +117,24 @@ static class TournamentScene
         Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null, 600));
     }
 
+    // A new world on day `day` of the event (the menu's first tournament is that day's), five players' results of the
+    // day on the backend (named name0..name4, the i-th with best(i), ranked as the game ranks it), then from the menu
+    // into the tournament's hole (ParKeepHoles' scenes).
+    public static Game StartOnDay(int day, string name, Func<int, int> best)
+    {
+        Game game = CareerScene.NewWorld();
+        ParKeepHoles();
+        Backend("Event", "StartDate", DateKey(day), "LastDay", 30, "State", 0);
+        for (int i = 0; i < 5; i++)
+            Backend("EventRanking", "EventNo", day, "ProfileId", "p" + i, "Name", name + i, "NpcId", -1,
+                "BestScore", best(i), "GoodPlayPoint", 0, "RankingScore", NCMBEventManager.RankingScore(day, best(i), 0));
+        StartFromMenu(game);
+        return game;
+    }
+
     // The hole scenes (CareerScene's builder) with the par-keep scorecard's header tab (a button with its collider) and
     // the tournament's end direction with its three places (names, counters, panels).
-    public static void ParKeepHoles()
+    static void ParKeepHoles()
     {
         Action<string> build = Engine.SceneBuilder;
         Engine.SceneBuilder = scene =>

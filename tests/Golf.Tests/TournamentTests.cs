@@ -153,13 +153,7 @@ public class TournamentTests
     [Fact]
     public void NearPinHoleEndsThePlayersHoleAfterOneShotAndGoesOnToThePartners()
     {
-        Game game = CareerScene.NewWorld();
-        TournamentScene.ParKeepHoles();
-        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(1), "LastDay", 30, "State", 0);
-        for (int i = 0; i < 5; i++)
-            TournamentScene.Backend("EventRanking", "EventNo", 1, "ProfileId", "p" + i, "Name", "Pin" + i, "NpcId", -1,
-                "BestScore", 500 + i * 100, "GoodPlayPoint", 0, "RankingScore", 999000000 - i * 100);
-        TournamentScene.StartFromMenu(game);
+        Game game = TournamentScene.StartOnDay(1, "Pin", i => 500 + i * 100);
         Assert.Equal(Golf2Define.GameKind.NearPin, game.TournamentInfo.gameKind);
         StageFlowBase stage = Singleton<StageFlowBase>.Instance;
         ShotTests.Swing(stage.PlayerPlayer, true);
@@ -174,13 +168,7 @@ public class TournamentTests
     [Fact]
     public void OddIronTournamentLeavesOutTheWoodsAndEvenIronsButNotTheNextPracticeHole()
     {
-        Game game = CareerScene.NewWorld();
-        TournamentScene.ParKeepHoles();
-        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(8), "LastDay", 30, "State", 0);
-        for (int i = 0; i < 5; i++)
-            TournamentScene.Backend("EventRanking", "EventNo", 8, "ProfileId", "p" + i, "Name", "Odd" + i, "NpcId", -1,
-                "BestScore", 70 + i, "GoodPlayPoint", 0, "RankingScore", (30 - i) * 1000);
-        TournamentScene.StartFromMenu(game);
+        Game game = TournamentScene.StartOnDay(8, "Odd", i => 70 + i);
         Assert.Equal(Golf2Define.TournamentRule.OddIron, game.TournamentInfo.tournamrntRule);
         PlayerKanrenMatomari player = Singleton<StageFlowBase>.Instance.PlayerPlayer;
         Club.Type[] evens = { Club.Type.Wood1, Club.Type.Wood3, Club.Type.Wood5, Club.Type.Iron4, Club.Type.Iron6, Club.Type.Iron8 };
