@@ -1108,6 +1108,7 @@ public class Ball : MonoBehaviour {
 
         // boundCount is reset to 0 here; its 1 at start only matters before the first shot.
         boundCount = 0;
+        waterHazard = false;
 
         rollDistance = 0.0f;
     }
@@ -1462,10 +1463,9 @@ public class Ball : MonoBehaviour {
             // リプレイデータ保存
             ShotReplayParams srp = Owner.player.ShotReplayParams;
             srp.BallStopPosition = transform.position;
-            // The skip path saves the ground type without the water hazard override and leaves
-            // waterHazard set.
-            srp.BallStopGroundType = mContactGround.GetType();
+            srp.BallStopGroundType = waterHazard ? Ground.Type.Water : mContactGround.GetType();
             srp.BallStopGroundObjectName = contactGameObjectName;
+            waterHazard = false;
         }
         else
         {

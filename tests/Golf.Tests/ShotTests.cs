@@ -96,6 +96,27 @@ public class ShotTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // After a water penalty the next stroke is recorded where it stops (the tee's fairway), not in the water.
+    [Fact]
+    public void StrokeAfterAWaterPenaltyIsRecordedOnTheGroundItStopsOn()
+    {
+        var pk = Hole().PlayerPlayer;
+        var pond = new GameObject("pond");
+        pond.layer = LayerMask.NameToLayer("WaterHazard");
+        pond.transform.position = new Vector3(0, 0, 100);
+        var water = pond.AddComponent<BoxCollider>();
+        water.isTrigger = true;
+        water.size = new Vector3(60, 2f, 170);
+        Swing(pk, false);
+        Assert.True(Engine.RunUntil(() => pk.ShotCount == 3, 1500));
+        Object.Destroy(pond);
+        Swing(pk, false, 0f, 3);
+        Assert.True(Engine.RunUntil(() => pk.ShotCount == 4, 1500));
+        var shots = pk.player.HoleReplayParams.ShotReplayParamsContainer;
+        Assert.Equal(Ground.Type.Fairway, shots[shots.Count - 1].BallStopGroundType);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // Shots through the same path at a set power (the shot area's SetRatio, as the idle sets it): farther for more
     // power, carried by the wind's direction.
     [Fact]
