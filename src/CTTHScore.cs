@@ -142,33 +142,42 @@ public class CTTHScore : MonoBehaviour
             newInfo.yard0 = 0;
             newInfo.yard1 = 0;
             newInfo.yard2 = 0;
-            // An int.MaxValue operand is added like any other value and can overflow the total.
+            // An int.MaxValue operand makes the total int.MaxValue, so it still shows "-".
             if (l.yard0 != NoInfo)
             {
-                newInfo.yard0 += l.yard0;
+                newInfo.yard0 = AddYard(newInfo.yard0, l.yard0);
             }
             if (r.yard0 != NoInfo)
             {
-                newInfo.yard0 += r.yard0;
+                newInfo.yard0 = AddYard(newInfo.yard0, r.yard0);
             }
             if (l.yard1 != NoInfo)
             {
-                newInfo.yard1 += l.yard1;
+                newInfo.yard1 = AddYard(newInfo.yard1, l.yard1);
             }
             if (r.yard1 != NoInfo)
             {
-                newInfo.yard1 += r.yard1;
+                newInfo.yard1 = AddYard(newInfo.yard1, r.yard1);
             }
             if (l.yard2 != NoInfo)
             {
-                newInfo.yard2 += l.yard2;
+                newInfo.yard2 = AddYard(newInfo.yard2, l.yard2);
             }
             if (r.yard2 != NoInfo)
             {
-                newInfo.yard2 += r.yard2;
+                newInfo.yard2 = AddYard(newInfo.yard2, r.yard2);
             }
 
             return newInfo;
+        }
+
+        private static int AddYard(int total, int value)
+        {
+            if (total == int.MaxValue || value == int.MaxValue)
+            {
+                return int.MaxValue;
+            }
+            return total + value;
         }
     }
 }
