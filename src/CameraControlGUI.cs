@@ -228,10 +228,10 @@ public class CameraControlGui : MonoBehaviour
 		case RuntimePlatform.IPhonePlayer:
 		case RuntimePlatform.Android:
 			// On devices the first touch is used; an empty touch list would throw here.
-			v.x = Input.touches[0].position.x;
-			v.y = Input.touches[0].position.y;
+			v.x = Input.touches[0].position.x / resolutionScale.x;
+			v.y = Input.touches[0].position.y / resolutionScale.y;
 			
-			// Device touches are not divided by the scale, unlike the mouse branch, and then are
+			// Device touches are divided by the scale, like the mouse branch, and then are
 			// made center-relative.
 			v.x -= Screen.width * 0.5f / resolutionScale.x;				
 			v.y -= Screen.height * 0.5f / resolutionScale.y;
