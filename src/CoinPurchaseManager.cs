@@ -216,7 +216,7 @@ public class CoinPurchaseManager : Singleton<CoinPurchaseManager>
 
     public void CloseReward()
     {
-        windowObj.SetActive(false);
+        rewardObj.SetActive(false);
     }
 
     public void PushDisplay()
