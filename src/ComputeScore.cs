@@ -129,6 +129,10 @@ public static class ComputeScore
             {
                 greenOnGoodPlayPointsIdx = GreenOnGoodPlayPointTypes.NiceApproach;
             }
+            else if(distanceYards <= GreenOnGoodPlayPointTypes.NiceOn.ToDistanceYards())
+            {
+                greenOnGoodPlayPointsIdx = GreenOnGoodPlayPointTypes.NiceOn;
+            }
 
             if(greenOnGoodPlayPointsIdx == GreenOnGoodPlayPointTypes.NiceApproach || greenOnGoodPlayPointsIdx == GreenOnGoodPlayPointTypes.NiceOn)
             {

@@ -117,6 +117,27 @@ public class ShotTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // A tee shot whose first stop on the cup's green is 15 to 30 yards from the pin is a nice on and earns good-play points.
+    [Fact]
+    public void FirstStopOnTheGreenWithinThirtyYardsEarnsGoodPlayPoints()
+    {
+        HoleScene.NewWorld();
+        HoleScene.BuildGame();
+        HoleScene.CupZ = 32;
+        var stage = HoleScene.Build(GameModes.Practice);
+        GameObject.Find("green").name = "green_cup";   // the cup's green: Ball.IsTeeGreen takes one named "green" for the tee's
+        var pk = stage.PlayerPlayer;
+        var zoom = ScriptableObject.CreateInstance<BallCameraParams>();   // the ball camera's on-green zoom asset
+        GolfHost.Set(zoom, "onGreenZoomTime", 1f);
+        GolfHost.Set(pk.player.GetBallCamera(), "ballCameraParams", zoom);
+        Swing(pk, false);
+        Assert.True(Engine.RunUntil(() => pk.ShotCount == 2, 1500));
+        Assert.True(pk.ball.IsCupGreen());
+        Assert.InRange(Vector3.Distance(pk.ball.transform.position, stage.GoalPosition) * 1.0936f, 15f, 30f);
+        Assert.InRange(Singleton<Game>.Instance.GoodPlayPoint, 1, 20);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // Shots through the same path at a set power (the shot area's SetRatio, as the idle sets it): farther for more
     // power, carried by the wind's direction.
     [Fact]
