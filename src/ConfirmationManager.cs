@@ -56,6 +56,8 @@ public class ConfirmationManager : MonoBehaviour
 	private tk2dSprite useClubSprite;
 	[SerializeField]
 	private tk2dSprite useBallSprite;
+	private string clubSpriteTemplateName;
+	private string ballSpriteTemplateName;
 
 	private const string clubTextName = "clubset_name_";
 	private const string ballTextName = "ball_name_";
@@ -102,12 +104,14 @@ public class ConfirmationManager : MonoBehaviour
 			modelGirl.ModelWearPartsUpdate(null);
 		}
 		modelObj.SetActive(false);
-		// The sprite's own name is used as a template: its "00" is replaced by the equipped club
+		// The sprite's original name is used as a template: its "00" is replaced by the equipped club
 		// index as two digits, so index 3 gives "...03...". Element 0 of the wear parts is the
 		// club, element 1 the ball.
-		string name = useClubSprite.CurrentSprite.name.Replace("00" , Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[0].ToString("D2"));
+		if (clubSpriteTemplateName == null) clubSpriteTemplateName = useClubSprite.CurrentSprite.name;
+		if (ballSpriteTemplateName == null) ballSpriteTemplateName = useBallSprite.CurrentSprite.name;
+		string name = clubSpriteTemplateName.Replace("00" , Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[0].ToString("D2"));
 		useClubSprite.SetSprite(name);
-		name = useBallSprite.CurrentSprite.name.Replace("00" , Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[1].ToString("D2"));
+		name = ballSpriteTemplateName.Replace("00" , Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts((Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender)[1].ToString("D2"));
 		useBallSprite.SetSprite(name);
 		string currentLanguage = null;
 
