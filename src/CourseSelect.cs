@@ -135,6 +135,7 @@ public class CourseSelect : MonoBehaviour
                 windows[i].gameObject.SetActive(false);
                 continue;
             }
+            windows[i].gameObject.SetActive(true);
 
             // Cards display hole numbers from 1 while the index stays zero-based.
             windows[i].SetStageNo(index + 1);
@@ -450,6 +451,7 @@ public class CourseSelect : MonoBehaviour
         {
             children[i].gameObject.SetActive(true);
         }
+        ChangePage(currentPage);
 
         selectPracticeModeWindow.SetActive(true);
 
