@@ -682,7 +682,7 @@ public class CustomizeScreen : MonoBehaviour
 			}
 			for (int o = 0; o < girlItemTypeButtons.Length; o++)
 			{
-				if (itemTypeButtons[o])
+				if (girlItemTypeButtons[o])
 					girlItemTypeButtons[o].gameObject.SetActive(true);
 			}
 		}
@@ -703,7 +703,7 @@ public class CustomizeScreen : MonoBehaviour
 			}
 			for (int j = 0; j < girlItemTypeButtons.Length; j++)
 			{
-				if (itemTypeButtons[j])
+				if (girlItemTypeButtons[j])
 					girlItemTypeButtons[j].gameObject.SetActive(false);
 			}
 		}
@@ -716,7 +716,7 @@ public class CustomizeScreen : MonoBehaviour
 			}
 			for (int l = 0; l < girlItemTypeButtons.Length; l++)
 			{
-				if (itemTypeButtons[l])
+				if (girlItemTypeButtons[l])
 					girlItemTypeButtons[l].gameObject.SetActive(true);
 			}
 		}
