@@ -185,7 +185,11 @@ public class DataMigrationManager : MonoBehaviour
         }
         buttonFilter.SetActive(true);
         InitDataMigration();
-        SendDataMigrationData();
+        if (!SendDataMigrationData())
+        {
+            buttonFilter.SetActive(false);
+            return;
+        }
         StartCoroutine("WaitGoModelChangeing", modelChangeingScreen);
         StartCoroutine("WaitDisplay");
     }

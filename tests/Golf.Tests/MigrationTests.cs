@@ -123,6 +123,28 @@ public class MigrationTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // Offline when the migration starts: nothing is registered, so no codes are shown as valid, and once back online the
+    // same button registers them.
+    [Fact]
+    public void StartWhileOfflineShowsNoCodesAndCanBeRetried()
+    {
+        Game game = SettingsScene.Boot(SettingsScene.NewDevice());
+        game.SystemData.FastSaveFlag = true;
+        DataMigrationManager screen = OpenScreen();
+        Press(screen, "ModelChange");
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Press(screen, "StartDataMigration");
+        Assert.False(Showing(screen, "modelChangeingScreen"));
+        Assert.False(Showing(screen, "buttonFilter"));
+        Assert.False(game.SystemData.DataMigrationingFlag);
+
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Press(screen, "StartDataMigration");
+        Assert.True(Showing(screen, "modelChangeingScreen"));
+        Assert.True(game.SystemData.DataMigrationingFlag);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void WrongPasswordOrCancelledMigrationGetsNothing()
     {
