@@ -6,6 +6,7 @@ public class ExpGauge : MonoBehaviour {
     private UnityNumberCounter   exp;
 
     private float maxScale = 1.0f;
+    private bool maxScaleCaptured = false;
 
 	// Use this for initialization
 	void Start () {
@@ -28,9 +29,13 @@ public class ExpGauge : MonoBehaviour {
 
     public void UpdateOne()
     {
-        // Captures the world-space X scale as the full width; this is later applied as a local
+        // Captures the local X scale as the full width on the first call; this is later applied as a local
         // scale.
-        maxScale = gameObject.transform.lossyScale.x;
+        if (!maxScaleCaptured)
+        {
+            maxScale = gameObject.transform.localScale.x;
+            maxScaleCaptured = true;
+        }
         Update();
     }
 }
