@@ -137,6 +137,7 @@ public class FirstStartUpChara : MonoBehaviour
 
 		// Only two entries per row are read (previous and next). Optional rows are skipped when
 		// their array is empty.
+		button.Clear();
 		for ( int i = 0; i < 2; i++ )
 		{
 			button.Add(MFButton[i].GetComponent<tk2dButton>());
@@ -400,6 +401,7 @@ public class FirstStartUpChara : MonoBehaviour
 				if ( button )
 				{
 					var tkButton = button.GetComponent<tk2dButton>();
+					tkButton.ButtonPressedEvent -= PressCharaChangeButton;
 					tkButton.ButtonPressedEvent += PressCharaChangeButton;
 				}
 			}
@@ -408,6 +410,7 @@ public class FirstStartUpChara : MonoBehaviour
 		foreach ( var window in MFButton )
 		{
 			tk2dButton button = window.GetComponent<tk2dButton>();
+			button.ButtonPressedEvent -= SexChangeButton;
 			button.ButtonPressedEvent += SexChangeButton;
 		}
 		for ( int num = 0; num < hairTypeButton.Length; num++ )
@@ -418,6 +421,7 @@ public class FirstStartUpChara : MonoBehaviour
 				if ( hairWindow )
 				{
 					var hairTypeTK2DButton = hairWindow.GetComponent<tk2dButton>();
+					hairTypeTK2DButton.ButtonPressedEvent -= PressHairTypeChangeButton;
 					hairTypeTK2DButton.ButtonPressedEvent += PressHairTypeChangeButton;
 				}
 			}
@@ -427,6 +431,7 @@ public class FirstStartUpChara : MonoBehaviour
 				if ( hairWindow )
 				{
 					var hairColorTK2DButton = hairWindow.GetComponent<tk2dButton>();
+					hairColorTK2DButton.ButtonPressedEvent -= PressHairColorChangeButton;
 					hairColorTK2DButton.ButtonPressedEvent += PressHairColorChangeButton;
 				}
 			}
@@ -436,6 +441,7 @@ public class FirstStartUpChara : MonoBehaviour
 				if ( topsWindow )
 				{
 					var topsTK2DButton = topsWindow.GetComponent<tk2dButton>();
+					topsTK2DButton.ButtonPressedEvent -= PressTopsChangeButton;
 					topsTK2DButton.ButtonPressedEvent += PressTopsChangeButton;
 				}
 			}
