@@ -289,6 +289,10 @@ public class HeightGridInstantiater : MonoBehaviour
 		float gridCellLengthMetre		= gridCellLength * 0.9144f;
 		this.size						= gridCellLengthMetre;
 		this.numRows					= numRows;
+		if ( this.copies != null && this.copies.Length < numRows )
+		{
+			this.Delete();
+		}
 
 		if ( this.copies == null )
 		{
