@@ -78,8 +78,8 @@ public class InGameGUIManager : Singleton<InGameGUIManager>
             Singleton<Game>.Instance.GameMode = GameModes.Practice;
     }
     /// <summary>
-    /// Filled by SetVisibleMainGUIFixIN and replayed by SetVisibleMainGUIFixOut. Entries are never
-    /// removed, so each FixIN call appends to the lists again.
+    /// Filled by SetVisibleMainGUIFixIN and replayed by SetVisibleMainGUIFixOut. Entries are
+    /// removed once FixOut has replayed them.
     /// </summary>
     private List<GameObject> OnObject = new List<GameObject>();
     private List<GameObject> OnIdleObject = new List<GameObject>();
@@ -373,6 +373,8 @@ public class InGameGUIManager : Singleton<InGameGUIManager>
                 OnObject[i].SetActive(true);
         for (int j = 0; j < OnIdleObject.Count; j++)
             OnIdleObject[j].SetActive(true);
+        OnObject.Clear();
+        OnIdleObject.Clear();
 
     }
 
