@@ -144,7 +144,7 @@ namespace ItemWindow
         public void Open(AddressItemWindow addressItemWindowTab,int[] ownedItemsCount,int selectItemIndex)
         {
             this.addressItemWindowTab = addressItemWindowTab;
-            currentItemIndex = selectItemIndex;
+            currentItemIndex = syouhiItemProductTable.ProductTable[selectItemIndex].itemInfoIndex;
             // selectItemIndex indexes the product table, while owned counts and item info use that
             // product's itemInfoIndex, so the two indexes can differ.
             int infoIndex = syouhiItemProductTable.ProductTable[selectItemIndex].itemInfoIndex;
