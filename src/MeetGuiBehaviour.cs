@@ -612,10 +612,10 @@ public class MeetGuiBehaviour : Singleton<MeetGuiBehaviour>
 		if (!this.clubIconStarted)
 		{
 			// Called every Update while control is active; the wait is recomputed each time and
-			// the clock advances by Time.fixedDeltaTime per call, so the club icon starts once the
+			// the clock advances by Time.deltaTime per call, so the club icon starts once the
 			// accumulated time reaches ComputeWaitTime().
 			float requestedWaitFrame = ComputeWaitTime();
-			currentTime += Time.fixedDeltaTime;
+			currentTime += Time.deltaTime;
 			if (currentTime >= requestedWaitFrame)
 			{
 				StartClubIconMovement();
@@ -798,7 +798,7 @@ public class MeetGuiBehaviour : Singleton<MeetGuiBehaviour>
 		// and hidden, shotFlag cleared and ImpactExecuted set.
 		if (gameObject.activeSelf && buttonActionDone)
 		{
-			this.uiDeleteTimer += Time.fixedDeltaTime;
+			this.uiDeleteTimer += Time.deltaTime;
 			if (this.uiDeleteTimer >= this.uiDeleteTime)
 			{
 				Reset_();

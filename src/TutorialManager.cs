@@ -1895,7 +1895,7 @@ public class TutorialManager : MonoBehaviour
             }
             Vector3 pos = guiCamera.WorldToScreenPoint(nowDefaultPos.transform.position);
             shotAreaButton.UpdateOrbitTouch_Tutorial(pos);
-            rate += Time.fixedDeltaTime;
+            rate += Time.deltaTime;
 
             yield return null;
         }
