@@ -113,7 +113,7 @@ public class NCMBReplayDataManager : Singleton<NCMBReplayDataManager>
 	{
 		if (ncmbHelper != null && ncmbHelper.Call<bool>("IsReceived")) {
 			Debug.Log ("ncmb 受信済み");
-			using (var fs = new FileStream (Game.GetDocumentPath () + "aaa.dat", FileMode.OpenOrCreate, FileAccess.Write )) {
+			using (var fs = new FileStream (Game.GetDocumentPath () + "aaa.dat", FileMode.Create, FileAccess.Write )) {
 				Debug.Log ("ncmb 書き込み開始");
 				using( var w  = new BinaryWriter (fs) ) {
 					byte[] data = ncmbHelper.Call<byte[]> ("GetReceiveData");
