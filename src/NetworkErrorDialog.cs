@@ -113,10 +113,8 @@ public class NetworkErrorDialog : MonoBehaviour
 			okButton.SetActive(true);
 			yesButton.SetActive(false);
 			noButton.SetActive(false);
-			tk2dButton yesBtn = yesButton.gameObject.GetComponent<tk2dButton>();
-			if (yesBtn) yesBtn.ResetCamera();
-			tk2dButton noBtn = noButton.gameObject.GetComponent<tk2dButton>();
-			if (noBtn) noBtn.ResetCamera();	
+			tk2dButton okBtn = okButton.gameObject.GetComponent<tk2dButton>();
+			if (okBtn) okBtn.ResetCamera();
 		}
 		else if(windowType == 5)
 		{
@@ -187,10 +185,8 @@ public class NetworkErrorDialog : MonoBehaviour
 			okButton.SetActive(true);
 			yesButton.SetActive(false);
 			noButton.SetActive(false);
-			tk2dButton yesBtn = yesButton.gameObject.GetComponent<tk2dButton>();
-			if (yesBtn) yesBtn.ResetCamera();
-			tk2dButton noBtn = noButton.gameObject.GetComponent<tk2dButton>();
-			if (noBtn) noBtn.ResetCamera();	
+			tk2dButton okBtn = okButton.gameObject.GetComponent<tk2dButton>();
+			if (okBtn) okBtn.ResetCamera();
 		}
 
 		// The title sprite is the prefix plus the type part plus jp or en, for example
