@@ -96,6 +96,10 @@ public int Number {get{ return mDispNum;}}
 						{		//	1000（=>100.)でALIGNする
 							s.gameObject.SetActive(false);
 						}
+						else
+						{
+							s.gameObject.SetActive(true);
+						}
 					}
 					else
 					{
@@ -106,6 +110,10 @@ public int Number {get{ return mDispNum;}}
                 {
 					s.gameObject.SetActive(true);
 				}
+            }
+            else
+            {
+				s.gameObject.SetActive(true);
             }
 
             divisor /= 10;
