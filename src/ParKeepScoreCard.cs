@@ -303,15 +303,15 @@ public class ParKeepScoreCard : ScorecardBase {
         int score0Total = 0;
         int score1Total = 0;
         int score2Total = 0;
-        // Stroke sums by list position: positions below half go into par*Total and the rest into
-        // score*Total. Positions beyond player 0's list are skipped.
+        // Stroke sums by hole, counted from the start hole as the rows above: Out holes go into
+        // par*Total and In holes into score*Total. Positions beyond player 0's list are skipped.
         for( int i0 = 0; i0 < Singleton<Game>.Instance.ContinuityHoleMax; ++i0 ) {
             var file_i = i0;
 
             if ( scoreList[player0].listScore.Count <= file_i) {
                 continue;
             }
-            if ( file_i < Golf2Define.HoleNum / 2 ) {
+            if ( file_i + Singleton<Game>.Instance.StartHoleIndex < Golf2Define.HoleNum / 2 ) {
                 // Entries equal to int.MaxValue are left out, which also keeps the sum from
                 // overflowing.
                 if ( scoreList[player0].listScore.Count > file_i && scoreList[player0].listScore[file_i] != int.MaxValue )
