@@ -739,6 +739,9 @@ public class Player : MonoBehaviour
 
         ballWaitTime = 35;
 
+        airBallEffect = 1.0f;
+        spinBallEffect = 1.0f;
+
         SetClubVisible(true);
 
         if (Owner.IsPlayer)
