@@ -1413,7 +1413,9 @@ public class PlayerKanrenMatomari : MonoBehaviour
             player.ResetTee();
         }
 
+        // Two back: the shot taken and the one counted for this turn, which the idle below counts again.
         ShotCount -= 2;
+        ShotCountDabatuNuki -= 2;
         Singleton<InGameGUIManager>.Instance.SetShotsNum(ShotCount);
 
         if (IsPlayer)
@@ -1441,9 +1443,9 @@ public class PlayerKanrenMatomari : MonoBehaviour
 
         if (IsPlayer)
         {
-            // Runs after the decrement, so the entry at the new ShotCount is removed from the
-            // recorded shots.
-            player.HoleReplayParams.ShotReplayParamsContainer.RemoveAt(ShotCount);
+            // Runs after the decrement, so the entry at the new ShotCountDabatuNuki is removed
+            // from the recorded shots.
+            player.HoleReplayParams.ShotReplayParamsContainer.RemoveAt(ShotCountDabatuNuki);
         }
 
         //↓プレイヤーのターン開始アニメを即座に非表示にする
