@@ -930,32 +930,32 @@ public class PlayerModelCustom : MonoBehaviour
 	public void ResetPos(){
 		
 		hairObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-		hairObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+		hairObj.transform.localRotation = Quaternion.identity;
 		skinObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-		skinObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+		skinObj.transform.localRotation = Quaternion.identity;
 		skin_hizaObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-		skin_hizaObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+		skin_hizaObj.transform.localRotation = Quaternion.identity;
 		skin_udeObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-		skin_udeObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+		skin_udeObj.transform.localRotation = Quaternion.identity;
 		topsObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-		topsObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+		topsObj.transform.localRotation = Quaternion.identity;
 		bottomObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-		bottomObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+		bottomObj.transform.localRotation = Quaternion.identity;
 		gloveObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-		gloveObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+		gloveObj.transform.localRotation = Quaternion.identity;
 		hairObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-		hairObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+		hairObj.transform.localRotation = Quaternion.identity;
 		
 		
 		if( hatObj){
 			hatObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-			hatObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+			hatObj.transform.localRotation = Quaternion.identity;
 		}
 		
 		
 		if( glassesObj){
 			glassesObj.transform.localPosition = new Vector3( 0f, 0f, 0f );
-			glassesObj.transform.localRotation = new Quaternion( 0f, 0f, 0f, 0f );
+			glassesObj.transform.localRotation = Quaternion.identity;
 		}
 		
 	}
