@@ -441,10 +441,10 @@ public class ShotAreaButton : MonoBehaviour
           }
           else
           {
-            touchCursorPos.x = Input.touches[0].position.x;
-            touchCursorPos.y = Input.touches[0].position.y;
-            // Touch positions are not divided by the scale before centring, unlike mouse positions
-            // below, so the two paths differ on screens not at target resolution.
+            touchCursorPos.x = Input.touches[0].position.x / xytargetRate.x;
+            touchCursorPos.y = Input.touches[0].position.y / xytargetRate.y;
+            // Touch positions are divided by the scale before centring, like mouse positions
+            // below, so both paths agree on any screen size.
             touchCursorPos.x -= (Screen.width * 0.5f / xytargetRate.x);
             touchCursorPos.y -= (Screen.height * 0.5f / xytargetRate.y);
           }
