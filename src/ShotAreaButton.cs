@@ -918,10 +918,10 @@ public class ShotAreaButton : MonoBehaviour
     List<Vector3> seq = new List<Vector3>(sorted);
     Vector3[] meshVertices = seq.ToArray();
 
-    // Assumes the sorted vertices put the two widest at indices 0 and 1 and a narrow one at 2;
-    // fewer than three vertices throws.
+    // Assumes the sorted vertices put the widest at index 0 and the narrow right one at 1;
+    // fewer than two vertices throws.
     float top = meshVertices[0].x * 2;
-    float down = meshVertices[2].x * 2;
+    float down = meshVertices[1].x * 2;
     float myHeightRatio = ComputeIsoscelesTrapezoidHeightRatio(vertices);
 
     float left = Mathf.Lerp(down * 0.5f, top * 0.5f, myHeightRatio);

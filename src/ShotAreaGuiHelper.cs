@@ -215,7 +215,7 @@ static class ShotAreaGuiHelper
         // max these bottom side points x position
         float currentBottomLocalPositionX = vector3sOfArgs[0].x * 2.0f;
         // min these bottom side points x position
-        float currentTopLocalPositionX = vector3sOfArgs[2].x * 2.0f;
+        float currentTopLocalPositionX = vector3sOfArgs[1].x * 2.0f;
 
         float localPositionDiffY = vector3sOfArgs[2].y - vector3sOfArgs[0].y;
         GameObject guicam = GameObject.Find("GUICamera");
@@ -232,10 +232,10 @@ static class ShotAreaGuiHelper
         areaHeightRatio = 1.0f - areaHeightRatio;
 
         float cursorLocalPositionDiffX = cursorPosition.x;
-        // The top width uses the x scale but the bottom width uses the y scale.
+        // Both the top width and the bottom width use the x scale.
         float lerpXvalue = Mathf.Lerp(
             (0.5f * currentTopLocalPositionX * autoScaleSpriteXYScale.x),
-            (0.5f * currentBottomLocalPositionX * autoScaleSpriteXYScale.y), areaHeightRatio);
+            (0.5f * currentBottomLocalPositionX * autoScaleSpriteXYScale.x), areaHeightRatio);
 
         // The x comparison uses the raw cursor x with no trapezoid offset, so the trapezoid is
         // treated as centred at x = 0.
