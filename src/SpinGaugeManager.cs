@@ -195,8 +195,8 @@ public class SpinGaugeManager : Singleton<SpinGaugeManager>
                         LeaveSpinGaugeArea();
                         yield break;
                     }
-                    touchPosition.x = Input.touches[0].position.x;
-                    touchPosition.y = Input.touches[0].position.y;
+                    touchPosition.x = (Input.touches[0].position.x / resolutionScale.x);
+                    touchPosition.y = (Input.touches[0].position.y / resolutionScale.y);
 
                     // 中心を0,0にしたスクリーンサイズからワールド座標に変換
                     touchPosition.x = (touchPosition.x - (Screen.width * 0.5f / resolutionScale.x));
