@@ -428,8 +428,11 @@ public class TournamentDetailScreen : MonoBehaviour
         // Skips the server request and the event and connection checks, and goes straight to
         // MemberScene.
         Singleton<SoundManager>.Instance.PlaySE("Decide");
+        if (Buttonflag) return;
     
         gameObject.SetActive(true);
+        // Set after SetActive: OnEnable clears it when the screen was closed.
+        Buttonflag = true;
         StartCoroutine("MemberScene");
     }
 
