@@ -351,7 +351,7 @@ public class TournamentResultDirection : MonoBehaviour
 		//npcDestroy
 		for(int i=Golf2Define.HoleMember; i<3; i++)
 		{
-			Destroy(npcPlayer[i].gameObject);
+			Destroy(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[i].player.gameObject);
 		}
 		
 		//UI非表示
