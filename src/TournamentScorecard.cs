@@ -386,11 +386,11 @@ public class TournamentScorecard : ScorecardBase {
 					{
 						outstroke1 += Utility.FindParTable().GetHolePar( courseIndex, Singleton<Game>.Instance.GetHoleNumber( holeIndex ) ) + score[ playerIndex1 ].listScore[ holeIndex ];
 					}
-					if ( score[ playerIndex2 ].listScore[ holeIndex ] != int.MaxValue )
+					if ( score[ playerIndex2 ].listScore.Count > holeIndex && score[ playerIndex2 ].listScore[ holeIndex ] != int.MaxValue )
 					{
 						outstroke2 += Utility.FindParTable().GetHolePar( courseIndex, Singleton<Game>.Instance.GetHoleNumber( holeIndex ) ) + score[ playerIndex2 ].listScore[ holeIndex ];
 					}
-					if ( score[ playerIndex3 ].listScore[ holeIndex ] != int.MaxValue )
+					if ( score[ playerIndex3 ].listScore.Count > holeIndex && score[ playerIndex3 ].listScore[ holeIndex ] != int.MaxValue )
 					{
 						outstroke3 += Utility.FindParTable().GetHolePar( courseIndex, Singleton<Game>.Instance.GetHoleNumber( holeIndex ) ) + score[ playerIndex3 ].listScore[ holeIndex ];
 					}
@@ -401,11 +401,11 @@ public class TournamentScorecard : ScorecardBase {
 					{
 						stroke1 += Utility.FindParTable().GetHolePar( courseIndex, Singleton<Game>.Instance.GetHoleNumber( holeIndex ) ) + score[ playerIndex1 ].listScore[ holeIndex ];
 					}
-					if ( score[ playerIndex2 ].listScore[ holeIndex ] != int.MaxValue )
+					if ( score[ playerIndex2 ].listScore.Count > holeIndex && score[ playerIndex2 ].listScore[ holeIndex ] != int.MaxValue )
 					{
 						stroke2 += Utility.FindParTable().GetHolePar( courseIndex, Singleton<Game>.Instance.GetHoleNumber( holeIndex ) ) + score[ playerIndex2 ].listScore[ holeIndex ];
 					}
-					if ( score[ playerIndex3 ].listScore[ holeIndex ] != int.MaxValue )
+					if ( score[ playerIndex3 ].listScore.Count > holeIndex && score[ playerIndex3 ].listScore[ holeIndex ] != int.MaxValue )
 					{
 						stroke3 += Utility.FindParTable().GetHolePar( courseIndex, Singleton<Game>.Instance.GetHoleNumber( holeIndex ) ) + score[ playerIndex3 ].listScore[ holeIndex ];
 					}

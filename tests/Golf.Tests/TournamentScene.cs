@@ -132,8 +132,8 @@ static class TournamentScene
         return game;
     }
 
-    // The hole scenes (CareerScene's builder) with the par-keep scorecard's header tab (a button with its collider) and
-    // the tournament's end direction with its three places (names, counters, panels).
+    // The hole scenes (CareerScene's builder) with the par-keep and tournament scorecards' header tabs (a button with its
+    // collider) and the tournament's end direction with its three places (names, counters, panels).
     static void ParKeepHoles()
     {
         Action<string> build = Engine.SceneBuilder;
@@ -141,8 +141,8 @@ static class TournamentScene
         {
             build(scene);
             if (!scene.Contains("hole")) return;
-            var card = HoleScene.Get(UnityEngine.Object.FindObjectOfType<ScoreCardManager>(), "parKeepScorecard");
-            ((tk2dSprite)HoleScene.Get(card, "headerMain")).gameObject.AddComponent<BoxCollider>();
+            foreach (string card in new[] { "parKeepScorecard", "tournamentScorecard" })
+                ((tk2dSprite)HoleScene.Get(HoleScene.Get(UnityEngine.Object.FindObjectOfType<ScoreCardManager>(), card), "headerMain")).gameObject.AddComponent<BoxCollider>();
             var end = (TournamentResultDirection)HoleScene.Get(UnityEngine.Object.FindObjectOfType<ResultGUIManager>(), "tournamentResultDirection");
             foreach (var f in typeof(TournamentResultDirection).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
                 if (f.IsDefined(typeof(SerializeField), false) && f.FieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))

@@ -182,6 +182,26 @@ public class TournamentTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // Day 0 of the event: tournament 0, stroke play. The player holes out at par first; the pause's card, opened while
+    // the partners still play the hole, totals the player's strokes.
+    [Fact]
+    public void PauseCardWhileThePartnersStillPlayTotalsThePlayersHole()
+    {
+        TournamentScene.StartOnDay(0, "Card", i => 30 + i);
+        StageFlowBase stage = Singleton<StageFlowBase>.Instance;
+        Assert.True(Engine.RunUntil(() => stage.PlayerPlayer.IsTurnPlayer, 3000));
+        stage.PlayerPlayer.ShotCount = stage.Par;
+        stage.PlayerPlayer.StageClear(0f);
+        Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
+        Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");   // the snapshot's OK adds the player's hole
+        Assert.True(Engine.RunUntil(() => Singleton<ScoreManager>.Instance.GetAllScore().Exists(s => s.listScore.Count == 1), 900));
+        ScoreCardManager cards = Object.FindObjectOfType<ScoreCardManager>();
+        cards.OpenScoreCardPause();
+        object total = HoleScene.Get(HoleScene.Get(cards, "tournamentScorecard"), "totalScore");
+        Assert.Equal(stage.Par.ToString(), ((UnityNumberCounter)HoleScene.Get(total, "player1StrokeNum")).GetText());
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // Every club the club button steps to from the one in hand, in the order of Club.Type.
     static Club.Type[] Clubs(PlayerKanrenMatomari player)
     {
