@@ -70,8 +70,8 @@ public class UnityNumberCounter : MonoBehaviour {
 	{
 		SerchTextObjct();
 
-		// The int path ignores zeroFill and digit and prints no leading zeros.
-		numberText.text = num.ToString();
+		// With zeroFill on, pads with leading zeros up to digit places.
+		numberText.text = zeroFill ? num.ToString("D" + digit.ToString()) : num.ToString();
 		setNum = num;
 		SetUp();
 	}
