@@ -407,6 +407,7 @@ public class UserScore : MonoBehaviour
 
             // Signs are removed so each row shows only the size of the margin. The leader is shown
             // by the row order and the result text.
+            var swapped = up < down;
             up = up >= 0 ? up : up * -1;
             down = down >= 0 ? down : down * -1;
 
@@ -417,8 +418,8 @@ public class UserScore : MonoBehaviour
             var tmpResult = result;
 
             // The result is from player 0's side, so row 1 shows the opposite. Any result other
-            // than Win or Lose shows as Drow on row 1. The result itself always goes to row 0,
-            // even after the rows were swapped above.
+            // than Win or Lose shows as Drow on row 1. When the rows were swapped above, the two
+            // results are swapped with them.
             if (result == Golf2Define.MatchResult.Win)
             {
                 tmpResult = Golf2Define.MatchResult.Lose;
@@ -432,8 +433,8 @@ public class UserScore : MonoBehaviour
                 tmpResult = Golf2Define.MatchResult.Drow;
             }
 
-            matchPlayModeDataSet[0].upDownText.LoadText((int)result);
-            matchPlayModeDataSet[1].upDownText.LoadText((int)tmpResult);
+            matchPlayModeDataSet[0].upDownText.LoadText((int)(swapped ? tmpResult : result));
+            matchPlayModeDataSet[1].upDownText.LoadText((int)(swapped ? result : tmpResult));
         }
         else
         {
