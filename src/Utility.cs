@@ -673,9 +673,9 @@ public static class Utility
 			Debug.LogError("配列の添え字に0以下の数値が入れられようとしています。");
 			return false;
 		}
-		// Because the comparison uses >, num equal to the length passes even though it is one past
-		// the last index.
-		if (num > arrayNum)
+		// Because the comparison uses >=, num equal to the length is rejected as one past the last
+		// index.
+		if (num >= arrayNum)
 		{
 			Debug.LogError("配列の最大数より大きい数値が添え字に使用されようとしています。");
 			return false;
@@ -770,14 +770,17 @@ public static class Utility
 		num[middle] = numCopy[0];
 		character[middle] = characterCopy[0];
 
-		// For an even length the last sorted entry has no slot and is dropped, and index 0 keeps
-		// its old value: with 4 entries, middle is 2 and only indices 1 to 3 are rewritten.
+		// For an even length the last pass fills only the left slot: with 4 entries, middle is 2
+		// and index 0 receives the last sorted entry.
 		for (int i = 0; i < middle; i++)
 		{
 			character[middle - (1 + i)] = characterCopy[(i * 2) + 1];
-			character[middle + (1 + i)] = characterCopy[(i * 2) + 2];
 			num[middle - (1 + i)] = numCopy[(i * 2) + 1];
-			num[middle + (1 + i)] = numCopy[(i * 2) + 2];
+			if (middle + (1 + i) < character.Length)
+			{
+				character[middle + (1 + i)] = characterCopy[(i * 2) + 2];
+				num[middle + (1 + i)] = numCopy[(i * 2) + 2];
+			}
 		}
 	}
 }
