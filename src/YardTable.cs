@@ -150,7 +150,7 @@ public class YardTable : MonoBehaviour {
 	public float CalcSinglePlayAverageWindSpeed (int courseIndex , int holeIndex) {
 		WindConfigRange[] _table = GetCourseSinglePlayWindConfigs(courseIndex);
 		holeIndex = Singleton<CourseSelectManager>.Instance.rewriteIndex( courseIndex , holeIndex );
-		var table = _table[Singleton<Game>.Instance.CurrentHoleIndex];    	
+		var table = _table[holeIndex];    	
 		int speedIndex = UnityEngine.Random.Range(0,table.Speeds.Length);
 		float average = Average(table.Speeds);    	
     	return average;

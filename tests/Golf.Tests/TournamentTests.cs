@@ -45,6 +45,26 @@ public class TournamentTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The detail screen shows the average wind of the tournament's own first hole (tournament 0: hole001, average 3),
+    // not that of the hole last played (hole003, average 2).
+    [Fact]
+    public void DetailShowsTheAverageWindOfTheTournamentsFirstHole()
+    {
+        TournamentScene.NewWorld();
+        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(0), "LastDay", 30, "State", 0);
+        TournamentScene.Boot();
+        Singleton<Game>.Instance.CurrentHoleIndex = 2;
+        MainMenuManager menu = TournamentScene.Menu();
+        TournamentDetailScreen detail = TournamentScene.Detail(menu);
+
+        PressTournament(menu, 0);
+
+        Assert.True(detail.gameObject.activeSelf);
+        TournamentButton shown = (TournamentButton)HoleScene.Get(detail, "tournamentInfo");
+        Assert.Equal("3", ((Text)HoleScene.Get(HoleScene.Get(shown, "averageWindNum"), "numberText")).text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // The end of a tournament round on the result screen: ResultGUIManager.Open has stored the round's best in
     // CommunicationData and starts WaitSendEventData, which checks the event day, sends it beside the scores the backend
     // already holds for the event (and one of another round, which must not count), marks the reward pending and shows
