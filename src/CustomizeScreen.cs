@@ -2876,7 +2876,7 @@ public class CustomizeScreen : MonoBehaviour
 	{
 		Animator[] animator = GetPlayer().GetComponentsInChildren<Animator>();
 		Vector3 pos = new Vector3(0.0f, 0.0f, 0.0f);
-		Quaternion rot = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+		Quaternion rot = Quaternion.identity;
 		for (int i = 0; i < animator.Length; i++)
 		{
 			animator[i].SetBool("ResultFlag", true);
@@ -2892,7 +2892,7 @@ public class CustomizeScreen : MonoBehaviour
 	{
 		Animator[] animator = GetPlayer().GetComponentsInChildren<Animator>();
 		Vector3 pos = new Vector3(0.0f, 0.0f, 0.0f);
-		Quaternion rot = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+		Quaternion rot = Quaternion.identity;
 		for (int i = 0; i < animator.Length; i++)
 		{
 			animator[i].SetBool("ResultFlag", false);

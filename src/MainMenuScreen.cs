@@ -102,7 +102,7 @@ public class MainMenuScreen : MonoBehaviour
             if (i == 0)
             {
                 animators[i].transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-                animators[i].transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+                animators[i].transform.localRotation = Quaternion.identity;
             }
             else
             {

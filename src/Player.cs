@@ -193,9 +193,7 @@ public class Player : MonoBehaviour
         float normalizedTime = mAnimator[0].GetCurrentAnimatorStateInfo(0).normalizedTime;
 
         Vector3 resetPos = new Vector3(0.0f, 0.0f, 0.0f);
-        // A quaternion of all zeros is not the identity rotation. It is kept here as it stands in
-        // every reset in this class.
-        Quaternion resetRot = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        Quaternion resetRot = Quaternion.identity;
 
         for (int i = 0; i < mAnimator.Length; ++i)
         {
@@ -874,7 +872,7 @@ public class Player : MonoBehaviour
 
         // 全モーションを0secの同じ状態にする
         Vector3 resetPos = new Vector3(0.0f, 0.0f, 0.0f);
-        Quaternion resetRot = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        Quaternion resetRot = Quaternion.identity;
 
         for (int i = 0; i < mAnimator.Length; ++i)
         {
@@ -951,7 +949,7 @@ public class Player : MonoBehaviour
     {
         //全モーションを0secの同じ状態にする
         Vector3 resetPos = new Vector3(0.0f, 0.0f, 0.0f);
-        Quaternion resetRot = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        Quaternion resetRot = Quaternion.identity;
 
         for (int i = 0; i < mAnimator.Length; ++i)
         {
@@ -1227,7 +1225,7 @@ public class Player : MonoBehaviour
 
             //開始時にアニメーション開始位置とグラフィック位置がずれているので位置をリセット
             Vector3 resetPos = new Vector3(0.0f, 0.0f, 0.0f);
-            Quaternion resetRot = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            Quaternion resetRot = Quaternion.identity;
 
             mAnimator[i].transform.localPosition = resetPos;
             mAnimator[i].transform.localRotation = resetRot;
@@ -1246,7 +1244,7 @@ public class Player : MonoBehaviour
 
             //開始時にアニメーション開始位置とグラフィック位置がずれているので位置をリセット
             Vector3 resetPos = new Vector3(0.0f, 0.0f, 0.0f);
-            Quaternion resetRot = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            Quaternion resetRot = Quaternion.identity;
 
             mAnimator[i].transform.localPosition = resetPos;
             mAnimator[i].transform.localRotation = resetRot;
