@@ -107,9 +107,8 @@ public class MatchPlayScorecard : ScorecardBase {
 
                 info.hole = Singleton<Game>.Instance.GetHoleNumber(hole) + 1;
 
-                // Holes count only once player 0 has a score. scoreList[1] must hold at least as
-                // many entries as scoreList[0].
-                if (scoreList[0].listScore.Count > hole) {
+                // Holes count only once both players have a score.
+                if (scoreList[0].listScore.Count > hole && scoreList[1].listScore.Count > hole) {
                     info.player0Score = scoreList[0].listScore[hole];
                     info.player1Score = scoreList[1].listScore[hole];
                     totalSumInfo.player0Score += info.player0Score;

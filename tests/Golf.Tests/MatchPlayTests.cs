@@ -50,4 +50,57 @@ public class MatchPlayTests
         Assert.Equal(money + coins, game.PlayerMoney);
         Assert.Empty(Engine.Exceptions);
     }
+
+    // The 3-hole match as the theory above starts it, run until its first hole has started.
+    static ScoreManager StartMatch()
+    {
+        var game = CareerScene.NewWorld();
+        var (screen, opponent) = CareerScene.MatchPlayMenu();
+        game.ModeInfomation = Game.ModeInfo.MatchPlay;
+        screen.OnPress3HoleMatchButtonPressed();
+        opponent.OnPlayButtonPressed();
+        Engine.Run(90);
+        var preview = Singleton<StageFlowBase>.Instance;
+        Object.FindObjectOfType<ConfirmationManager>().StartPressed();
+        Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null && Singleton<StageFlowBase>.Instance != preview, 600);
+        Engine.Run(3);
+        return Singleton<ScoreManager>.Instance;
+    }
+
+    // The opponent wins the first hole: the second hole's score panel puts the leading opponent's row first, and each
+    // row shows its own side of the match, the opponent's row Win and the player's Lose.
+    [Fact]
+    public void ScorePanelShowsEachRowItsOwnResultWhenTheOpponentLeads()
+    {
+        var scores = StartMatch();
+        CareerScene.EndHole(scores.GetNpcScore()[1].listScore[0] + 1);
+        CareerScene.NextHole();
+        Assert.True(Engine.RunUntil(() => Singleton<StageFlowBase>.Instance.PlayerPlayer.IsTurnPlayer, 3000));
+
+        var rows = (UserScore.MatchPlayModeDataSet[])HoleScene.Get(Singleton<IdleGuiManager>.Instance.GetUseScore(), "matchPlayModeDataSet");
+        Assert.Equal(scores.GetAllScore()[1].playerName, rows[0].name.text);
+        Assert.Equal((int)Golf2Define.MatchResult.Win, HoleScene.Get(rows[0].upDownText, "page"));
+        Assert.Equal((int)Golf2Define.MatchResult.Lose, HoleScene.Get(rows[1].upDownText, "page"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // The player holes out first and the snapshot's OK adds the player's hole; the pause's card, opened while the
+    // opponent still plays it, leaves the hole out of the match until both are in.
+    [Fact]
+    public void PauseCardWhileTheOpponentStillPlaysLeavesTheHoleOut()
+    {
+        var scores = StartMatch();
+        StageFlowBase stage = Singleton<StageFlowBase>.Instance;
+        Assert.True(Engine.RunUntil(() => stage.PlayerPlayer.IsTurnPlayer, 3000));
+        stage.PlayerPlayer.ShotCount = stage.Par;
+        stage.PlayerPlayer.StageClear(0f);
+        Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
+        Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");
+        Assert.True(Engine.RunUntil(() => scores.GetAllScore()[0].listScore.Count == 1, 900));
+
+        ScoreCardManager cards = Object.FindObjectOfType<ScoreCardManager>();
+        cards.OpenScoreCardPause();
+        Assert.Equal(0, ((MatchPlayScorecard)HoleScene.Get(cards, "matchPlayScorecard")).PlayerWinNum);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
