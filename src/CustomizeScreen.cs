@@ -682,7 +682,7 @@ public class CustomizeScreen : MonoBehaviour
 			}
 			for (int o = 0; o < girlItemTypeButtons.Length; o++)
 			{
-				if (itemTypeButtons[o])
+				if (girlItemTypeButtons[o])
 					girlItemTypeButtons[o].gameObject.SetActive(true);
 			}
 		}
@@ -703,7 +703,7 @@ public class CustomizeScreen : MonoBehaviour
 			}
 			for (int j = 0; j < girlItemTypeButtons.Length; j++)
 			{
-				if (itemTypeButtons[j])
+				if (girlItemTypeButtons[j])
 					girlItemTypeButtons[j].gameObject.SetActive(false);
 			}
 		}
@@ -716,7 +716,7 @@ public class CustomizeScreen : MonoBehaviour
 			}
 			for (int l = 0; l < girlItemTypeButtons.Length; l++)
 			{
-				if (itemTypeButtons[l])
+				if (girlItemTypeButtons[l])
 					girlItemTypeButtons[l].gameObject.SetActive(true);
 			}
 		}
@@ -2876,7 +2876,7 @@ public class CustomizeScreen : MonoBehaviour
 	{
 		Animator[] animator = GetPlayer().GetComponentsInChildren<Animator>();
 		Vector3 pos = new Vector3(0.0f, 0.0f, 0.0f);
-		Quaternion rot = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+		Quaternion rot = Quaternion.identity;
 		for (int i = 0; i < animator.Length; i++)
 		{
 			animator[i].SetBool("ResultFlag", true);
@@ -2892,7 +2892,7 @@ public class CustomizeScreen : MonoBehaviour
 	{
 		Animator[] animator = GetPlayer().GetComponentsInChildren<Animator>();
 		Vector3 pos = new Vector3(0.0f, 0.0f, 0.0f);
-		Quaternion rot = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+		Quaternion rot = Quaternion.identity;
 		for (int i = 0; i < animator.Length; i++)
 		{
 			animator[i].SetBool("ResultFlag", false);

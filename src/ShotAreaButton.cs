@@ -441,10 +441,10 @@ public class ShotAreaButton : MonoBehaviour
           }
           else
           {
-            touchCursorPos.x = Input.touches[0].position.x;
-            touchCursorPos.y = Input.touches[0].position.y;
-            // Touch positions are not divided by the scale before centring, unlike mouse positions
-            // below, so the two paths differ on screens not at target resolution.
+            touchCursorPos.x = Input.touches[0].position.x / xytargetRate.x;
+            touchCursorPos.y = Input.touches[0].position.y / xytargetRate.y;
+            // Touch positions are divided by the scale before centring, like mouse positions
+            // below, so both paths agree on any screen size.
             touchCursorPos.x -= (Screen.width * 0.5f / xytargetRate.x);
             touchCursorPos.y -= (Screen.height * 0.5f / xytargetRate.y);
           }
@@ -918,10 +918,10 @@ public class ShotAreaButton : MonoBehaviour
     List<Vector3> seq = new List<Vector3>(sorted);
     Vector3[] meshVertices = seq.ToArray();
 
-    // Assumes the sorted vertices put the two widest at indices 0 and 1 and a narrow one at 2;
-    // fewer than three vertices throws.
+    // Assumes the sorted vertices put the widest at index 0 and the narrow right one at 1;
+    // fewer than two vertices throws.
     float top = meshVertices[0].x * 2;
-    float down = meshVertices[2].x * 2;
+    float down = meshVertices[1].x * 2;
     float myHeightRatio = ComputeIsoscelesTrapezoidHeightRatio(vertices);
 
     float left = Mathf.Lerp(down * 0.5f, top * 0.5f, myHeightRatio);

@@ -45,6 +45,26 @@ public class TournamentTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The detail screen shows the average wind of the tournament's own first hole (tournament 0: hole001, average 3),
+    // not that of the hole last played (hole003, average 2).
+    [Fact]
+    public void DetailShowsTheAverageWindOfTheTournamentsFirstHole()
+    {
+        TournamentScene.NewWorld();
+        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(0), "LastDay", 30, "State", 0);
+        TournamentScene.Boot();
+        Singleton<Game>.Instance.CurrentHoleIndex = 2;
+        MainMenuManager menu = TournamentScene.Menu();
+        TournamentDetailScreen detail = TournamentScene.Detail(menu);
+
+        PressTournament(menu, 0);
+
+        Assert.True(detail.gameObject.activeSelf);
+        TournamentButton shown = (TournamentButton)HoleScene.Get(detail, "tournamentInfo");
+        Assert.Equal("3", ((Text)HoleScene.Get(HoleScene.Get(shown, "averageWindNum"), "numberText")).text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // The end of a tournament round on the result screen: ResultGUIManager.Open has stored the round's best in
     // CommunicationData and starts WaitSendEventData, which checks the event day, sends it beside the scores the backend
     // already holds for the event (and one of another round, which must not count), marks the reward pending and shows
@@ -179,6 +199,26 @@ public class TournamentTests
 
         player = HoleScene.Build(GameModes.Practice).PlayerPlayer;
         Assert.Equal(evens, Clubs(player).Intersect(evens));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Day 0 of the event: tournament 0, stroke play. The player holes out at par first; the pause's card, opened while
+    // the partners still play the hole, totals the player's strokes.
+    [Fact]
+    public void PauseCardWhileThePartnersStillPlayTotalsThePlayersHole()
+    {
+        TournamentScene.StartOnDay(0, "Card", i => 30 + i);
+        StageFlowBase stage = Singleton<StageFlowBase>.Instance;
+        Assert.True(Engine.RunUntil(() => stage.PlayerPlayer.IsTurnPlayer, 3000));
+        stage.PlayerPlayer.ShotCount = stage.Par;
+        stage.PlayerPlayer.StageClear(0f);
+        Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
+        Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");   // the snapshot's OK adds the player's hole
+        Assert.True(Engine.RunUntil(() => Singleton<ScoreManager>.Instance.GetAllScore().Exists(s => s.listScore.Count == 1), 900));
+        ScoreCardManager cards = Object.FindObjectOfType<ScoreCardManager>();
+        cards.OpenScoreCardPause();
+        object total = HoleScene.Get(HoleScene.Get(cards, "tournamentScorecard"), "totalScore");
+        Assert.Equal(stage.Par.ToString(), ((UnityNumberCounter)HoleScene.Get(total, "player1StrokeNum")).GetText());
         Assert.Empty(Engine.Exceptions);
     }
 
