@@ -491,7 +491,7 @@ public class Ball : MonoBehaviour {
                     Vector3 pos = transform.position;
                     Vector3 prevPos = Owner.PreviousBallPosition;
                     Vector3 toBall = pos - prevPos;
-                    oneBoundDistance = toBall.magnitude * 1.0936f;
+                    oneBoundDistance = toBall.magnitude * Utility.METER_TO_YARD;
                     mOneBoundGround = ground;
                 }
 
@@ -1855,7 +1855,7 @@ public class Ball : MonoBehaviour {
         Vector3 toBall = transform.position - Owner.PreviousBallPosition;
         // Distance from the shot position, converted from metres to yards (1 m is about 1.0936
         // yd); the roll distance is that total minus the carry to the first landing.
-        totalDistance = toBall.magnitude * 1.0936f;
+        totalDistance = toBall.magnitude * Utility.METER_TO_YARD;
         if (boundCount >= 1) {
             rollDistance = totalDistance - oneBoundDistance;
         }

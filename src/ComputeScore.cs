@@ -123,7 +123,7 @@ public static class ComputeScore
             // 距離yard
             float distance   = (ball.transform.position - Singleton<StageFlowBase>.Instance.GoalPosition).magnitude;
             // This converts world units to yards, treating one unit as one metre.
-            float distanceYards = distance * 1.0936f;
+            float distanceYards = distance * Utility.METER_TO_YARD;
 
             if(distanceYards <= GreenOnGoodPlayPointTypes.NiceApproach.ToDistanceYards())
             {

@@ -23,7 +23,7 @@ public class CupDistanceDisplay : UnityEngine.MonoBehaviour {
             }
             // 1.0936 yards per metre, e.g. 100 m becomes 109.36 yd, shown as 109.4; the cap keeps
             // at most three integer digits.
-            float distanceYard = distanceMeter * 1.0936f;
+            float distanceYard = distanceMeter * Utility.METER_TO_YARD;
             SetNumber(UnityEngine.Mathf.Min(999.9f, distanceYard));
             ComputeSpritePosition();
             return;
@@ -32,7 +32,7 @@ public class CupDistanceDisplay : UnityEngine.MonoBehaviour {
             if (frame.CurrentSprite.name != text2) {
                 frame.SetSprite(text2, false);
             }
-            float distanceYard2 = distanceMeter * 1.0936f;
+            float distanceYard2 = distanceMeter * Utility.METER_TO_YARD;
             SetNumber(UnityEngine.Mathf.Min(999.9f, distanceYard2));
             ComputeSpritePosition();
             return;

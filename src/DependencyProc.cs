@@ -548,7 +548,7 @@ public class DependencyProc : Singleton<DependencyProc>
 			}
 			if (heightDifferenceDisplay != null)
 			{
-				heightDifferenceDisplay.SetNumber((trail.CurrentMarkerPosition.y - ball.position.y) * 1.0936f);
+				heightDifferenceDisplay.SetNumber((trail.CurrentMarkerPosition.y - ball.position.y) * Utility.METER_TO_YARD);
 			}
 		}
 		Singleton<IdleGuiManager>.Instance.SetZoomGridPosition();
@@ -577,7 +577,7 @@ public class DependencyProc : Singleton<DependencyProc>
 		float rollF = clubRollF[Mathf.Clamp((int)clubType, 0, clubRollF.Length - 1)];
 
 		// MigrationLength はヤード、着弾円はメートルで計算する
-		trail.GetLandingArea().ComputeCircleScaleScale(trail.MigrationLength / 1.0936f, rollF,
+		trail.GetLandingArea().ComputeCircleScaleScale(trail.MigrationLength / Utility.METER_TO_YARD, rollF,
 			clubSelecter.GetShotAngle(clubType), maxClubElevationAngle, playerPlayer.player.ShotPowerRate);
 	}
 

@@ -328,7 +328,7 @@ public class ParabolaTrail : MonoBehaviour {
     this.migrationLength = Vector3.Distance(ballTF.position, p);
     // Migration length is the straight-line distance from the ball, scaled by 1.0936. For example,
     // 100 units gives 109.36.
-    this.migrationLength *= 1.0936f;
+    this.migrationLength *= Utility.METER_TO_YARD;
 
     this.wantedMarkerPosition = p + new Vector3(0, this.shadowHeightOffset, 0);
     // Unless the move is immediate, only wantedMarkerPosition changes and the returned position
@@ -506,7 +506,7 @@ public class ParabolaTrail : MonoBehaviour {
 
             Vector3 distance = _tmpPos - startPosition;
             float dis = distance.magnitude;
-            this.oneBoundDistance = dis * 1.0936f;
+            this.oneBoundDistance = dis * Utility.METER_TO_YARD;
 
             // ボールの着弾点から転がり方を計算
             this.Roll(ref before_velocity, ref _tmpPos, hitInformation.collider.material, this.clubRollF);
@@ -543,7 +543,7 @@ public class ParabolaTrail : MonoBehaviour {
           Vector3 newIntercepterPointInit = afterReflectionHitInfo.point;
           Vector3 distance = newIntercepterPointInit - startPosition;
           float dis = distance.magnitude;
-          this.oneBoundDistance = dis * 1.0936f;
+          this.oneBoundDistance = dis * Utility.METER_TO_YARD;
           // After a hit, steps go back to full size for the rest of the loop.
           utime = trailTime / (MAX_TRACK_VERTEX - 1);
 
@@ -578,7 +578,7 @@ public class ParabolaTrail : MonoBehaviour {
           Vector3 newIntercepterPointInit = hitInformation.point;
           Vector3 distance = newIntercepterPointInit - startPosition;
           float dis = distance.magnitude;
-          this.oneBoundDistance = dis * 1.0936f;
+          this.oneBoundDistance = dis * Utility.METER_TO_YARD;
 
           // ボールの着弾点から転がり方を計算
           this.Roll(ref before_velocity, ref newIntercepterPointInit, hitInformation.collider.material, this.clubRollF);
@@ -694,7 +694,7 @@ public class ParabolaTrail : MonoBehaviour {
             _tmpPos = hitInformation.point;
             Vector3 distance = _tmpPos - startPosition;
             float dis = distance.magnitude;
-            this.oneBoundDistance = dis * 1.0936f;
+            this.oneBoundDistance = dis * Utility.METER_TO_YARD;
 
             // ボールの着弾点から転がり方を計算
             this.Roll(ref before_velocity, ref _tmpPos, hitInformation.collider.material, this.clubRollF);
@@ -732,7 +732,7 @@ public class ParabolaTrail : MonoBehaviour {
           newIntercepterPointInit = afterReflectionHitInfo.point;
           Vector3 distance = newIntercepterPointInit - startPosition;
           float dis = distance.magnitude;
-          this.oneBoundDistance = dis * 1.0936f;
+          this.oneBoundDistance = dis * Utility.METER_TO_YARD;
           utime = trailTime / (MAX_TRACK_VERTEX - 1);
 
           // ボールの着弾点から転がり方を計算
@@ -772,7 +772,7 @@ public class ParabolaTrail : MonoBehaviour {
           newIntercepterPointInit = hitInformation.point;
           Vector3 distance = newIntercepterPointInit - startPosition;
           float dis = distance.magnitude;
-          this.oneBoundDistance = dis * 1.0936f;
+          this.oneBoundDistance = dis * Utility.METER_TO_YARD;
 
           // ボールの着弾点から転がり方を計算
           this.Roll(ref before_velocity, ref newIntercepterPointInit, hitInformation.collider.material, this.clubRollF);
@@ -896,7 +896,7 @@ public class ParabolaTrail : MonoBehaviour {
         }
 
         this.migrationLength = Vector3.Distance(StageFlowBase.Instance.PlayerPlayer.ball.transform.position, _tmpPos);
-        this.migrationLength *= 1.0936f;
+        this.migrationLength *= Utility.METER_TO_YARD;
         // Putts have no bounce, so the one-bounce distance equals the total distance.
         this.oneBoundDistance = this.migrationLength;
 

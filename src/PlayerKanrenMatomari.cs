@@ -700,7 +700,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
         float dist = Vector3.Distance(ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition);
 
         //ヤードに変換
-        float yard = dist * 1.0936f;
+        float yard = dist * Utility.METER_TO_YARD;
 
         Vector3 goal = Singleton<StageFlowBase>.Instance.GoalPosition;
 
@@ -1019,7 +1019,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
         // The start distance is stored in yards, for example 50 m × 1.0936 ≈ 54.7 yd.
         ballDistance_Start = Vector3.Distance(ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition);
         //ヤードに変換
-        ballDistance_Start = ballDistance_Start * 1.0936f;
+        ballDistance_Start = ballDistance_Start * Utility.METER_TO_YARD;
 
         player.StartIdle();
 
@@ -1131,7 +1131,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
             if (Singleton<Game>.Instance.GameMode == GameModes.Tournament
                 && Singleton<Game>.Instance.TournamentInfo.gameKind == Golf2Define.GameKind.NearPin)
             {
-                float yard = Vector3.Distance(ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition) * 1.0936f;
+                float yard = Vector3.Distance(ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition) * Utility.METER_TO_YARD;
                 // The near-pin distance is in hundredths of a yard. For example, 12.34 yd becomes
                 // 1234, and 10 or less counts as holed.
                 float nearPinValue = (int)(yard * 100f);
@@ -1806,7 +1806,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
       && Singleton<Game>.Instance.TournamentInfo.gameKind == Golf2Define.GameKind.NearPin)
         {
             //カップと打った球の距離をヤードで測る
-            float distanceBetweenBallAndCup = Vector3.Distance(ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition) * 1.0936f;
+            float distanceBetweenBallAndCup = Vector3.Distance(ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition) * Utility.METER_TO_YARD;
 
             // The near-pin distance is rounded to 2 places and stored in hundredths of a yard.
             // 0.10 yd or less counts as holed.
@@ -2384,7 +2384,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
         // A near-pin ball that went out is scored as the full start-to-pin distance in hundredths
         // of a yard.
         float startToPin = Vector3.Distance(Singleton<StageFlowBase>.Instance.StartPosition, Singleton<StageFlowBase>.Instance.GoalPosition);
-        startToPin = startToPin * 1.0936f;
+        startToPin = startToPin * Utility.METER_TO_YARD;
 
         NearPinDistance = (int)(startToPin * 100);
 

@@ -799,7 +799,7 @@ public class ProductionManager : MonoBehaviour {
             float distance = Vector3.Distance(ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition);
             // This converts metres to yards, 1 m being 1.0936 yd. For example, 10 m shows as about
             // 10.94 yd.
-            distance *= 1.0936f;
+            distance *= Utility.METER_TO_YARD;
             nearPinDistanceNumberDisplay.gameObject.SetActive(true);
             nearPinDistanceNumbe.SetNum(distance);
         }
@@ -819,7 +819,7 @@ public class ProductionManager : MonoBehaviour {
                     goodPlayPointNumberDisplay_Approach.SetActive(true);
                     goodPlayPointNumberDisplay_Approach.SetNum(getPoint);
                     float distance = Vector3.Distance(ball.transform.position, Singleton<StageFlowBase>.Instance.GoalPosition);
-                    distance *= 1.0936f;
+                    distance *= Utility.METER_TO_YARD;
                     // The distance is kept in tenths of a yard as a whole number. For example,
                     // 12.34 yd becomes 123, and the three-digit form picks the first counter. Any
                     // other digit count, such as 45 (4.5 yd) or 1234 (123.4 yd), uses the second

@@ -380,7 +380,7 @@ public class ShotAreaButton : MonoBehaviour
         GUI.Label(new Rect(X, voffsetter.GetValueAndOffset(), width, height), "ショットパワーレート: " + player.ShotPowerRate, guiStyle);
         var excelDistance = Singleton<StageFlowBase>.Instance.ClubSelecter.ClubMigrationLength;
         GUI.Label(new Rect(X, voffsetter.GetValueAndOffset(), width, height), "エクセル飛距離yd: " + excelDistance, guiStyle);
-        var cup = Utility.ComputeDistanceToCup(Singleton<StageFlowBase>.Instance.PlayerPlayer.ball.transform.position) * 1.0936f;
+        var cup = Utility.ComputeDistanceToCup(Singleton<StageFlowBase>.Instance.PlayerPlayer.ball.transform.position) * Utility.METER_TO_YARD;
         var coe = cup / excelDistance;
         GUI.Label(new Rect(X, voffsetter.GetValueAndOffset(), width, height), "ｶｯﾌﾟ距離yd ÷ ｴｸｾﾙ飛距離yd: " + coe, guiStyle);
         GUI.Label(new Rect(X, voffsetter.GetValueAndOffset(), width, height), "比率" + coe + "×ｴｸｾﾙ飛距離yd: " + (coe * excelDistance), guiStyle);

@@ -185,7 +185,7 @@ public class UserScore : MonoBehaviour
                                                          transform.position,
                                                Singleton<StageFlowBase>.Instance.GoalPosition);
                     // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                    yardNum *= 1.0936F;
+                    yardNum *= Utility.METER_TO_YARD;
 
                     flag = true;
                     continue;
@@ -263,7 +263,7 @@ public class UserScore : MonoBehaviour
             tmp = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerPlayer.ball.transform.position,
                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
             // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-            tmp *= 1.0936F;
+            tmp *= Utility.METER_TO_YARD;
 
             int digit = 1; //小数点以下の桁数
 
@@ -292,7 +292,7 @@ public class UserScore : MonoBehaviour
                 tmp1 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
                                                             Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp1 *= 1.0936F;
+                tmp1 *= Utility.METER_TO_YARD;
 
                 int digit1 = 1; //小数点以下の桁数
                 matchPlayModeDataSet[0].yardNum.SetNum(tmp1, digit1);
@@ -302,7 +302,7 @@ public class UserScore : MonoBehaviour
                 tmp2 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
                                                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp2 *= 1.0936F;
+                tmp2 *= Utility.METER_TO_YARD;
 
                 int digit2 = 1; //小数点以下の桁数
                 matchPlayModeDataSet[1].yardNum.SetNum(tmp2, digit2);
@@ -335,7 +335,7 @@ public class UserScore : MonoBehaviour
                 tmp1 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
                                                             Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp1 *= 1.0936F;
+                tmp1 *= Utility.METER_TO_YARD;
 
                 int digit1 = 1; //小数点以下の桁数
                 matchPlayModeDataSet[0].yardNum.SetNum(tmp1, digit1);
@@ -345,7 +345,7 @@ public class UserScore : MonoBehaviour
                 tmp2 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
                                                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp2 *= 1.0936F;
+                tmp2 *= Utility.METER_TO_YARD;
 
                 int digit2 = 1; //小数点以下の桁数
                 matchPlayModeDataSet[1].yardNum.SetNum(tmp2, digit2);
@@ -376,7 +376,7 @@ public class UserScore : MonoBehaviour
                 tmp2 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
                                                             Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp2 *= 1.0936F;
+                tmp2 *= Utility.METER_TO_YARD;
 
                 int digit2 = 1; //小数点以下の桁数
                 matchPlayModeDataSet[0].yardNum.SetNum(tmp2, digit2);
@@ -386,7 +386,7 @@ public class UserScore : MonoBehaviour
                 tmp1 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
                                                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp1 *= 1.0936F;
+                tmp1 *= Utility.METER_TO_YARD;
 
                 int digit1 = 1; //小数点以下の桁数
                 matchPlayModeDataSet[1].yardNum.SetNum(tmp1, digit1);
@@ -482,7 +482,7 @@ public class UserScore : MonoBehaviour
                                                              transform.position,
                                                    Singleton<StageFlowBase>.Instance.GoalPosition);
                         // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                        yardNum *= 1.0936F;
+                        yardNum *= Utility.METER_TO_YARD;
 
                         flag = true;
                         continue;
