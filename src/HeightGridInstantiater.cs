@@ -31,7 +31,7 @@ public class HeightGridInstantiater : MonoBehaviour
 	public float Color1DankaiHeightDifferenceYards { get { return color1DankaiHeightDifferenceYards; } }
 
 	[SerializeField] int			numRows = 5;
-	float							size = 0.9144f;//1 yard = 0.9144 metre
+	float							size = Utility.YARD_TO_METER;//1 yard = 0.9144 metre
 	[SerializeField] UnityEngine.GameObject			prefabGrid;
 	[SerializeField] PutterGridManager				putterGridManager;
 	[SerializeField] bool							generationType_trueGrid_falseArrow;
@@ -130,7 +130,7 @@ public class HeightGridInstantiater : MonoBehaviour
 		UnityEngine.Vector3 localZAxis = base.transform.forward;
 
 		float gridCellLength			= this.gridCellLengthYards;
-		float gridCellLengthMetre		= gridCellLength * 0.9144f;
+		float gridCellLengthMetre		= gridCellLength * Utility.YARD_TO_METER;
 
 		UnityEngine.Vector3 beginOffsetZ = -localZAxis * ( gridCellLengthMetre * 0.5f + gridCellLengthMetre );
 		UnityEngine.Vector3 beginOffsetX = -localXAxis * ( gridCellLengthMetre * 0.5f + gridCellLengthMetre * 2.0f );
@@ -261,7 +261,7 @@ public class HeightGridInstantiater : MonoBehaviour
 			return;
 		}
 		float gridCellLength			= this.gridCellLengthYards;
-		float gridCellLengthMetre	= gridCellLength * 0.9144f;
+		float gridCellLengthMetre	= gridCellLength * Utility.YARD_TO_METER;
 		position.y						= 0.0f;
 		base.transform.position			= position;
 		UnityEngine.Vector3 v		= ballFlyDirection;
@@ -286,7 +286,7 @@ public class HeightGridInstantiater : MonoBehaviour
 			return;
 		}
 		float gridCellLength			= this.gridCellLengthYards;
-		float gridCellLengthMetre		= gridCellLength * 0.9144f;
+		float gridCellLengthMetre		= gridCellLength * Utility.YARD_TO_METER;
 		this.size						= gridCellLengthMetre;
 		this.numRows					= numRows;
 		if ( this.copies != null && this.copies.Length < numRows )

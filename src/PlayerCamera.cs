@@ -111,7 +111,7 @@ public class PlayerCamera : CameraBase
 		transform.position = MoveTarget.position - forward * distances[index] + Vector3.up * heights[Mathf.Min(index, heights.Length - 1)];
 
 		// 遠くへ飛ばす時ほど先を見る
-		float lookAhead = Mathf.Min(ShotMigrationLength * 0.9144f * lookAheadRate, maxLookAhead);
+		float lookAhead = Mathf.Min(ShotMigrationLength * Utility.YARD_TO_METER * lookAheadRate, maxLookAhead);
 		Vector3 lookPoint = LookTarget.position + forward * lookAhead + Vector3.up * lookHeight;
 		transform.LookAt(lookPoint);
 	}

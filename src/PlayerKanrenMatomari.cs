@@ -803,7 +803,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
             float dev = Singleton<DebugManager>.Instance.DebugParams.PutterDonokuraiOkuNeraukaYards;
             // Putts aim past the cup. The configured yards are turned into metres (0.9144 m per
             // yard) and added to the metre distance.
-            dist += 0.9144f * dev;
+            dist += Utility.YARD_TO_METER * dev;
         }
 
         if (IsPlayer)
@@ -2776,7 +2776,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
 
         staydistance = staydistance / 100;
 
-        staydistance = staydistance * 0.9144f;
+        staydistance = staydistance * Utility.YARD_TO_METER;
 
         Vector3 vector = nextPlayer.ball.transform.position;
 
