@@ -696,10 +696,10 @@ public class Ball : MonoBehaviour {
         const float CUP_RADIUS = 0.156f / 2;
         int cupIndex = Singleton<StageFlowBase>.Instance.SelectedCupIndex;
         Vector3 cupPos = Singleton<StageFlowBase>.Instance.NullCup.position;
-        Vector3 cupTop = cupPos + Vector3.up * 0.1473f;
+        Vector3 cupTop = cupPos + Vector3.up * Utility.CUP_HEIGHT_LENGTH;
         // Vertical window for the cup test: the ball radius plus the 0.1473 cup height plus a 0.02
         // margin above or below the cup position.
-        float p = radius + 0.1473f + 0.02f;        
+        float p = radius + Utility.CUP_HEIGHT_LENGTH + 0.02f;        
         Vector3 toBall = transform.position - cupPos;
         float absY = Mathf.Abs(toBall.y);
         Vector3 horizontalBallToCup = toBall;
