@@ -1329,7 +1329,7 @@ public class Game : Singleton<Game>
         if(holeList == null) {
             // Exactly 18 scenes are taken, so the course table must have at least 18 entries for
             // this course.
-            holeList = new SceneName[18];
+            holeList = new SceneName[Golf2Define.HoleNum];
             for (int i = 0; i < holeList.Length; i++) {
                 holeList[i] = new SceneName(hoInfos[i].SceneName);
             }
@@ -1573,17 +1573,17 @@ public class Game : Singleton<Game>
 		if (CurrentCourseType == CourseSelect.CourseTypes.Num) {
 			// In the event course the round wraps after 18 holes. The count resets to 0 and the
 			// finished round's scores are copied before ScoreManager is reset.
-			if (continuityHoleCount >= 18) {
+			if (continuityHoleCount >= Golf2Define.HoleNum) {
                 //18ホール前に戻る
 				continuityHoleCount = 0;
                 //パーキープ含め18H以内ならばＯＫ
-				if (ParKeepHoleCount <= 18) {
+				if (ParKeepHoleCount <= Golf2Define.HoleNum) {
                     // parKeepScoreにParKeepScoreを代入
 					ScoreManager.ScoreInfo parKeepScore = Singleton<ScoreManager>.Instance.GetParKeepScore();
 					List<ScoreManager.ScoreInfo> players = Singleton<ScoreManager>.Instance.GetAllScore();
 					int ranking = Singleton<ScoreManager>.Instance.GetPlayerRanking();
                     //ホールの配列分代入
-					for (int i = 0; i < 18; i++) {
+					for (int i = 0; i < Golf2Define.HoleNum; i++) {
 						parKeepScore.listScore.Add(players[ranking].listScore[i]);
 					}
 				}
@@ -1603,7 +1603,7 @@ public class Game : Singleton<Game>
 		// Continuity count wraps modulo 18 and the odd half of the event cycle adds 18, so with
 		// offset 1 and count 3 the index into holeList is 21. GetHoleNumber then maps that scene
 		// name back to a hole number by its three-digit suffix.
-		currentHoleIndex = GetHoleNumber((continuityHoleCount % 18) + (courseOffset * 18));
+		currentHoleIndex = GetHoleNumber((continuityHoleCount % Golf2Define.HoleNum) + (courseOffset * Golf2Define.HoleNum));
 		currentHoleScore = int.MaxValue;
 		firstGameFlag = false;
 
@@ -1611,7 +1611,7 @@ public class Game : Singleton<Game>
 		// indexed element can lie past count, so holeList must hold at least 36 entries for the
 		// challenge round.
 		if (continuityHoleCount < holeList.Length) {
-			LoadNextScene(holeList[(continuityHoleCount % 18) + (courseOffset * 18)]);
+			LoadNextScene(holeList[(continuityHoleCount % Golf2Define.HoleNum) + (courseOffset * Golf2Define.HoleNum)]);
 		}
 	}
 
@@ -1661,7 +1661,7 @@ public class Game : Singleton<Game>
 			}
 		}
 
-		Singleton<Game>.Instance.LoadNextScene(holeList[continuityHoleCount + (courseOffset * 18)]);
+		Singleton<Game>.Instance.LoadNextScene(holeList[continuityHoleCount + (courseOffset * Golf2Define.HoleNum)]);
 	}
 
 

@@ -71,7 +71,7 @@ public class LeaderBoardInfo : MonoBehaviour {
         int holeMax = Singleton<Game>.Instance.ContinuityHoleMax;
         // The last hole reads FIN, whether it is the continuity hole limit or hole 18; the course
         // index is read but does not affect the text.
-        if (hole == holeMax || hole == 18) {
+        if (hole == holeMax || hole == Golf2Define.HoleNum) {
             return "FIN";
         }
         return hole.ToString();

@@ -610,9 +610,9 @@ public class NpcDataTable : MonoBehaviour {
             int replaynum = getUsedReplayNumber[deffindex];
             this.useedReplayNumber.Add(replaynum);
 
-			int scoredef = scores[defNpcIndex].listScore[Singleton<Game>.Instance.ContinuityHoleCount % 18];
+			int scoredef = scores[defNpcIndex].listScore[Singleton<Game>.Instance.ContinuityHoleCount % Golf2Define.HoleNum];
             int par;
-            if (Singleton<Game>.Instance.CurrentCourseType == CourseSelect.CourseTypes.Num && Singleton<Game>.Instance.ParKeepHoleCount >= 18) {
+            if (Singleton<Game>.Instance.CurrentCourseType == CourseSelect.CourseTypes.Num && Singleton<Game>.Instance.ParKeepHoleCount >= Golf2Define.HoleNum) {
                 // SelectTournamentNpc is read at npcNo - 1, so npcNo 0 gives index -1 here.
                 par = Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[npcNo - 1]].BestScore;
                 if (par <= Singleton<Game>.Instance.ParKeepHoleCount)
@@ -640,7 +640,7 @@ public class NpcDataTable : MonoBehaviour {
 			
 			string FileName = BinaryWriterHelp.ReplayDataFileName(courseIndex, holeIndex, scoredef);
 
-			int scoreNPC = scores[defNpcIndex].listScore[Singleton<Game>.Instance.ContinuityHoleCount % 18];
+			int scoreNPC = scores[defNpcIndex].listScore[Singleton<Game>.Instance.ContinuityHoleCount % Golf2Define.HoleNum];
 
 			FileName += replaynum.ToString ();
 
@@ -648,14 +648,14 @@ public class NpcDataTable : MonoBehaviour {
             {
                 if (defNpcIndex == 1)
                 {
-                    scores[defNpcIndex].listScore[Singleton<Game>.Instance.ContinuityHoleCount% 18] = Singleton<DebugManager>.Instance.DebugParams.Npc0score;
+                    scores[defNpcIndex].listScore[Singleton<Game>.Instance.ContinuityHoleCount% Golf2Define.HoleNum] = Singleton<DebugManager>.Instance.DebugParams.Npc0score;
                     FileName = BinaryWriterHelp.ReplayDataFileName(courseIndex, holeIndex, Singleton<DebugManager>.Instance.DebugParams.Npc0score);
                     FileName += Singleton<DebugManager>.Instance.DebugParams.Npc0num.ToString();
                     scoreNPC = Singleton<DebugManager>.Instance.DebugParams.Npc0score;
                 }
                 else
                 {
-                    scores[defNpcIndex].listScore[Singleton<Game>.Instance.ContinuityHoleCount% 18] = Singleton<DebugManager>.Instance.DebugParams.Npc1score;
+                    scores[defNpcIndex].listScore[Singleton<Game>.Instance.ContinuityHoleCount% Golf2Define.HoleNum] = Singleton<DebugManager>.Instance.DebugParams.Npc1score;
                     FileName = BinaryWriterHelp.ReplayDataFileName(courseIndex, holeIndex, Singleton<DebugManager>.Instance.DebugParams.Npc1score);
                     FileName += Singleton<DebugManager>.Instance.DebugParams.Npc1num.ToString();
                     scoreNPC = Singleton<DebugManager>.Instance.DebugParams.Npc1score;
@@ -719,7 +719,7 @@ public class NpcDataTable : MonoBehaviour {
             for (int num = 0; num < NpcDataTable.replayDataNum; num++) {
                 // Checks only files 0..2; the 3..5 set that GetReplayHoleParams can also pick is
                 // not checked.
-                string FileName = BinaryWriterHelp.ReplayDataFileName(courseIndex, holeIndex, scores[defNpcNo].listScore[Singleton<Game>.Instance.ContinuityHoleCount % 18]);
+                string FileName = BinaryWriterHelp.ReplayDataFileName(courseIndex, holeIndex, scores[defNpcNo].listScore[Singleton<Game>.Instance.ContinuityHoleCount % Golf2Define.HoleNum]);
                 FileName += num.ToString();
                 TextAsset textasset = Resources.Load(Game.GetResourceReplayDataPath(courseIndex, holeIndex) + FileName) as TextAsset;
                 if (textasset == null) {

@@ -1925,9 +1925,9 @@ public class PlayerKanrenMatomari : MonoBehaviour
                     // up to 99·18. For example, stack 40 gives 36.
                     for (int i = 0; i < 100; ++i)
                     {//100はループ回数の上限
-                        if (stack >= 18 * i)
+                        if (stack >= Golf2Define.HoleNum * i)
                         {
-                            modNum = 18 * i;
+                            modNum = Golf2Define.HoleNum * i;
                         }
                         else
                         {

@@ -25,7 +25,7 @@ public class RankingParams
 	private int goodPlayPoint;
 	
 	[UnityEngine.SerializeField]
-	private int[] holeScore = new int[18];
+	private int[] holeScore = new int[Golf2Define.HoleNum];
 	
 	[UnityEngine.SerializeField]
 	private int[] playerWear = new int[12];

@@ -730,10 +730,10 @@ public class ResultGUIManager : Singleton<ResultGUIManager>
 			
 			// Holes not played stay 0 in the 18 slots, so total is the sum of played holes only.
 			// Entries past 18 are ignored.
-			int[] scoreData = new int[18];
+			int[] scoreData = new int[Golf2Define.HoleNum];
 
 			// 各ホールのスコアを取得
-			for(int i = 0; i < 18; i++)
+			for(int i = 0; i < Golf2Define.HoleNum; i++)
 			{
 				if (i < resultRecordSorted[rank].listScore.Count)
 				{

@@ -879,7 +879,7 @@ public class ScoreManager : Singleton<ScoreManager>
             selectNPCInfo[npcIndex] = new ScoreInfo();
 
             // Copies the 18 stored hole scores of each chosen record.
-            for (int noInNpcIndex = 0; noInNpcIndex < 18; noInNpcIndex++)
+            for (int noInNpcIndex = 0; noInNpcIndex < Golf2Define.HoleNum; noInNpcIndex++)
             {
                 selectNPCInfo[npcIndex].listScore.Add(
                 Singleton<Game>.Instance.RankingLatestPlayer[selectNPCindex[npcIndex]].HoleScore[noInNpcIndex]);

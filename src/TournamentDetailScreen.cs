@@ -474,7 +474,7 @@ public class TournamentDetailScreen : MonoBehaviour
            int round = Singleton<NCMBEventManager>.Instance.EventCourseDay / 12;
            if(round % 2 == 1) isForest = 1;
        }
-        string name = Singleton<Game>.Instance.holeList[Singleton<Game>.Instance.ContinuityHoleCount + 18 * isForest].GetSceneName();
+        string name = Singleton<Game>.Instance.holeList[Singleton<Game>.Instance.ContinuityHoleCount + Golf2Define.HoleNum * isForest].GetSceneName();
 
         // 特定のホールのみ差し替える
         name = Singleton<CourseSelectManager>.Instance.rewriteSceneName(name);
