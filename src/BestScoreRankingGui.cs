@@ -212,7 +212,7 @@ public class BestScoreRankingGui : MonoBehaviour
 		{
 			if (m_parentObject.IsWeeklyRank)
 			{
-				if (Singleton<Game>.Instance.RankingWeeklyPlayer[i + mCountPage * MaxRankingNum].BestScore > -9999)
+				if (Singleton<Game>.Instance.RankingWeeklyPlayer[i + mCountPage * MaxRankingNum].BestScore > RankingParams.INVALID_SCORE)
 				{
 					if (m_parentObject.CreatingFaceCount > i)
 					{
@@ -226,7 +226,7 @@ public class BestScoreRankingGui : MonoBehaviour
 			}
 			else
 			{
-				if (Singleton<Game>.Instance.RankingTopPlayer[i + mCountPage * MaxRankingNum].BestScore > -9999)
+				if (Singleton<Game>.Instance.RankingTopPlayer[i + mCountPage * MaxRankingNum].BestScore > RankingParams.INVALID_SCORE)
 				{
 					if (m_parentObject.CreatingFaceCount > i)
 					{
@@ -499,7 +499,7 @@ public class BestScoreRankingGui : MonoBehaviour
 
 			// A BestScore of -9999 marks an empty entry. Its row is blanked and its icons are
 			// hidden.
-			if (player.BestScore > -9999)
+			if (player.BestScore > RankingParams.INVALID_SCORE)
 			{
 				m_PlayerName[i].text = player.PlayerName;
 				if (m_Score0[i] != null)

@@ -618,7 +618,7 @@ public class NpcDataTable : MonoBehaviour {
                 if (par <= Singleton<Game>.Instance.ParKeepHoleCount)
                 {
                     scoredef = 1;
-                    if (Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[npcNo - 1]].BestScore == -9999)
+                    if (Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[npcNo - 1]].BestScore == RankingParams.INVALID_SCORE)
                     {
                         Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[npcNo - 1]].BestScore = Singleton<Game>.Instance.ParKeepHoleCount + 1;
                     }

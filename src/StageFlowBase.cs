@@ -619,7 +619,7 @@ public class StageFlowBase : Singleton<StageFlowBase>
 					// ParKeepHoleCount exceeds its best score. A best score of -9999 is treated as
 					// having no record.
 					if( Singleton<Game>.Instance.ParKeepHoleCount > Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[cnt - 1]].BestScore &&
-					   Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[cnt - 1]].BestScore != -9999	)
+					   Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[cnt - 1]].BestScore != RankingParams.INVALID_SCORE	)
 					{
 						playerKanrenArray[cnt].IsStageClear = true;
 					}

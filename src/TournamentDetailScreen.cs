@@ -202,7 +202,7 @@ public class TournamentDetailScreen : MonoBehaviour
         {
             // A BestScore of -9999 or lower marks an empty slot, and its name and score are
             // blanked.
-            if (Singleton<Game>.Instance.RankingTopPlayer[num].BestScore > -9999)
+            if (Singleton<Game>.Instance.RankingTopPlayer[num].BestScore > RankingParams.INVALID_SCORE)
             {
                 if(Singleton<Game>.Instance.RankingTopPlayer[num].NpcId >= 0 )
 		        {
