@@ -702,7 +702,7 @@ public class BestScoreRankingGui : MonoBehaviour
 					// Within week 0, days before day 0 do not exist, so the scan stops there
 					// instead of wrapping into slots from an earlier week.
 					if (dDay - i < 0){if (wWeek <= 0)break;}//0日以下の時は
-					int BD = Singleton<Game>.Instance.PerformanceData.LongDrive_Weekly[(7 + dDay - i) % 7] / 100000;
+					int BD = Singleton<Game>.Instance.PerformanceData.LongDrive_Weekly[(7 + dDay - i) % 7] / SaveData.WeeklyBase;
 					// The week and slot are rebuilt into an absolute day. For example, with eDay
 					// 15 (dDay 1, wWeek 2), a stored value of 200123 in slot 1 gives AD 15, and a
 					// value of 123 counts. Only days eDay-6 to eDay are used, so stale slots from
@@ -710,8 +710,8 @@ public class BestScoreRankingGui : MonoBehaviour
 					int AD = BD * 7 + (7 + dDay - i) % 7;						// 相対日データ[100000日２年0ずつ]+記録データ[dDay↓]＝相対日数
 					if (AD >= 0 && AD <= eDay && AD > eDay - 7)	// 相対日が[data]日～[data-7]日かデバッグ
 					{ 
-						if (Singleton<Game>.Instance.PerformanceData.LongDrive_Weekly[(7 + dDay - i) % 7] % 100000 > myScore)
-						{ myScore = Singleton<Game>.Instance.PerformanceData.LongDrive_Weekly[(7 + dDay - i) % 7] % 100000; }
+						if (Singleton<Game>.Instance.PerformanceData.LongDrive_Weekly[(7 + dDay - i) % 7] % SaveData.WeeklyBase > myScore)
+						{ myScore = Singleton<Game>.Instance.PerformanceData.LongDrive_Weekly[(7 + dDay - i) % 7] % SaveData.WeeklyBase; }
 					}
 				}
 				getScore = myScore;
@@ -725,11 +725,11 @@ public class BestScoreRankingGui : MonoBehaviour
 				{
 					if (dDay - i < 0){if (wWeek <= 0)break;}//0日以下の時は
 
-					int BD = Singleton<Game>.Instance.MatchPlayData.WhatGameWeekly[(7 + dDay - i) % 7] / 100000;
+					int BD = Singleton<Game>.Instance.MatchPlayData.WhatGameWeekly[(7 + dDay - i) % 7] / SaveData.WeeklyBase;
 					int AD = BD * 7 + (7 + dDay - i) % 7;						// 相対日データ[100000日２年0ずつ]+記録データ[dDay↓]＝相対日数
 					if (AD >= 0 && AD <= eDay && AD > eDay - 7)	// 相対日が[data]日～[data-7]日かデバッグ
 					{ 
-						myScoreAll += Singleton<Game>.Instance.MatchPlayData.WhatGameWeekly[(7 + dDay - i) % 7] % 100000;
+						myScoreAll += Singleton<Game>.Instance.MatchPlayData.WhatGameWeekly[(7 + dDay - i) % 7] % SaveData.WeeklyBase;
 					}
 				}
 
@@ -737,11 +737,11 @@ public class BestScoreRankingGui : MonoBehaviour
 				{
 					if (dDay - i < 0){if (wWeek <= 0)break;}//0日以下の時は
 
-					int BD = Singleton<Game>.Instance.MatchPlayData.WhatWinsWeekly[(7 + dDay - i) % 7] / 100000;
+					int BD = Singleton<Game>.Instance.MatchPlayData.WhatWinsWeekly[(7 + dDay - i) % 7] / SaveData.WeeklyBase;
 					int AD = BD * 7 + (7 + dDay - i) % 7;						// 相対日データ[100000日２年0ずつ]+記録データ[dDay↓]＝相対日数
 					if (AD >= 0 && AD <= eDay && AD > eDay - 7)					// 相対日が[data]日～[data-7]日かデバッグ
 					{ 
-						myScoreWin += Singleton<Game>.Instance.MatchPlayData.WhatWinsWeekly[(7 + dDay - i) % 7] % 100000;
+						myScoreWin += Singleton<Game>.Instance.MatchPlayData.WhatWinsWeekly[(7 + dDay - i) % 7] % SaveData.WeeklyBase;
 					}
 				}
 
