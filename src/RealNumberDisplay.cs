@@ -16,7 +16,7 @@ public class RealNumberDisplay : MonoBehaviour {
 	/// </summary>
 	private void CalcDivision(int integerDigitCount) {
 		mDivisionBase = 1;
-		for (int hoge=0; hoge < integerDigitCount-1; hoge++) {
+		for (int digit=0; digit < integerDigitCount-1; digit++) {
 			mDivisionBase *= 10;
 		}
 	}
