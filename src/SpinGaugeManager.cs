@@ -327,9 +327,9 @@ public class SpinGaugeManager : Singleton<SpinGaugeManager>
         Vector2 spinRatio = spinRandomThisShot;
 
         // つま先上がり＆下がりのスピンを傾斜に合わせて反転
-        Utility.TumasakiSagari hoge = Utility.IsTumasakiSagari(tumasakiFlatApproxEpsilonMeter, Singleton<StageFlowBase>.Instance.PlayerPlayer.player.transform);
+        Utility.TumasakiSagari tumasakiSagari = Utility.IsTumasakiSagari(tumasakiFlatApproxEpsilonMeter, Singleton<StageFlowBase>.Instance.PlayerPlayer.player.transform);
         // A toe-up lie flips the sign of x, a flat lie removes it, and a toe-down lie keeps it.
-        switch (hoge)
+        switch (tumasakiSagari)
         {
             case Utility.TumasakiSagari.TumasakiAgari:
                 spinRatio.x = (spinRatio.x * -1.0f);
@@ -344,10 +344,10 @@ public class SpinGaugeManager : Singleton<SpinGaugeManager>
 
 
         // 左足上がり＆下がりのスピンを傾斜に合わせて反転
-        Utility.HidariAsiAgari hage = Utility.IsHidariAsiAgari(hidariAsiFlatApproxEpsilonMeter, Singleton<StageFlowBase>.Instance.PlayerPlayer.player.transform);
+        Utility.HidariAsiAgari hidariAsiAgari = Utility.IsHidariAsiAgari(hidariAsiFlatApproxEpsilonMeter, Singleton<StageFlowBase>.Instance.PlayerPlayer.player.transform);
         // A left-foot-down lie flips the sign of y, a flat lie removes it, and an uphill lie keeps
         // it.
-        switch (hage)
+        switch (hidariAsiAgari)
         {
             case Utility.HidariAsiAgari.HidariAsiSagari:
                 spinRatio.y = (spinRatio.y * -1.0f);
