@@ -551,20 +551,20 @@ public class PlayerKanrenMatomari : MonoBehaviour
 
         float staminaRate = Singleton<Game>.Instance.CurrentStaminaPoint / Singleton<StageFlowBase>.Instance.ComputeStaminaMax();
         // Stamina is reduced to a whole percentage. For example, 0.257 becomes 25.
-        int hogeStaminaRate = (int)(staminaRate * 100);
+        int staminaPercent = (int)(staminaRate * 100);
 
         // The bands are checked in order: 20–29 gives 0.9 and 10–20 gives 0.8. That means 20 and
         // 10 fall in the earlier band, and only values below 10 use the debug low-stamina
         // coefficient. 30 and above keep 1.
-        if (hogeStaminaRate <= 29 && hogeStaminaRate >= 20)
+        if (staminaPercent <= 29 && staminaPercent >= 20)
         {
             playerStaminaCoeff = 0.9f;
         }
-        else if (hogeStaminaRate <= 20 && hogeStaminaRate >= 10)
+        else if (staminaPercent <= 20 && staminaPercent >= 10)
         {
             playerStaminaCoeff = 0.8f;
         }
-        else if (hogeStaminaRate <= 10)
+        else if (staminaPercent <= 10)
         {
             playerStaminaCoeff = Singleton<DebugManager>.Instance.DebugParams.lowStaminaShotCoeff;
         }
@@ -638,17 +638,17 @@ public class PlayerKanrenMatomari : MonoBehaviour
 
 
         float staminaRate = Singleton<Game>.Instance.CurrentStaminaPoint / Singleton<StageFlowBase>.Instance.ComputeStaminaMax();
-        int hogeStaminaRate = (int)(staminaRate * 100);
+        int staminaPercent = (int)(staminaRate * 100);
 
-        if (hogeStaminaRate <= 29 && hogeStaminaRate >= 20)
+        if (staminaPercent <= 29 && staminaPercent >= 20)
         {
             playerStaminaCoeff = 0.9f;
         }
-        else if (hogeStaminaRate <= 20 && hogeStaminaRate >= 10)
+        else if (staminaPercent <= 20 && staminaPercent >= 10)
         {
             playerStaminaCoeff = 0.8f;
         }
-        else if (hogeStaminaRate <= 10)
+        else if (staminaPercent <= 10)
         {
             playerStaminaCoeff = Singleton<DebugManager>.Instance.DebugParams.lowStaminaShotCoeff;
         }
