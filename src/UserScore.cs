@@ -259,15 +259,15 @@ public class UserScore : MonoBehaviour
             //Par
             singleModeDataSet.parNum.SetNum(Utility.FindParTable().GetHolePar(Singleton<Game>.Instance.CurrentCourseIndex, Singleton<Game>.Instance.CurrentHoleIndex));
             // ヤード
-            float tmp = 0;
-            tmp = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerPlayer.ball.transform.position,
+            float yards = 0;
+            yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerPlayer.ball.transform.position,
                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
             // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-            tmp *= Utility.METER_TO_YARD;
+            yards *= Utility.METER_TO_YARD;
 
             int digit = 1; //小数点以下の桁数
 
-            singleModeDataSet.yardNum.SetNum(tmp, digit);
+            singleModeDataSet.yardNum.SetNum(yards, digit);
         }
         else if (Singleton<Game>.Instance.GameMode == GameModes.MatchPlay)
         {
@@ -288,24 +288,24 @@ public class UserScore : MonoBehaviour
                 matchPlayModeDataSet[1].shotCountNum.SetNum(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ShotCountDisplay);
 
                 // ヤード
-                float tmp1 = 0;
-                tmp1 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
+                float player0Yards = 0;
+                player0Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
                                                             Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp1 *= Utility.METER_TO_YARD;
+                player0Yards *= Utility.METER_TO_YARD;
 
                 int digit1 = 1; //小数点以下の桁数
-                matchPlayModeDataSet[0].yardNum.SetNum(tmp1, digit1);
+                matchPlayModeDataSet[0].yardNum.SetNum(player0Yards, digit1);
 
                 // ヤード
-                float tmp2 = 0;
-                tmp2 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
+                float player1Yards = 0;
+                player1Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
                                                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp2 *= Utility.METER_TO_YARD;
+                player1Yards *= Utility.METER_TO_YARD;
 
                 int digit2 = 1; //小数点以下の桁数
-                matchPlayModeDataSet[1].yardNum.SetNum(tmp2, digit2);
+                matchPlayModeDataSet[1].yardNum.SetNum(player1Yards, digit2);
 
                 // A player who has holed out gets the highlighted frame and a yard reading of "0"
                 // in place of the measured distance.
@@ -331,24 +331,24 @@ public class UserScore : MonoBehaviour
                 matchPlayModeDataSet[1].shotCountNum.SetNum(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ShotCountDisplay);
 
                 // ヤード
-                float tmp1 = 0;
-                tmp1 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
+                float player0Yards = 0;
+                player0Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
                                                             Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp1 *= Utility.METER_TO_YARD;
+                player0Yards *= Utility.METER_TO_YARD;
 
                 int digit1 = 1; //小数点以下の桁数
-                matchPlayModeDataSet[0].yardNum.SetNum(tmp1, digit1);
+                matchPlayModeDataSet[0].yardNum.SetNum(player0Yards, digit1);
 
                 // ヤード
-                float tmp2 = 0;
-                tmp2 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
+                float player1Yards = 0;
+                player1Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
                                                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp2 *= Utility.METER_TO_YARD;
+                player1Yards *= Utility.METER_TO_YARD;
 
                 int digit2 = 1; //小数点以下の桁数
-                matchPlayModeDataSet[1].yardNum.SetNum(tmp2, digit2);
+                matchPlayModeDataSet[1].yardNum.SetNum(player1Yards, digit2);
 
                 if (Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].IsStageClear)
                 {
@@ -372,24 +372,24 @@ public class UserScore : MonoBehaviour
                 matchPlayModeDataSet[1].shotCountNum.SetNum(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ShotCountDisplay);
 
                 // ヤード
-                float tmp2 = 0;
-                tmp2 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
+                float player1Yards = 0;
+                player1Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
                                                             Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp2 *= Utility.METER_TO_YARD;
+                player1Yards *= Utility.METER_TO_YARD;
 
                 int digit2 = 1; //小数点以下の桁数
-                matchPlayModeDataSet[0].yardNum.SetNum(tmp2, digit2);
+                matchPlayModeDataSet[0].yardNum.SetNum(player1Yards, digit2);
 
                 // ヤード
-                float tmp1 = 0;
-                tmp1 = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
+                float player0Yards = 0;
+                player0Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
                                                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
-                tmp1 *= Utility.METER_TO_YARD;
+                player0Yards *= Utility.METER_TO_YARD;
 
                 int digit1 = 1; //小数点以下の桁数
-                matchPlayModeDataSet[1].yardNum.SetNum(tmp1, digit1);
+                matchPlayModeDataSet[1].yardNum.SetNum(player0Yards, digit1);
 
                 if (Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].IsStageClear)
                 {
