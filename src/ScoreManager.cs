@@ -57,12 +57,12 @@ public class ScoreManager : Singleton<ScoreManager>
         // 合計打数を計算
         private int SumStroke()
         {
-            int temp = 0;
+            int sum = 0;
             foreach (int score in strokeScore)
             {
-                temp += score;
+                sum += score;
             }
-            return temp;
+            return sum;
         }
 
         /// <summary>
@@ -85,13 +85,13 @@ public class ScoreManager : Singleton<ScoreManager>
         // 合計スコアを計算
         private int SumScore()
         {
-            int temp = 0;
+            int sum = 0;
             foreach (int score in listScore)
             {
-                temp += score;
+                sum += score;
             }
 
-            return temp;
+            return sum;
         }
 
         private int PracticeSumScore()
