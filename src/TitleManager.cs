@@ -200,20 +200,20 @@ public class TitleManager : MonoBehaviour
         const float margin = 10.0f;
 
         string lang;
-        SystemLanguage temp;
+        SystemLanguage nextLanguage;
         if (LanguageManager.Instance.inLanguage == SystemLanguage.Japanese)
         {
             lang = "言語切替_英語";
-            temp = SystemLanguage.English;
+            nextLanguage = SystemLanguage.English;
         }
         else
         {
             lang = "言語切替_日本語";
-            temp = SystemLanguage.Japanese;
+            nextLanguage = SystemLanguage.Japanese;
         }
         if (GUI.Button(new Rect(margin, valueOffsetter.GetValue() * offset_y, 128.0f * offset_x, 64.0f * offset_y), lang))
         {
-            LanguageManager.Instance.SetLanguage(temp);
+            LanguageManager.Instance.SetLanguage(nextLanguage);
             SceneManager.LoadScene("Title");
         }
     }
