@@ -380,10 +380,10 @@ public class UserInfoScreen : MonoBehaviour
 
 		// SelectProfile is dereferenced here before the null checks that follow, so a null profile
 		// throws at this point.
-		string temp = "item_club_"+Singleton<Game>.Instance.SelectProfile.StatusData.equipSet.ToString("D2");
-		useClubSprite.SetSprite(temp);
-		temp = "item_ball_" +Singleton<Game>.Instance.SelectProfile.StatusData.equipBall.ToString("D2");
-		useBallSprite.SetSprite(temp);
+		string spriteName = "item_club_"+Singleton<Game>.Instance.SelectProfile.StatusData.equipSet.ToString("D2");
+		useClubSprite.SetSprite(spriteName);
+		spriteName = "item_ball_" +Singleton<Game>.Instance.SelectProfile.StatusData.equipBall.ToString("D2");
+		useBallSprite.SetSprite(spriteName);
 		if (Singleton<Game>.Instance.SelectProfile != null) {
 			if (Singleton<Game>.Instance.SelectProfile.RecordData.isNpc) {
 				statusName.gameObject.SetActive (false);
@@ -392,8 +392,8 @@ public class UserInfoScreen : MonoBehaviour
 				npcText.gameObject.SetActive (true);
 				// A rival's name is drawn from a sprite keyed by npcId and always uses the "_en"
 				// sprite. Its footer is reduced to the single NPC footer.
-				temp = "chara_name_" + Singleton<Game>.Instance.SelectProfile.RecordData.npcId.ToString ("D2") + "_en";
-				nameSprite.SetSprite (temp);
+				spriteName = "chara_name_" + Singleton<Game>.Instance.SelectProfile.RecordData.npcId.ToString ("D2") + "_en";
+				nameSprite.SetSprite (spriteName);
 				//Tabも戻るに統一
 				m_Footer_profile.SetActive (false);
 				m_Profile.SetActive (false);
