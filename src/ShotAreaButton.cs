@@ -761,11 +761,11 @@ public class ShotAreaButton : MonoBehaviour
         if (Singleton<Game>.Instance.GameMode != GameModes.Tutorial && Singleton<StageFlowBase>.Instance.GetCurrentClubType() == Club.Type.Patter)
         {
           // The putter moves only 10% of the gap per frame, giving finer control.
-          float tmp = myHeightRatio - currentShotPowerRate;
-          tmp *= 0.1f;
+          float step = myHeightRatio - currentShotPowerRate;
+          step *= 0.1f;
           if (movedToOppositeSideOnPatter)
-            tmp = 0f;
-          wantedShotPowerRate = currentShotPowerRate + tmp;
+            step = 0f;
+          wantedShotPowerRate = currentShotPowerRate + step;
         }
       }
 
