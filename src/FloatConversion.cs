@@ -16,12 +16,12 @@ public struct FloatConversion{
 	//floatをintにして返す
 	public static int FloatChangeInt(float before){
 		int		returnDate=0;
-		var		bb = new FloatConversion();
-		bb.floatData=0.0f;
-		bb.intData=0;
+		var		conversion = new FloatConversion();
+		conversion.floatData=0.0f;
+		conversion.intData=0;
 		// The float's bit pattern becomes the int, so 1.0f comes back as 1065353216, not 1.
-		bb.floatData=before;
-		returnDate = bb.intData;
+		conversion.floatData=before;
+		returnDate = conversion.intData;
 		return returnDate;
 	}
 	//floatの配列をintにして返す
@@ -44,11 +44,11 @@ public struct FloatConversion{
 	//intをfloatにして返す
 	public static float IntChangeFloat(int before){
 		float returnDate = 0.0f;
-		var bb = new FloatConversion();
-		bb.floatData=0.0f;
-		bb.intData=0;
-		bb.intData=before;
-		returnDate = bb.floatData;
+		var conversion = new FloatConversion();
+		conversion.floatData=0.0f;
+		conversion.intData=0;
+		conversion.intData=before;
+		returnDate = conversion.floatData;
 		return returnDate;
 	}
 	//intの配列をfloatにして返す
