@@ -68,8 +68,8 @@ public class AutoScaleUnityScrollBar : MonoBehaviour
 
         Vector2 scale;
         // Per-axis factor is target over native resolution.
-        scale.x = viewCamera.TargetResolution.x / (float)(viewCamera.NativeResolution.x);
-        scale.y = viewCamera.TargetResolution.y / (float)(viewCamera.NativeResolution.y); ;
+        scale.x = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        scale.y = viewCamera.TargetResolution.y / viewCamera.NativeResolution.y; ;
 
         RectTransform rectTransform = GetComponent<RectTransform>();
         // Only the width follows the horizontal factor: sizeDelta (200, 30) with scale.x 1.5

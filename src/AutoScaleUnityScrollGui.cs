@@ -68,8 +68,8 @@ public class AutoScaleUnityScrollGui : MonoBehaviour
         Vector2 scale;
         // Per-axis factor is target over native. For example, 1920x1080 over 1280x720 gives (1.5,
         // 1.5).
-        scale.x = viewCamera.TargetResolution.x / (float)(viewCamera.NativeResolution.x);
-        scale.y = viewCamera.TargetResolution.y / (float)(viewCamera.NativeResolution.y); ;
+        scale.x = viewCamera.TargetResolution.x / viewCamera.NativeResolution.x;
+        scale.y = viewCamera.TargetResolution.y / viewCamera.NativeResolution.y; ;
 
         // 原点を中心にアイテムが拡大する様に、拡大前に原点をずらす
         // ずらす方向はscalingCenterの値によって変わる

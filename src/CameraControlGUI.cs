@@ -63,7 +63,7 @@ public class CameraControlGui : MonoBehaviour
 		Vector3		pos					= this.scrollButton.transform.position;
 
 		GameObject	guiCameraObj		= GameObject.Find ("GUICamera");
-		tk2dCamera	m_guiTk2dCamera		= guiCameraObj.GetComponent<tk2dCamera>() as tk2dCamera;
+		tk2dCamera	m_guiTk2dCamera		= guiCameraObj.GetComponent<tk2dCamera>();
 
 		// The screen touch is moved into GUI world space so it can be clamped against the gauge
 		// collider bounds.
@@ -82,7 +82,7 @@ public class CameraControlGui : MonoBehaviour
 		Vector3 pos = this.scrollButton.transform.position;
 
 		GameObject	guiCameraObj		= GameObject.Find ("GUICamera");
-		tk2dCamera	m_guiTk2dCamera		= guiCameraObj.GetComponent<tk2dCamera>() as tk2dCamera;
+		tk2dCamera	m_guiTk2dCamera		= guiCameraObj.GetComponent<tk2dCamera>();
 
 		float x = m_guiTk2dCamera.GetComponent<Camera>().ScreenToWorldPoint(Game.GetTouchPosition()).x;
 
@@ -157,7 +157,7 @@ public class CameraControlGui : MonoBehaviour
 		this.SetPositionByRatio( 0.0f, false );
 
 		GameObject	guiCameraObj		= GameObject.Find ("GUICamera");
-		tk2dCamera	m_guiTk2dCamera		= guiCameraObj.GetComponent<tk2dCamera>() as tk2dCamera;
+		tk2dCamera	m_guiTk2dCamera		= guiCameraObj.GetComponent<tk2dCamera>();
 
 		resolutionScale.x = Screen.width / m_guiTk2dCamera.TargetResolution.x;
 		resolutionScale.y = Screen.height / m_guiTk2dCamera.TargetResolution.y;

@@ -1865,7 +1865,7 @@ public class CustomizeScreen : MonoBehaviour
 		// The index of the other character, so its button gets the off sprite.
 		int flg = gender == Player.Gender.Man ? (int)Player.Gender.Girl : (int)Player.Gender.Man;
 		buttondisplay = gender == Player.Gender.Man ? FemaleButton : maleButton;
-		buttondisplay.SetSprite(sexTypeSpriteName[(int)(flg)] + BUTTON_OFF_SPRITE_SUFFIX + "_jp");
+		buttondisplay.SetSprite(sexTypeSpriteName[flg] + BUTTON_OFF_SPRITE_SUFFIX + "_jp");
 	}
 
 	private readonly string[] changeTypeSpriteName = { "button_chara_jp", "button_change_equip_jp" };

@@ -153,11 +153,11 @@ public class DebugParams : ScriptableObject
 			int maxPointSub = maxControlAbilityPointSub;
 			int controlPoint = Mathf.Clamp(clubSetControlHosei, 0, maxPointSub);
 			//スライダのアビリティ値は間違ってないので残しておいてください 
-			float abilityRatio = (maxControlAbilityPoint - (int)impactAbilityPoint) / (float)maxControlAbilityPoint;//[0<=abilityRatio<=1]
+			float abilityRatio = (maxControlAbilityPoint - impactAbilityPoint) / (float)maxControlAbilityPoint;//[0<=abilityRatio<=1]
 			
 			// A zero maxControlAbilityPointSub divides by zero here; the NaN/infinity check below
 			// catches the result.
-			float abilityRatioSub = (maxControlAbilityPointSub - (int)controlPoint) / (float)maxControlAbilityPointSub;//[0<=abilityRatio<=1]
+			float abilityRatioSub = (maxControlAbilityPointSub - controlPoint) / (float)maxControlAbilityPointSub;//[0<=abilityRatio<=1]
 			if(abilityRatio < 0f) abilityRatio = 0f;
 			// Maps 0..1 onto minBlurRatio..1. With min 0.2 and abilityRatio 0.5: 0.8*0.5+0.2 =
 			// 0.6.

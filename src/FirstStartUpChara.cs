@@ -116,7 +116,7 @@ public class FirstStartUpChara : MonoBehaviour
 		// Slot 0 of SelectNum and SelectMoveNum holds the gender (0 is male), slot 1 the skin,
 		// slot 2 the hair type, slot 3 the hair colour and slot 4 the tops. The same layout is
 		// used throughout.
-		NowSexNum = SexNum = SelectMoveNum[0] = SelectNum[0] = (int)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender;
+		NowSexNum = SexNum = SelectMoveNum[0] = SelectNum[0] = Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender;
 		customScreen.Gender = (Player.Gender)Singleton<Game>.Instance.PlayerData.CurrentUseCharacterGender;
 		// Wear-part index 8 is the skin, 7 the hair and 2 the tops. GoToMenu writes back to these
 		// same indices.

@@ -320,7 +320,7 @@ public class NCMBShotReplayParams{
 		setShotReplayParam.BallStopPosition					= FloatConversion.IntChangeVector (param, "BallStopPosition");
 		// The flag is read as a boolean from the stored value, unlike the other fields which go
 		// through ints.
-		setShotReplayParam.IsObOrWaterHazard				= (bool)Convert.ToBoolean (param ["IsObOrWaterHazard"]);
+		setShotReplayParam.IsObOrWaterHazard				= Convert.ToBoolean (param ["IsObOrWaterHazard"]);
 		setShotReplayParam.BallStopGroundType				= (Ground.Type)Convert.ToInt32 (param ["BallStopGroundType"]);
 		setShotReplayParam.BallStopGroundObjectName			= Convert.ToString(param ["BallStopGroundObjectName"]);
 		// A fresh object replaces the caller's reference rather than filling the existing one.

@@ -606,7 +606,7 @@ public class NpcDataTable : MonoBehaviour {
 
             // Takes a replay slot 0..2 not yet used this hole; once all three are used the list is
             // empty and indexing it throws.
-            int deffindex = (int)(UnityEngine.Random.Range(0, getUsedReplayNumber.Count));
+            int deffindex = UnityEngine.Random.Range(0, getUsedReplayNumber.Count);
             int replaynum = getUsedReplayNumber[deffindex];
             this.useedReplayNumber.Add(replaynum);
 

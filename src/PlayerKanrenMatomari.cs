@@ -578,7 +578,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
             // The club-set correction is a percentage turned into a multiplier. For example,
             // otherEffect 10 gives 1.10. It is read from the human golfer's equipped set, not this
             // golfer's.
-            float hairetuniDataSettei = (float)Singleton<ClubSetHoseiTable>.Instance.GetClubSetHosei(Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts(Singleton<StageFlowBase>.Instance.PlayerPlayer.player.Gender_)[(int)SaveData.OwnedItemsData.WearPartsCodeEnum.ClubSet]).otherEffect / 100.0f + 1.0f;
+            float hairetuniDataSettei = Singleton<ClubSetHoseiTable>.Instance.GetClubSetHosei(Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts(Singleton<StageFlowBase>.Instance.PlayerPlayer.player.Gender_)[(int)SaveData.OwnedItemsData.WearPartsCodeEnum.ClubSet]).otherEffect / 100.0f + 1.0f;
 
             if (ball.GetCurrentContactGroundType() == Ground.Type.Rough)
             {
@@ -2198,7 +2198,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
                 {
                     if (info[i].playerName == PlayerName)
                     {
-                        sumYard = (int)info[i].sumScore;
+                        sumYard = info[i].sumScore;
                     }
                 }
                 resultInfo.sumYard = sumYard / 100.0f;
@@ -2469,7 +2469,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
                 {
                     if (info[i].playerName == PlayerName)
                     {
-                        sumYard = (int)info[i].sumScore;
+                        sumYard = info[i].sumScore;
                     }
                 }
                 resultInfo.sumYard = sumYard / 100.0f;

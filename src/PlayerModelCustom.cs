@@ -895,7 +895,7 @@ public class PlayerModelCustom : MonoBehaviour
 			SkinnedMeshRenderer glassesSMR = glassesObj.GetComponentInChildren<SkinnedMeshRenderer>();
 			SkinnedMeshRenderer go3SMR = go3.GetComponentInChildren<SkinnedMeshRenderer>();
 			
-			Mesh mesh = (Mesh)go3SMR.sharedMesh;
+			Mesh mesh = go3SMR.sharedMesh;
 				glassesSMR.sharedMesh = mesh;
 					glassesSMR.material = go3SMR.material;
 			

@@ -162,7 +162,7 @@ public class ResultWindow : MonoBehaviour
 			{
 				if( text != null )
 				{
-					text.LoadText( (int)0, Utility.GetGameModeTextPath() );
+					text.LoadText( 0, Utility.GetGameModeTextPath() );
 				}
 			}
 		}
@@ -849,19 +849,19 @@ public class ResultWindow : MonoBehaviour
 				if( Singleton<ScoreManager>.Instance.IsMatchPlayPlayerWin() )
 				{
 					// Frame 00 is win, 01 draw and 02 lose.
-					var winStr = winSprite.CurrentSprite.name.Replace("00",((int)0).ToString("D2"));
+					var winStr = winSprite.CurrentSprite.name.Replace("00",0.ToString("D2"));
 					winSprite.SetSprite( winStr );
 					winEffect.SetActive(true);
 				}
 				else if( Singleton<ScoreManager>.Instance.IsMatchPlayPlayerDraw() )
 				{
-					var drawStr = winSprite.CurrentSprite.name.Replace("00",((int)1).ToString("D2"));
+					var drawStr = winSprite.CurrentSprite.name.Replace("00",1.ToString("D2"));
 					winSprite.SetSprite( drawStr );
 					winEffect.SetActive(false);
 				}
 				else
 				{
-					var loseStr = winSprite.CurrentSprite.name.Replace("00",((int)2).ToString("D2"));
+					var loseStr = winSprite.CurrentSprite.name.Replace("00",2.ToString("D2"));
 					winSprite.SetSprite( loseStr );
 					winEffect.SetActive(false);
 				}

@@ -47,7 +47,7 @@ public class SoundManager : Singleton<SoundManager>
 
     const int MaxSENum = 8;
     AudioSource[] mSESources = new AudioSource[MaxSENum];
-    AudioSource[] mSELoopSources = new AudioSource[(int)2];
+    AudioSource[] mSELoopSources = new AudioSource[2];
 
     private float mBGMVolume;
     private float mSEVolume;

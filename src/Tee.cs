@@ -60,7 +60,7 @@ public class Tee : MonoBehaviour
 		//何かに触れた時用の空コライダーを追加
 		if (base.gameObject.GetComponent<BoxCollider>() == null)
 		{
-			var col_ = base.gameObject.AddComponent<BoxCollider>() as BoxCollider;
+			var col_ = base.gameObject.AddComponent<BoxCollider>();
 			var col_s = col_.size;
 			col_s.x=col_s.z=0.03f;
 			col_s.y=0.06f;

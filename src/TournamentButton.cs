@@ -174,7 +174,7 @@ public class TournamentButton : MonoBehaviour
 					   ||
 					   courseTemp == 1 && arraySum >= 19)
 					{
-						sum += Utility.FindParTable().GetHolePar((int)courseTemp, HoleNum(item.SceneName) );
+						sum += Utility.FindParTable().GetHolePar(courseTemp, HoleNum(item.SceneName) );
 					}
 				}
 			}
@@ -188,7 +188,7 @@ public class TournamentButton : MonoBehaviour
 					   ||
 					   courseTemp == 1 && arraySum >= 19)
 					{
-						sum += Utility.FindParTable().GetHolePar((int)courseTemp, HoleNum(item.SceneName) );
+						sum += Utility.FindParTable().GetHolePar(courseTemp, HoleNum(item.SceneName) );
 					}
 				}
 			}
@@ -209,7 +209,7 @@ public class TournamentButton : MonoBehaviour
 					   ||
 					   courseTemp == 1 && arraySum >= 19)
 					{
-						sumYard += Utility.FindYardTable().GetYard((int)courseTemp, HoleNum(item.SceneName) );
+						sumYard += Utility.FindYardTable().GetYard(courseTemp, HoleNum(item.SceneName) );
 					}
 				}
 			}
@@ -223,7 +223,7 @@ public class TournamentButton : MonoBehaviour
 					   ||
 					   courseTemp == 1 && arraySum >= 19)
 					{
-						sumYard += Utility.FindYardTable().GetYard( (int)courseTemp, HoleNum(item.SceneName) );
+						sumYard += Utility.FindYardTable().GetYard( courseTemp, HoleNum(item.SceneName) );
 					}
 				}
 			}

@@ -216,7 +216,7 @@ public class TournamentDetailScreen : MonoBehaviour
                 }
                 if (floatingScoreFlag == true)
                 {
-                    float tmpScore = Singleton<Game>.Instance.RankingTopPlayer[num].BestScore / (float)100F;
+                    float tmpScore = Singleton<Game>.Instance.RankingTopPlayer[num].BestScore / 100F;
                     playerScore[num].text = tmpScore.ToString("F2");
                 }
                 else
@@ -251,12 +251,12 @@ public class TournamentDetailScreen : MonoBehaviour
             myRank.text = Singleton<Game>.Instance.PlayerRank.ToString() + rankNameEng;
             if (floatingScoreFlag == true)
             {
-                float tmpScore = Singleton<Game>.Instance.CommunicationData.TournamentScore[(int)no] / (float)100F;
+                float tmpScore = Singleton<Game>.Instance.CommunicationData.TournamentScore[no] / 100F;
                 myScore.text = tmpScore.ToString("F2");
             }
             else
             {
-                myScore.text = Singleton<Game>.Instance.CommunicationData.TournamentScore[(int)no].ToString();
+                myScore.text = Singleton<Game>.Instance.CommunicationData.TournamentScore[no].ToString();
             }
         }
         else

@@ -229,7 +229,7 @@ public class TournamentReward : MonoBehaviour
 		trophyIndex = Index != 11 ? trophyIndex : 1;
 		//トロフィーを設定
 		string trophyName = trophySpriteName + trophyIndex.ToString().PadLeft(2, '0') + trophyColorSpriteName[trophyColorIndex];
-        RewardInfoTable rewardInfoTable = (RewardInfoTable)Utility.FindRewardInfoDataTable();//コインのテーブルを読み込む
+        RewardInfoTable rewardInfoTable = Utility.FindRewardInfoDataTable();//コインのテーブルを読み込む
 		if(playerRank==1)
 		{
 			mRewardCoin = rewardInfoTable.GetTournamentCoin(1);
