@@ -40,8 +40,7 @@ public class HoleIntroductionGuiManager : MonoBehaviour {
 		var yard = yardTable.GetYard( courseIndex, holeIndex );
 		this.m_YardNumber.text = yard.ToString();
 
-		float speed = 0;
-		speed = yardTable.CalcSinglePlayAverageWindSpeed( courseIndex, holeIndex );
+		float speed = yardTable.CalcSinglePlayAverageWindSpeed( courseIndex, holeIndex );
 
 		// Tutorial pins the displayed wind level to 2; other modes show the player's current wind
 		// level.

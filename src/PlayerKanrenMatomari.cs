@@ -319,8 +319,7 @@ public class PlayerKanrenMatomari : MonoBehaviour
     {
         //プレイヤーキャラを作成
         Vector3 position = Vector3.zero;
-        GameObject go = null;
-        go = Instantiate(prefab, position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(prefab, position, Quaternion.identity) as GameObject;
 
         if (go != null)
         {

@@ -108,8 +108,7 @@ public class RoundScreen : MonoBehaviour
 		}
 		else
 		{
-			AndroidJavaObject Language = null;
-			Language = new AndroidJavaObject ("jp.raldatia.language.CheckLanguage");
+			AndroidJavaObject Language = new AndroidJavaObject ("jp.raldatia.language.CheckLanguage");
 			if (Language != null) 
 			{
 	

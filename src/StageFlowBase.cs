@@ -1437,8 +1437,7 @@ public class StageFlowBase : Singleton<StageFlowBase>
 			// at x = 1, y = -102.
 			pos_.x = 2 - 1 * ( c % 3 );
 			pos_.y = -100 - 2 * ( c / 3 );
-			GameObject createObj = null;
-			createObj = Instantiate( ( ( int )sex == 0 ? player_boys[0] : player_girls[0] ), pos_, Quaternion.identity ) as GameObject;
+			GameObject createObj = Instantiate( ( ( int )sex == 0 ? player_boys[0] : player_girls[0] ), pos_, Quaternion.identity ) as GameObject;
 			if ( createObj != null )
 			{
 				facePlayer[c] = createObj.GetComponent<Player>();

@@ -395,10 +395,9 @@ public class TournamentButton : MonoBehaviour
 		}
 		else
 		{
-			AndroidJavaObject aj = null;
 			// Asks an Android Java class for the language. A result of 1 selects yd/s, anything
 			// else m/s.
-			aj = new AndroidJavaObject("jp.pascal.language.CheckLanguage");
+			AndroidJavaObject aj = new AndroidJavaObject("jp.pascal.language.CheckLanguage");
 			if(aj != null)
 			{
 				int lang = aj.Call<int>("GetLanguage");

@@ -259,8 +259,7 @@ public class UserScore : MonoBehaviour
             //Par
             singleModeDataSet.parNum.SetNum(Utility.FindParTable().GetHolePar(Singleton<Game>.Instance.CurrentCourseIndex, Singleton<Game>.Instance.CurrentHoleIndex));
             // ヤード
-            float yards = 0;
-            yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerPlayer.ball.transform.position,
+            float yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerPlayer.ball.transform.position,
                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
             // ヤードの計算は1ヤード = 約0.9144 メートルを使います
             yards *= Utility.METER_TO_YARD;
@@ -288,8 +287,7 @@ public class UserScore : MonoBehaviour
                 matchPlayModeDataSet[1].shotCountNum.SetNum(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ShotCountDisplay);
 
                 // ヤード
-                float player0Yards = 0;
-                player0Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
+                float player0Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
                                                             Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
                 player0Yards *= Utility.METER_TO_YARD;
@@ -298,8 +296,7 @@ public class UserScore : MonoBehaviour
                 matchPlayModeDataSet[0].yardNum.SetNum(player0Yards, digit1);
 
                 // ヤード
-                float player1Yards = 0;
-                player1Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
+                float player1Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
                                                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
                 player1Yards *= Utility.METER_TO_YARD;
@@ -331,8 +328,7 @@ public class UserScore : MonoBehaviour
                 matchPlayModeDataSet[1].shotCountNum.SetNum(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ShotCountDisplay);
 
                 // ヤード
-                float player0Yards = 0;
-                player0Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
+                float player0Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
                                                             Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
                 player0Yards *= Utility.METER_TO_YARD;
@@ -341,8 +337,7 @@ public class UserScore : MonoBehaviour
                 matchPlayModeDataSet[0].yardNum.SetNum(player0Yards, digit1);
 
                 // ヤード
-                float player1Yards = 0;
-                player1Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
+                float player1Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
                                                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
                 player1Yards *= Utility.METER_TO_YARD;
@@ -372,8 +367,7 @@ public class UserScore : MonoBehaviour
                 matchPlayModeDataSet[1].shotCountNum.SetNum(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ShotCountDisplay);
 
                 // ヤード
-                float player1Yards = 0;
-                player1Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
+                float player1Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[1].ball.transform.position,
                                                             Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
                 player1Yards *= Utility.METER_TO_YARD;
@@ -382,8 +376,7 @@ public class UserScore : MonoBehaviour
                 matchPlayModeDataSet[0].yardNum.SetNum(player1Yards, digit2);
 
                 // ヤード
-                float player0Yards = 0;
-                player0Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
+                float player0Yards = Vector3.Distance(Singleton<StageFlowBase>.Instance.PlayerKanrenArray[0].ball.transform.position,
                                                                                 Singleton<StageFlowBase>.Instance.GoalPosition);
                 // ヤードの計算は1ヤード = 約0.9144 メートルを使います
                 player0Yards *= Utility.METER_TO_YARD;

@@ -86,13 +86,11 @@ public class WindGuiManager : Singleton<WindGuiManager>
         {
             // Outside the editor, the language comes from an Android plugin, and type 1 selects
             // yards. This path builds a Java object, so it needs an Android player.
-            AndroidJavaObject objPlugin = null;
-            objPlugin = new AndroidJavaObject("jp.pascal.language.CheckLanguage");
+            AndroidJavaObject objPlugin = new AndroidJavaObject("jp.pascal.language.CheckLanguage");
             if (objPlugin != null)
             {
 
-                int languageType = 0;
-                languageType = objPlugin.Call<int>("GetLanguage");
+                int languageType = objPlugin.Call<int>("GetLanguage");
 
                 if (languageType == 1)
                 {
