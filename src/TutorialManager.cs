@@ -1910,7 +1910,6 @@ public class TutorialManager : MonoBehaviour
     {
 
         float i = 0;
-        i = 0;
         nextButtonTimer = 0f;
         nowNextButton.gameObject.SetActive(false);
         while (i < TutorialDirectionManager.Instance.nextButtonWaitTime)
