@@ -542,12 +542,12 @@ public class BestScoreRankingGui : MonoBehaviour
 					// renderTexture[0] is the player's own face. Ranked faces start at 1, five per
 					// page step.
 					FaceImage.texture = m_parentObject.renderTexture[i + 1 + mCountPage * 5];
-					float geXXX = (float)geX;
+					float faceColumn = (float)geX;
 					// geX is the column (0 to 4) and geY the row in the face atlas. For example,
 					// the 7th filled entry has geX 1 and geY 1, so the x offset is correctionPos.x
 					// * 1 and the y offset is correctionPos.y * 2.
 					FaceImage.uvRect = new Rect(
-						m_parentObject.defaultRectUV.x + m_parentObject.correctionPos.x * geXXX,
+						m_parentObject.defaultRectUV.x + m_parentObject.correctionPos.x * faceColumn,
 						m_parentObject.defaultRectUV.y - m_parentObject.correctionPos.y * (geY + 1),
 						m_parentObject.defaultRectUV.width,
 						m_parentObject.defaultRectUV.height

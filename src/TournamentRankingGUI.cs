@@ -341,11 +341,11 @@ public class TournamentRankingGUI : MonoBehaviour
 					// Texture index 0 is the player's own face, so ranked faces start at 1; each
 					// page steps only 5 textures.
 					holeImage.texture = m_parentObject.renderTexture[(mCurrentPage*5)+i+1];
-					float ii = faceCnt;
+					float faceColumn = faceCnt;
 					// Five faces share one texture row: the UV moves right by correctionPos.x per
 					// face and down one row after every fifth face.
 					holeImage.uvRect = new Rect(
-						m_parentObject.defaultRectUV.x+(m_parentObject.correctionPos.x*ii),
+						m_parentObject.defaultRectUV.x+(m_parentObject.correctionPos.x*faceColumn),
 						m_parentObject.defaultRectUV.y-(m_parentObject.correctionPos.y*(correCnt+1))
 					, m_parentObject.defaultRectUV.width, m_parentObject.defaultRectUV.height);
 					
