@@ -63,8 +63,8 @@ public class HoleIntroductionCamera : CameraBase {
         {
             // カメラアニメーションが終わった後の待機時間処理
             waitTimeElapse += Time.deltaTime;
-            // Once the wait is over, this calls OnEndHoleIntroduction on every frame, because
-            // endFlag is never set here.
+            // Once the wait is over, this calls OnEndHoleIntroduction, which deactivates this
+            // camera, so it is called once.
             if (waitTimeElapse >= waitTime)
             {
                 if (StageFlowBase.Instance != null) {

@@ -613,7 +613,7 @@ public class NpcDataTable : MonoBehaviour {
 			int scoredef = scores[defNpcIndex].listScore[Singleton<Game>.Instance.ContinuityHoleCount % Golf2Define.HoleNum];
             int par;
             if (Singleton<Game>.Instance.CurrentCourseType == CourseSelect.CourseTypes.Num && Singleton<Game>.Instance.ParKeepHoleCount >= Golf2Define.HoleNum) {
-                // SelectTournamentNpc is read at npcNo - 1, so npcNo 0 gives index -1 here.
+                // SelectTournamentNpc is read at npcNo - 1: in a tournament the player is slot 0, skipped above.
                 par = Singleton<Game>.Instance.RankingLatestPlayer[Singleton<Game>.Instance.SelectTournamentNpc[npcNo - 1]].BestScore;
                 if (par <= Singleton<Game>.Instance.ParKeepHoleCount)
                 {
