@@ -133,7 +133,7 @@ public class ShotTests
         Swing(pk, false);
         Assert.True(Engine.RunUntil(() => pk.ShotCount == 2, 1500));
         Assert.True(pk.ball.IsCupGreen());
-        Assert.InRange(Vector3.Distance(pk.ball.transform.position, stage.GoalPosition) * 1.0936f, 15f, 30f);
+        Assert.InRange(Vector3.Distance(pk.ball.transform.position, stage.GoalPosition) * Utility.METER_TO_YARD, 15f, 30f);
         Assert.InRange(Singleton<Game>.Instance.GoodPlayPoint, 1, 20);
         Assert.Empty(Engine.Exceptions);
     }
