@@ -38,16 +38,23 @@ public static class CareerScene
     public static void EndHole(int overPar)
     {
         var stage = Singleton<StageFlowBase>.Instance;
-        var player = stage.PlayerPlayer;
         var golfers = Array.ConvertAll(stage.PlayerKanrenArray, g => Singleton<ScoreManager>.Instance.GetAllScore().Find(s => s.playerName == g.PlayerName));
         var before = Array.ConvertAll(golfers, s => s.listScore.Count);
+        HoleOut(overPar);
+        // Each golfer's score is added as its hole ends; the last one's opens the result in the same step.
+        Xunit.Assert.True(Engine.RunUntil(() => Array.TrueForAll(golfers, s => s.listScore.Count != before[Array.IndexOf(golfers, s)]), 30000));
+    }
+
+    // The player, on its turn, holes out in par + overPar strokes, and the snapshot's OK adds the player's hole.
+    public static void HoleOut(int overPar)
+    {
+        var stage = Singleton<StageFlowBase>.Instance;
+        var player = stage.PlayerPlayer;
         Xunit.Assert.True(Engine.RunUntil(() => player.IsTurnPlayer, 3000));
         player.ShotCount = stage.Par + overPar;
         player.StageClear(0f);
         Xunit.Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
         Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");
-        // Each golfer's score is added as its hole ends; the last one's opens the result in the same step.
-        Xunit.Assert.True(Engine.RunUntil(() => Array.TrueForAll(golfers, s => s.listScore.Count != before[Array.IndexOf(golfers, s)]), 30000));
     }
 
     // The result window's next button: on to the next hole's scene, run until its stage has started.

@@ -14,22 +14,11 @@ public class MatchPlayTests
     [InlineData(-1, 1, 0, Golf2Define.MatchResult.Drow, 75)]
     public void AMatchIsCountedForTheOpponentAndPaysItsReward(int hole1, int hole2, int hole3, Golf2Define.MatchResult result, int coins)
     {
-        var game = CareerScene.NewWorld();
-        var (screen, opponent) = CareerScene.MatchPlayMenu();
-        game.ModeInfomation = Game.ModeInfo.MatchPlay;   // as the main menu's match play button leaves it
-        screen.OnPress3HoleMatchButtonPressed();
-        Assert.True(opponent.gameObject.activeSelf);
+        var scores = StartMatch();
+        var game = Singleton<Game>.Instance;
         var npc = game.MatchNpcData;
-        opponent.OnPlayButtonPressed();
-        Engine.Run(90);
-        var preview = Singleton<StageFlowBase>.Instance;
-        var confirm = Object.FindObjectOfType<ConfirmationManager>();   // the equipment confirmation over the preview hole
-        confirm.StartPressed();
-        Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null && Singleton<StageFlowBase>.Instance != preview, 600);
-        Engine.Run(3);
         int money = game.PlayerMoney;
 
-        var scores = Singleton<ScoreManager>.Instance;
         int[] againstNpc = { hole1, hole2, hole3 };
         for (int hole = 0; ; hole++)
         {
@@ -51,17 +40,18 @@ public class MatchPlayTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // The 3-hole match as the theory above starts it, run until its first hole has started.
+    // The 3-hole match from the menu, run until its first hole has started.
     static ScoreManager StartMatch()
     {
         var game = CareerScene.NewWorld();
         var (screen, opponent) = CareerScene.MatchPlayMenu();
-        game.ModeInfomation = Game.ModeInfo.MatchPlay;
+        game.ModeInfomation = Game.ModeInfo.MatchPlay;   // as the main menu's match play button leaves it
         screen.OnPress3HoleMatchButtonPressed();
+        Assert.True(opponent.gameObject.activeSelf);
         opponent.OnPlayButtonPressed();
         Engine.Run(90);
         var preview = Singleton<StageFlowBase>.Instance;
-        Object.FindObjectOfType<ConfirmationManager>().StartPressed();
+        Object.FindObjectOfType<ConfirmationManager>().StartPressed();   // the equipment confirmation over the preview hole
         Engine.RunUntil(() => Singleton<StageFlowBase>.Instance != null && Singleton<StageFlowBase>.Instance != preview, 600);
         Engine.Run(3);
         return Singleton<ScoreManager>.Instance;
@@ -90,12 +80,7 @@ public class MatchPlayTests
     public void PauseCardWhileTheOpponentStillPlaysLeavesTheHoleOut()
     {
         var scores = StartMatch();
-        StageFlowBase stage = Singleton<StageFlowBase>.Instance;
-        Assert.True(Engine.RunUntil(() => stage.PlayerPlayer.IsTurnPlayer, 3000));
-        stage.PlayerPlayer.ShotCount = stage.Par;
-        stage.PlayerPlayer.StageClear(0f);
-        Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
-        Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");
+        CareerScene.HoleOut(0);
         Assert.True(Engine.RunUntil(() => scores.GetAllScore()[0].listScore.Count == 1, 900));
 
         ScoreCardManager cards = Object.FindObjectOfType<ScoreCardManager>();

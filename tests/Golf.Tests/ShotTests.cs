@@ -77,17 +77,25 @@ public class ShotTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // A ball that falls in water goes back where it was struck from with a penalty stroke: the next stroke is the third.
-    [Fact]
-    public void BallInTheWaterGoesBackWithAPenaltyStroke()
+    // A pond across the fairway ahead of the tee, its surface above a ball at rest: any ball that lands or rolls in is
+    // caught.
+    static GameObject Pond()
     {
-        var pk = Hole().PlayerPlayer;
         var pond = new GameObject("pond");
         pond.layer = LayerMask.NameToLayer("WaterHazard");
         pond.transform.position = new Vector3(0, 0, 100);
         var water = pond.AddComponent<BoxCollider>();
         water.isTrigger = true;
-        water.size = new Vector3(60, 2f, 170);   // its surface above a ball at rest: any ball that lands or rolls in is caught
+        water.size = new Vector3(60, 2f, 170);
+        return pond;
+    }
+
+    // A ball that falls in water goes back where it was struck from with a penalty stroke: the next stroke is the third.
+    [Fact]
+    public void BallInTheWaterGoesBackWithAPenaltyStroke()
+    {
+        var pk = Hole().PlayerPlayer;
+        Pond();
         Swing(pk, false);
         Assert.True(Engine.RunUntil(() => pk.IsOb, 600));
         Assert.True(Engine.RunUntil(() => pk.ShotCount == 3, 1500));
@@ -101,12 +109,7 @@ public class ShotTests
     public void StrokeAfterAWaterPenaltyIsRecordedOnTheGroundItStopsOn()
     {
         var pk = Hole().PlayerPlayer;
-        var pond = new GameObject("pond");
-        pond.layer = LayerMask.NameToLayer("WaterHazard");
-        pond.transform.position = new Vector3(0, 0, 100);
-        var water = pond.AddComponent<BoxCollider>();
-        water.isTrigger = true;
-        water.size = new Vector3(60, 2f, 170);
+        var pond = Pond();
         Swing(pk, false);
         Assert.True(Engine.RunUntil(() => pk.ShotCount == 3, 1500));
         Object.Destroy(pond);

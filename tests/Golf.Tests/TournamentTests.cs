@@ -209,11 +209,7 @@ public class TournamentTests
     {
         TournamentScene.StartOnDay(0, "Card", i => 30 + i);
         StageFlowBase stage = Singleton<StageFlowBase>.Instance;
-        Assert.True(Engine.RunUntil(() => stage.PlayerPlayer.IsTurnPlayer, 3000));
-        stage.PlayerPlayer.ShotCount = stage.Par;
-        stage.PlayerPlayer.StageClear(0f);
-        Assert.True(Engine.RunUntil(() => GameObject.Find("snapShotGUI") != null, 900));
-        Singleton<InGameGUIManager>.Instance.SendMessage("OnPressOkButton");   // the snapshot's OK adds the player's hole
+        CareerScene.HoleOut(0);
         Assert.True(Engine.RunUntil(() => Singleton<ScoreManager>.Instance.GetAllScore().Exists(s => s.listScore.Count == 1), 900));
         ScoreCardManager cards = Object.FindObjectOfType<ScoreCardManager>();
         cards.OpenScoreCardPause();
