@@ -852,10 +852,10 @@ public class MainMenuManager : MonoBehaviour
         }
 
         MainMenuScreen mainMenuScr = mainMenuScreen.GetComponent<MainMenuScreen>();
+        isNpcUpdate = false;
         // NPCデータが更新されているか確認。ダメならネットワークエラーウィンドウを表示
-        if (mainMenuScr.IsUpdatedEventDate() || isNpcUpdate)
+        if (mainMenuScr.IsUpdatedEventDate())
         {
-            isNpcUpdate = false;
             mainMenuScr.UpdateTournamentSprite();
             // Err Msg Network 1
             Singleton<NCMBEventManager>.Instance.OpenErrorWindow(1,null);

@@ -45,6 +45,27 @@ public class TournamentTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // Fewer than five results of the day: the menu's Update first has the backend fill the ranking with NPCs, and once
+    // that sync has ended it starts the tournament (no "tournament updated" window).
+    [Fact]
+    public void ShortcutWithFewerThanFiveResultsFillsInNpcsAndOpensTheTournament()
+    {
+        TournamentScene.NewWorld();
+        TournamentScene.Backend("Event", "StartDate", TournamentScene.DateKey(0), "LastDay", 30, "State", 0);
+        NetworkErrorDialog dialog = TournamentScene.Boot();
+        MainMenuManager menu = TournamentScene.Menu();
+        TournamentDetailScreen detail = TournamentScene.Detail(menu);
+
+        var update = typeof(MainMenuManager).GetMethod("Update", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        menu.OnPressTournamentShortCutButton(0);
+        Assert.True(Engine.RunUntil(() => { update.Invoke(menu, null); return detail.gameObject.activeSelf || dialog.gameObject.activeSelf; }, 300));
+
+        Assert.True(detail.gameObject.activeSelf);
+        Assert.False(dialog.gameObject.activeSelf);
+        Assert.Equal(5, Singleton<NCMBEventManager>.Instance.RankingCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // The detail screen shows the average wind of the tournament's own first hole (tournament 0: hole001, average 3),
     // not that of the hole last played (hole003, average 2).
     [Fact]
