@@ -159,6 +159,8 @@ namespace MsgPack
 
 				return;
 			}
+
+			throw new NotSupportedException();
 		}
 
 		public object Unpack( Stream strm )
