@@ -714,9 +714,9 @@ public class NCMBEventManager : Singleton<NCMBEventManager>
 			p.RecordData.averageScore = data.averageScore;
 			p.RecordData.bestScore = data.bestScore;
 			// 距離は FloatConversion の int で送られている. 画面は 0.1 ヤード単位
-			p.RecordData.longDrive = FloatConversion.IntChangeFloat((int)data.longDrive) * 10f;
-			p.RecordData.longPutt = FloatConversion.IntChangeFloat((int)data.longPutt) * 10f;
-			p.RecordData.longChipin = FloatConversion.IntChangeFloat((int)data.longChipin) * 10f;
+			p.RecordData.longDrive = FloatConversion.IntChangeFloat(data.longDrive) * 10f;
+			p.RecordData.longPutt = FloatConversion.IntChangeFloat(data.longPutt) * 10f;
+			p.RecordData.longChipin = FloatConversion.IntChangeFloat(data.longChipin) * 10f;
 			p.RecordData.playerWear = new int[] { data.currentUseCharacterGender, data.currentWearPartsClub, data.currentWearPartsBall,
 				data.currentWearPartsTops, data.currentWearPartsBottoms, data.currentWearPartsGlove, data.currentWearPartsHats,
 				data.currentWearPartsGlasses, data.currentWearPartsHair, data.currentWearPartsSkin, data.currentWearPartsOrherItem, data.currentHairColorIndex };

@@ -46,9 +46,9 @@ public class NCMBPlayerData {
 	public int		birdyNum;
 	public int		averageScore;
 	public int		bestScore;
-	public float	longDrive;
-	public float	longPutt;
-	public float	longChipin;
+	public int		longDrive;
+	public int		longPutt;
+	public int		longChipin;
 
 	/// <summary>
 	/// 初期化
@@ -79,9 +79,9 @@ public class NCMBPlayerData {
 		this.birdyNum				= 0;
 		this.averageScore			= 0;
 		this.bestScore				= 0;
-		this.longDrive				= 0.0f;
-		this.longPutt				= 0.0f;
-		this.longChipin				= 0.0f;
+		this.longDrive				= 0;
+		this.longPutt				= 0;
+		this.longChipin				= 0;
 	}
 
 	/// <summary>
@@ -105,8 +105,7 @@ public class NCMBPlayerData {
 		this.birdyNum				= performanceParam.BirdyNum;
 		this.averageScore			= performanceParam.AverageScore;
 		this.bestScore				= performanceParam.BestScore;
-		// longDrive is a float field but receives the int bit pattern, which is then widened to
-		// float as a number, so the stored value is not the original distance.
+		// The distances are kept as their float bit patterns (FloatConversion.IntChangeFloat reads them back).
 		this.longDrive				= FloatConversion.FloatChangeInt( performanceParam.LongDrive );//FloatConversion型に挿入
 		this.longPutt				= FloatConversion.FloatChangeInt( performanceParam.LongPutt );
 		this.longChipin				= FloatConversion.FloatChangeInt( performanceParam.LongChipin );
@@ -157,7 +156,7 @@ public class NCMBPlayerData {
 		setPlayerParams.birdyNum					= Convert.ToInt32 (param ["BirdyNum"]);
 		setPlayerParams.averageScore				= Convert.ToInt32 (param ["AverageScore"]);
 		setPlayerParams.bestScore					= Convert.ToInt32 (param ["BestScore"]);
-		// The long-distance values are taken as plain ints with no bit conversion back to float.
+		// The long-distance values come back as the bit patterns they were sent as.
 		setPlayerParams.longDrive					= Convert.ToInt32 (param ["LongDrive"]);
 		setPlayerParams.version						= Convert.ToInt32 (param ["Version"]);
 		setPlayerParams.longPutt					= Convert.ToInt32 (param ["LongPutt"]);

@@ -210,7 +210,7 @@ public class PlayerSetupTests
             game.PlayerData.titleNameRank = (SaveData.PlayerData.TitleNameRank)3;
             game.PerformanceData.BestScoreCourse0In = score;
             game.PerformanceData.EagleNum = eagles;
-            game.PerformanceData.LongDrive = 234.5f;
+            game.PerformanceData.LongDrive = 250.35f;
             game.TournamentData.silverTrophy[1] = 3;
             game.NiftyCloudData.ProfileId = null;
             ncmb.SetProfileData();
@@ -242,7 +242,7 @@ public class PlayerSetupTests
         Assert.Equal(game.RankTitle[3, (int)Game.LanguageIndex.Japanese], Label(shown, "m_ProfileTitleRank"));
         Assert.Equal("medal_03", Sprite(shown, "m_ProfileMedalGUI"));
         Assert.Equal(Resources.Load<TextAsset>("Text/jp/clubset_name_0").text, Label(shown, "clubName"));
-        Assert.Equal("234.5", Label(shown, "numberLongDrive"));
+        Assert.Equal("250.4", Label(shown, "numberLongDrive"));
         shown.GetComponent<UserInfoScreen>().OnPressTrophyTab();
         Assert.Equal("trophy_01_silver", Sprite(shown, "TrophyTab/Trophy1"));
         Assert.Equal("×3", Label(shown, "TrophyTab/Trophy1/Num"));
