@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class OwnCompanyAdsCirculation : MonoBehaviour {
 	[SerializeField]
-	private int			totalAdsCount = 16;
+	private int			totalAdsCount = 7;
 	[SerializeField]
 	private tk2dSprite[]	ads;
 	private int			nextDisplayAdsIndex;
@@ -33,7 +33,7 @@ public class OwnCompanyAdsCirculation : MonoBehaviour {
 
 	void CirculateAdsIndex()
 	{
-		// Wraps within totalAdsCount; e.g. index 15 with two banners and 16 in total becomes 1.
+		// Wraps within totalAdsCount; e.g. index 6 with two banners and 7 in total becomes 1.
 		nextDisplayAdsIndex = ( nextDisplayAdsIndex + ads.Length ) % totalAdsCount;
 		Singleton<Game>.Instance.SystemData.NextDisplayOwnCompanyAdIndex	= nextDisplayAdsIndex;
 		Singleton<Game>.Instance.Save();

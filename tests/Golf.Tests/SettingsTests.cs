@@ -172,7 +172,6 @@ public class SettingsTests
         Engine.Build(() =>
         {
             ads = new GameObject("OwnCompanyAds").AddComponent<OwnCompanyAdsCirculation>();
-            GolfHost.Set(ads, "totalAdsCount", 7);   // six game banners and the more-games one
             GolfHost.Set(ads, "ads", new[] { SettingsScene.Add<tk2dSprite>("ad0", ads.transform), SettingsScene.Add<tk2dSprite>("ad1", ads.transform) });
         });
         return ads;
