@@ -172,6 +172,7 @@ public class SoundManager : Singleton<SoundManager>
         AudioSource audioSource = mBGMSources[(int)type];
         audioSource.Stop();
         audioSource.clip = null;
+        mBGMNames[(int)type] = null;
     }
 
     public void PauseBGM(BGMType type)

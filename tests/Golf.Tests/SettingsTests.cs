@@ -60,6 +60,10 @@ public class SettingsTests
         Touch(bgm, Screen.width / 2f + 200f * unit);
         Assert.Equal("TitleBGM", sources[0].clip.name);
         Assert.Equal(0f, sources[0].volume);
+        // A stopped BGM plays again when it is asked for by the same name.
+        Singleton<SoundManager>.Instance.StopBGM(SoundManager.BGMType.Primary);
+        Assert.True(Singleton<SoundManager>.Instance.PlayBGM("TitleBGM", SoundManager.BGMType.Primary));
+        Assert.True(sources[0].isPlaying);
 
         game = SettingsScene.Boot(device);
         Assert.Equal(0.75f, game.BGMVolume, 2);
