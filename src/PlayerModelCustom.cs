@@ -1237,7 +1237,7 @@ public class PlayerModelCustom : MonoBehaviour
 		
 		float tmpAlpha = alpha ;
 		
-		string objName1 = "m_skin";
+		string objName1 = MakeObjectName(ItemTypes.SKIN, SkinObjNum(this.skinTexNum));
 		GameObject go1 = skinObj.transform.FindChild(objName1).gameObject;
 		
 		Renderer rendererComponent1 = go1.GetComponent<Renderer> ();
@@ -1257,8 +1257,7 @@ public class PlayerModelCustom : MonoBehaviour
 		
 		///////////////////////////
 		
-		string objName3 = "m_skin_hiza";
-		GameObject go3 = skin_hizaObj.transform.FindChild(objName3).gameObject;
+		GameObject go3 = skin_hizaObj.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
 		
 		Renderer rendererComponent3 = go3.GetComponent<Renderer> ();
 		Material material3 = rendererComponent3.material;
@@ -1277,8 +1276,7 @@ public class PlayerModelCustom : MonoBehaviour
 		
 		///////////////////////////
 		
-		string objName2 = "m_tops_" + topsNum.ToString("00") ;
-		GameObject go2 = topsObj.transform.FindChild(objName2).gameObject;
+		GameObject go2 = topsObj.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
 		
 		Renderer rendererComponent2 = go2.GetComponent<Renderer> ();
 		Material material2 = rendererComponent2.material;	
@@ -1296,8 +1294,7 @@ public class PlayerModelCustom : MonoBehaviour
 		
 		///////////////////////////
 		
-		string objName4 = "m_bottom_" + bottomNum.ToString("00")  ;
-		GameObject go4 = bottomObj.transform.FindChild(objName4).gameObject;
+		GameObject go4 = bottomObj.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
 		
 		Renderer rendererComponent4 = go4.GetComponent<Renderer> ();
 		Material material4 = rendererComponent4.material;
@@ -1316,8 +1313,7 @@ public class PlayerModelCustom : MonoBehaviour
 		
 		///////////////////////////
 		
-		string objName5 = "m_glove" ;
-		GameObject go5 = gloveObj.transform.FindChild(objName5).gameObject;
+		GameObject go5 = gloveObj.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
 		
 
 		Renderer rendererComponent5 = go5.GetComponent<Renderer> ();
@@ -1338,8 +1334,7 @@ public class PlayerModelCustom : MonoBehaviour
 		
 		///////////////////////////
 		
-		string objName6 =  "m_hair_00_" + hairNum.ToString("00") ;
-		GameObject go6 = hairObj.transform.FindChild(objName6).gameObject;
+		GameObject go6 = hairObj.transform.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
 		
 		Renderer rendererComponent6 = go6.GetComponent<Renderer> ();
 		Material material6 = rendererComponent6.material;	
@@ -1351,8 +1346,7 @@ public class PlayerModelCustom : MonoBehaviour
 		
 		///////////////////////////
 		
-		string objName7 = "m_hat_" + hatNum.ToString("00");
-		GameObject go7 = hatObj.transform.FindChild(objName7).gameObject;
+		GameObject go7 = hatObj.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
 		
 
 		Renderer rendererComponent7 = go7.GetComponent<Renderer> ();

@@ -113,6 +113,21 @@ public class CustomizeTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The girl's dress-up model fades as a whole, each part found under the girl's own names, with no hat on.
+    [Fact]
+    public void TheGirlsModelFadesEveryPart()
+    {
+        OpenCustomize(0);
+        Player girl = System.Array.Find(Object.FindObjectsOfType<Player>(), p => p.Gender_ == Player.Gender.Girl);
+        Assert.Equal(-1, Singleton<Game>.Instance.OwnedItemsData.GetCurrentWearParts(Player.Gender.Girl)[(int)ItemTypes.HATS]);
+        PlayerModelCustom model = girl.GetComponentInChildren<PlayerModelCustom>();
+
+        model.AlphaModel(0.5f);
+
+        Assert.Equal(7, System.Array.FindAll(model.GetComponentsInChildren<SkinnedMeshRenderer>(true), r => r.material.color.a == 0.5f).Length);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void ConsumablesAreBoughtAtTheirShopPriceUpToTheLimitOf99()
     {
