@@ -109,19 +109,20 @@ public class NCMBPlayerData {
 		this.longDrive				= FloatConversion.FloatChangeInt( performanceParam.LongDrive );//FloatConversion型に挿入
 		this.longPutt				= FloatConversion.FloatChangeInt( performanceParam.LongPutt );
 		this.longChipin				= FloatConversion.FloatChangeInt( performanceParam.LongChipin );
-		// Wear parts are copied by fixed index; the source array needs at least ten entries or
-		// this throws.
-		this.currentWearPartsClub	= ownedItemsParam.CurrentWearParts[0];
-		this.currentWearPartsBall	= ownedItemsParam.CurrentWearParts[1];
-		this.currentWearPartsTops	= ownedItemsParam.CurrentWearParts[2];
-		this.currentWearPartsBottoms= ownedItemsParam.CurrentWearParts[3];
-		this.currentWearPartsGlove	= ownedItemsParam.CurrentWearParts[4];
-		this.currentWearPartsHats	= ownedItemsParam.CurrentWearParts[5];
-		this.currentWearPartsGlasses= ownedItemsParam.CurrentWearParts[6];
-		this.currentWearPartsHair	= ownedItemsParam.CurrentWearParts[7];
-		this.currentWearPartsSkin	= ownedItemsParam.CurrentWearParts[8];
-		this.currentWearPartsOrherItem= ownedItemsParam.CurrentWearParts[9];
-		this.currentHairColorIndex	= ownedItemsParam.GirlCurrentHairColorIndex;
+		// Wear parts are copied by fixed index from the golfer in use; the source array needs at
+		// least ten entries or this throws.
+		Player.Gender gender = (Player.Gender)playerParam.CurrentUseCharacterGender;
+		this.currentWearPartsClub	= ownedItemsParam.GetCurrentWearParts(gender)[0];
+		this.currentWearPartsBall	= ownedItemsParam.GetCurrentWearParts(gender)[1];
+		this.currentWearPartsTops	= ownedItemsParam.GetCurrentWearParts(gender)[2];
+		this.currentWearPartsBottoms= ownedItemsParam.GetCurrentWearParts(gender)[3];
+		this.currentWearPartsGlove	= ownedItemsParam.GetCurrentWearParts(gender)[4];
+		this.currentWearPartsHats	= ownedItemsParam.GetCurrentWearParts(gender)[5];
+		this.currentWearPartsGlasses= ownedItemsParam.GetCurrentWearParts(gender)[6];
+		this.currentWearPartsHair	= ownedItemsParam.GetCurrentWearParts(gender)[7];
+		this.currentWearPartsSkin	= ownedItemsParam.GetCurrentWearParts(gender)[8];
+		this.currentWearPartsOrherItem= ownedItemsParam.GetCurrentWearParts(gender)[9];
+		this.currentHairColorIndex	= ownedItemsParam.GetCurrentHairColorIndex(gender);
 	}
 	#region NCMBByProfiecleDataの処理メソッド
 	/// <summary>

@@ -203,9 +203,11 @@ public class PlayerSetupTests
 
         Assert.Equal(8, ncmb.EventCourseDay);
         TournamentScene.Backend("Profile", "Name", "Cho", "BestScoreCourse0In", 30, "EagleNum", 20, "Week", 0);
+        game.OwnedItemsData.GirlCurrentWearParts[(int)ItemTypes.HATS] = 0;   // the boy wears no hat
         foreach (var (name, score, eagles) in new[] { ("Ben", 35, 9), ("Aki", 38, 5), ("Me", 40, 1) })
         {
             game.PlayerData.Name = name;
+            game.PlayerData.CurrentUseCharacterGender = (int)(name == "Ben" ? Player.Gender.Girl : Player.Gender.Man);
             game.PlayerData.Exp = (eagles + 20) * SaveData.PlayerData.ExpPerLevel;
             game.PlayerData.titleNameRank = (SaveData.PlayerData.TitleNameRank)3;
             game.PerformanceData.BestScoreCourse0In = score;
@@ -243,6 +245,8 @@ public class PlayerSetupTests
         Assert.Equal("medal_03", Sprite(shown, "m_ProfileMedalGUI"));
         Assert.Equal(Resources.Load<TextAsset>("Text/jp/clubset_name_0").text, Label(shown, "clubName"));
         Assert.Equal("250.4", Label(shown, "numberLongDrive"));
+        var girl = ((Player)MenuScene.Get(shown.GetComponent<UserInfoScreen>(), "m_GirlDisplayCharacter")).GetComponentInChildren<PlayerModelCustom>();
+        Assert.Equal(game.ItemInfoTable_.GetItemInfoTables(Player.Gender.Girl)[(int)ItemTypes.HATS][0].modelIndex, MenuScene.Get(girl, "hatNum"));
         shown.GetComponent<UserInfoScreen>().OnPressTrophyTab();
         Assert.Equal("trophy_01_silver", Sprite(shown, "TrophyTab/Trophy1"));
         Assert.Equal("×3", Label(shown, "TrophyTab/Trophy1/Num"));
