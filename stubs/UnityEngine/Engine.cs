@@ -48,6 +48,7 @@ namespace UnityEngine
             loadedScenes.Clear(); loadedScenes.Add(activeScene);
             SceneManager.ClearLoaded();
             Time.Reset(); Input.Reset(); Application.Reset(); Screen.Reset(); Resources.Reset(); PlayerPrefs.Reload();
+            Random.InitState(0);   // a new world draws as a fresh engine does
         }
 
         public static void Post(Action action) { posted.Add(action); }

@@ -127,7 +127,6 @@ public class ShotTests
         HoleScene.NewWorld();
         HoleScene.BuildGame();
         HoleScene.CupZ = 32;
-        GolfHost.Set(Singleton<DebugManager>.Instance.DebugParams, "initialWindSpeedLevel", 0);   // calm: the hole's wind is drawn before the host fixes Random
         var stage = HoleScene.Build(GameModes.Practice);
         GameObject.Find("green").name = "green_cup";   // the cup's green: Ball.IsTeeGreen takes one named "green" for the tee's
         var pk = stage.PlayerPlayer;
