@@ -112,16 +112,17 @@ public class NCMBPlayerData {
 		// Wear parts are copied by fixed index from the golfer in use; the source array needs at
 		// least ten entries or this throws.
 		Player.Gender gender = (Player.Gender)playerParam.CurrentUseCharacterGender;
-		this.currentWearPartsClub	= ownedItemsParam.GetCurrentWearParts(gender)[0];
-		this.currentWearPartsBall	= ownedItemsParam.GetCurrentWearParts(gender)[1];
-		this.currentWearPartsTops	= ownedItemsParam.GetCurrentWearParts(gender)[2];
-		this.currentWearPartsBottoms= ownedItemsParam.GetCurrentWearParts(gender)[3];
-		this.currentWearPartsGlove	= ownedItemsParam.GetCurrentWearParts(gender)[4];
-		this.currentWearPartsHats	= ownedItemsParam.GetCurrentWearParts(gender)[5];
-		this.currentWearPartsGlasses= ownedItemsParam.GetCurrentWearParts(gender)[6];
-		this.currentWearPartsHair	= ownedItemsParam.GetCurrentWearParts(gender)[7];
-		this.currentWearPartsSkin	= ownedItemsParam.GetCurrentWearParts(gender)[8];
-		this.currentWearPartsOrherItem= ownedItemsParam.GetCurrentWearParts(gender)[9];
+		int[] wearParts = ownedItemsParam.GetCurrentWearParts(gender);
+		this.currentWearPartsClub	= wearParts[0];
+		this.currentWearPartsBall	= wearParts[1];
+		this.currentWearPartsTops	= wearParts[2];
+		this.currentWearPartsBottoms= wearParts[3];
+		this.currentWearPartsGlove	= wearParts[4];
+		this.currentWearPartsHats	= wearParts[5];
+		this.currentWearPartsGlasses= wearParts[6];
+		this.currentWearPartsHair	= wearParts[7];
+		this.currentWearPartsSkin	= wearParts[8];
+		this.currentWearPartsOrherItem= wearParts[9];
 		this.currentHairColorIndex	= ownedItemsParam.GetCurrentHairColorIndex(gender);
 	}
 	#region NCMBByProfiecleDataの処理メソッド
